@@ -1,0 +1,12 @@
+using nsoftware.SynoVel;
+
+namespace nsoftware.core
+{
+    /// <summary>
+    /// Receives a single integer value pushed by its owner.
+    /// </summary>
+    internal interface IValueNotifier
+    {
+        void Notify(int value);
+    }
+}
