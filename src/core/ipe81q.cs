@@ -66,7 +66,7 @@ namespace nsoftware.core {
       encoder.c(2);
       string encoded = ipe81bl.b(encoder.w());
 
-      ipe81j result = new ipe81j();
+      j2cs.ipe81j result = new j2cs.ipe81j();
       for (int index = 0; index < encoded.Length; index++) {
         char ch = encoded[index];
         // '*' is always escaped as "%2a" so it never reaches the file system as a wildcard;
@@ -124,7 +124,7 @@ namespace nsoftware.core {
     }
 
     private string DecodeDirName(string dirName) {
-      ipe81j buffer = new ipe81j();
+      j2cs.ipe81j buffer = new j2cs.ipe81j();
 
       for (int index = 0; index < dirName.Length; index++) {
         char ch = dirName[index];
@@ -153,7 +153,7 @@ namespace nsoftware.core {
         return null;
       }
 
-      ipe81j result = new ipe81j(value.Length);
+      j2cs.ipe81j result = new j2cs.ipe81j(value.Length);
       for (int index = 0; index < value.Length; index++) {
         char ch = value[index];
         // Every non-ASCII character becomes a numeric character reference, e.g. 'é' (233) becomes
@@ -304,8 +304,8 @@ namespace nsoftware.core {
     /// keys and are not escaped; only the values are escaped. Empty values are left out, so they
     /// are read back as missing, and getters with defaults then return those defaults.
     /// </summary>
-    private ipe81j BuildAggregate(string rootName, bool includeDataDir) {
-      ipe81j result = new ipe81j();
+    private j2cs.ipe81j BuildAggregate(string rootName, bool includeDataDir) {
+      j2cs.ipe81j result = new j2cs.ipe81j();
 
       result.a("<" + XmlEscape(rootName) + ">\n");
       IEnumerator keys = ipe81id.a(attributes);
@@ -339,7 +339,7 @@ namespace nsoftware.core {
     }
 
     private void SaveSelfProfile() {
-      ipe81j aggregate = BuildAggregate("MyInfo", false);
+      j2cs.ipe81j aggregate = BuildAggregate("MyInfo", false);
       byte[] content = ipe81bl.e(aggregate.a());
       string fileName = dataDir + ipe81p.b() + SelfProfileFile;
       ipe81k output = null;
@@ -500,7 +500,7 @@ namespace nsoftware.core {
         }
       }
 
-      ipe81j aggregate = BuildAggregate("PartnerInfo", false);
+      j2cs.ipe81j aggregate = BuildAggregate("PartnerInfo", false);
       byte[] content = ipe81bl.e(aggregate.a());
       string fileName = dataDir + ipe81p.b() + dirName + ipe81p.b() + PartnerProfileFile;
       ipe81k output = null;
@@ -949,11 +949,11 @@ namespace nsoftware.core {
         // Uses a case-sensitive test, while SelectProfile matches "self" through ipe81bl.c. A
         // differently cased "self" can therefore load as self but be exported under PartnerInfo.
         if (partner.Equals("self")) {
-          ipe81j selfAggregate = BuildAggregate("MyInfo", true);
+          j2cs.ipe81j selfAggregate = BuildAggregate("MyInfo", true);
           result = selfAggregate.a();
         }
         else {
-          ipe81j partnerAggregate = BuildAggregate("PartnerInfo", true);
+          j2cs.ipe81j partnerAggregate = BuildAggregate("PartnerInfo", true);
           result = partnerAggregate.a();
         }
       }

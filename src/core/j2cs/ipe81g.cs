@@ -4,11 +4,11 @@ using System.Text;
 
 namespace nsoftware.core.j2cs
 {
-    class VectorList : ArrayList, ICloneable
+    class ipe81g : ArrayList, ICloneable
     {
-        public VectorList() {}
+        public ipe81g() {}
 
-        public VectorList(int capacity) : base(capacity) {}
+        public ipe81g(int capacity) : base(capacity) {}
         
         internal int Size() {
             return this.Count;
@@ -109,6 +109,38 @@ namespace nsoftware.core.j2cs
 		
         public override Object Clone() {
             return this.MemberwiseClone();
+        }
+
+        internal int a() {
+            return Size();
+        }
+
+        internal void a(object element) {
+            AddElement(element);
+        }
+
+        internal object b(int index) {
+            return ElementAt(index);
+        }
+
+        internal object d(int index) {
+            return Get(index);
+        }
+
+        internal void b(object element, int index) {
+            SetElementAt(element, index);
+        }
+
+        internal object c() {
+            return LastElement();
+        }
+
+        internal void c(int index) {
+            RemoveElementAt(index);
+        }
+
+        internal void Remove(int index) {
+            RemoveElementAt(index);
         }
     }
 }

@@ -5,8 +5,8 @@ namespace nsoftware.core
     /// <summary>
     /// Receives a single integer value pushed by its owner.
     /// </summary>
-    internal interface IValueNotifier
+    internal interface ipe81ky
     {
-        void Notify(int value);
+        void m(int value);
     }
 }

@@ -5,8 +5,8 @@ namespace nsoftware.core.j2cs
     /// <summary>
     /// Decides whether an item satisfies a pattern.
     /// </summary>
-    internal interface IMatcher
+    internal interface ipe81q
     {
-        bool Matches(ipe81p item, String pattern);
+        bool al(ipe81p item, String pattern);
     }
 }

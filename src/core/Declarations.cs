@@ -1,0 +1,580 @@
+namespace nsoftware.Sys.Internal.Private {
+  using System.ComponentModel;
+  using System.Runtime.InteropServices;
+	#pragma warning disable
+
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	[StructLayout(LayoutKind.Sequential)]
+		public unsafe struct ByteBuffer
+	{
+		internal int	Length;
+		internal uint	Capacity;
+		internal byte*	Data;
+	}
+
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	[StructLayout(LayoutKind.Sequential)]
+		public unsafe struct TimeParts
+	{
+		internal short	Year;
+		internal short	Month;
+		internal short	DayOfWeek;
+		internal short	Day;
+		internal short	Hour;
+		internal short	Minute;
+		internal short	Second;
+		internal short	Milliseconds;
+	}
+
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	[StructLayout(LayoutKind.Sequential)]
+		public unsafe struct ByteBufferList
+	{
+		internal uint	Count;
+		internal uint	Capacity;
+		internal ByteBuffer*	Items;
+	}
+
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	[StructLayout(LayoutKind.Sequential)]
+		public unsafe struct UIntPair
+	{
+		internal uint	First;
+		internal uint	Second;
+	}
+
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	[StructLayout(LayoutKind.Sequential)]
+		internal unsafe struct TextTriple
+	{
+		[MarshalAs(UnmanagedType.I2)]
+		internal char*	FirstText;
+		internal int	FirstLength;
+		[MarshalAs(UnmanagedType.I2)]
+		internal char*	SecondText;
+		internal int	SecondLength;
+		[MarshalAs(UnmanagedType.I4)]
+		internal char*	ThirdText;
+		internal int	ThirdLength;
+		internal int	Flags;
+	}
+}
+	#pragma warning restore
+namespace nsoftware.core {
+  using System;
+  using System.Runtime.InteropServices;
+  using System.ComponentModel;
+#if !__MonoCS__
+  using nsoftware.Sys.Internal.Private;
+#endif
+  using System.Web;
+	#pragma warning disable
+
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct NativeBlock
+	{
+		internal int	Size;
+		internal nint	Pointer;
+	}
+
+	internal interface IMessageReceiver : IReceiver
+	{
+		void OnError(int A_0, string A_1);
+		void OnConnectionStatus(string A_0, int A_1, string A_2);
+		void OnConnected(int A_0, string A_1);
+		void OnDisconnected(int A_0, string A_1);
+		void OnSSLStatus(string A_0);
+		void OnData(string A_0, byte[] A_1);
+		void OnLogMessage(string A_0);
+		void OnPayload(string A_0, string A_1, byte[] A_2, bool[] A_3);
+		void OnPayloadPart(string A_0, string A_1, byte[] A_2);
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct NativeRegion
+	{
+		internal int	Left;
+		internal int	Top;
+		internal nint	Node;
+		internal ipe81hq.fy Kind;
+		internal nint	Index;
+	}
+
+	internal interface IKeyHolder
+	{
+		ipe81hs GetPublicKey();
+		ipe81hs GetPrivateKey();
+		ipe81hs GetCertificate();
+	}
+
+	internal interface ICryptoObject
+	{
+	    string GetName(); 
+	    void SetName(string A_0);
+		bool Check(nsoftware.core.j2cs.ipe81j A_0, string A_1);
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct ByteRanges
+	{
+		internal int	Count;
+		internal byte*	Ranges;
+		internal int	Capacity;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct NativeArea
+	{
+		internal int	Left;
+		internal int	Top;
+		internal nint	Node;
+		internal NamedReference Name;
+		internal void*	Context;
+		internal int	Index;
+		internal int	Handle;
+	}
+
+	internal interface IRecordReceiver
+	{
+		void OnRecord(string A_0, string A_1, string A_2, string A_3, string A_4, string A_5, int A_6, string A_7);
+		void OnError(int A_0, string A_1);
+		void OnSize(int A_0, long A_1);
+		void OnList(int A_0, string[] A_1, string A_2, string A_3);
+		void OnBlock(int A_0, long A_1, byte[] A_2);
+		void OnSSLStatus(string A_0);
+		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct RenderContext
+	{
+		internal uint	Width;
+		internal NativeBlock Bounds;
+		internal NamedReference Name;
+		internal NativeBlock Mask;
+		internal nsoftware.Sys.Internal.Private.UIntPair	Origin;
+		internal nsoftware.Sys.Internal.Private.UIntPair	Viewport;
+		internal NativeBlock Node;
+		internal ipe81kg Mode;
+		internal ByteRanges RangeRefs;
+		internal ByteRanges Ranges;
+		internal uint	Index;
+		internal unsafe PageContent*	Contents;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct PacketData
+	{
+		internal int	Id;
+		internal uint	Source;
+		internal uint	PacketCount;
+		internal uint	DataSize;
+		internal void*	Data;
+	}
+
+	internal interface IProgressReceiver
+	{
+	    void OnConnectionStatus(string A_0, int A_1, string A_2);
+	    void OnSSLStatus(string A_0);
+	    void OnError(int A_0, string A_1);
+	    void OnStartTransfer(int A_0);
+	    void OnTransferProgress(int A_0, long A_1, int A_2);
+	    void OnEndTransfer(int A_0);
+	    void OnDisconnected(int A_0, string A_1);
+	}
+
+	internal interface IHttpReceiver
+	{
+	    void OnConnectionStatus(string A_0, int A_1, string A_2);
+		void OnError(int A_0, string A_1);
+	    void OnHeader(string A_0, string A_1);
+		void OnProgress(long A_0);
+		void OnConnected(int A_0, string A_1);
+	    void OnSSLStatus(string A_0);
+		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct CharBuffer
+	{
+		internal int	Count;
+		internal uint	ItemWidth;
+		internal uint	Size;
+		internal char*	Buffer;
+	}
+
+	internal interface IServerAuthReceiver
+	{
+		void OnSSLStatus(string A_0);
+		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct EncodedText
+	{
+		internal int	Length;
+		internal NativeBlock Bits;
+		internal ipe81kg Encoding;
+		internal int	Flags;
+		internal void*	Text;
+	}
+
+	internal interface IReceiver
+	{
+		void OnRequest(string A_0, string A_1, string A_2, string[] A_3, bool A_4);
+		void OnStatus(string A_0);
+		void OnCertificate(byte[] A_0, string A_1, string A_2, bool[] A_3);
+	}
+
+	internal interface IDataReceiver
+	{
+		void OnStartTransfer(int A_0);
+		void OnData(int A_0, string A_1, byte[] A_2);
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct ColorMap
+	{
+		internal int	Columns;
+		internal IntPair Bounds;
+		internal int	Count;
+		internal PatternElement** Colors;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct IntPair
+	{
+		internal int	First;
+		internal int	Second;
+	}
+
+	internal interface IStatusReceiver
+	{
+		void OnError(int A_0, string A_1);
+		void OnConnected(int A_0, string A_1);
+		void OnDisconnected(int A_0, string A_1);
+		void OnHeader(string A_0, string A_1);
+		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
+	}
+
+	internal interface ITextSource
+	{
+		string GetText();
+	}
+
+	internal interface ISignedObject : ipe81ca, IDigestSource
+	{
+		ipe81hs GetSignature();
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct TokenTable
+	{
+		internal uint	Count;
+		internal sbyte**	Tokens;
+	}
+
+	[StructLayout(LayoutKind.Sequential, Size = 512)]
+	unsafe internal struct DeviceInfo
+	{
+		internal char*	DriverName;
+		internal char*	DeviceName;
+		internal uint	Handle;
+		internal uint	Width;
+		internal uint	Height;
+		internal void*	Device;
+		internal uint	Context;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct NamedReference
+	{
+		internal byte*	Name;
+		internal NativeBlock Target;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct PointerTable
+	{
+		internal int	Length;
+		internal int	Open;
+		internal int	Used;
+		internal void**	Items;
+	}
+
+	internal interface IDirectoryReceiver : IReceiver
+	{
+	    void OnReply(int A_0, string A_1);
+	    void OnConnectionStatus(string A_0, int A_1, string A_2);
+	    void OnDirList(string A_0, string A_1, bool A_2, long A_3, string A_4);
+	    void OnInfo(int A_0, string A_1);
+		void OnStartTransfer(int A_0);
+		void OnNotice(int A_0, string A_1);
+		void OnEndTransfer(int A_0);
+		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct LayoutState
+	{
+		internal int	Count;
+		internal int	Start;
+		internal GlyphBytes*	Current;
+		internal NamedReference Name;
+		internal void*	Decoder;
+		internal int	Color;
+		internal GlyphBytes**	Hooks;
+		internal int	HookLevel;
+		internal void**	Levels;
+		internal int	WidthCount;
+		internal void*	Widths;
+		internal int	OffsetCount;
+		internal void*	Offsets;
+		internal int	WordIndex;
+		internal int	Reserved;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct LineMetrics
+	{
+		internal int	Spacing;
+		internal int	Width;
+	}
+
+	internal interface IDigestSource
+	{
+		ipe81hs GetDigest();
+	}
+
+	internal interface IContentDigestSource : ipe81j6, IDigestSource
+	{
+		ipe81hs GetContentDigest();
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct ScriptStatus
+	{
+		internal int	Status;
+		internal sbyte*	MessageBuffer;
+		internal char*	Text;
+		internal int	BufferSize;
+		internal int	BodyStatus;
+		internal NativeBlock Block;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct PageContent
+	{
+		internal byte*	Operator;
+		internal bool	Flag;
+		internal NativeBlock Block;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct MemoryContext
+	{
+		internal uint	Size;
+		internal TokenTable Tokens;
+	}
+
+	internal interface ICookieReceiver
+	{
+ 		void OnError(int A_0, string A_1);
+		void OnConnected(int A_0, string A_1);
+		void OnDisconnected(int A_0, string A_1);
+		void OnRedirect(string A_0, bool[] A_1);
+		void OnSetCookie(string A_0, string A_1, string A_2, string A_3, string A_4, bool A_5);
+		void OnSSLStatus(string A_0);
+	  void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);		
+	  void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);		
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct PatternElement
+	{
+		internal int	ComponentCount;
+		internal IntPair Depth;
+		internal int	Reserved;
+		internal ipe81k0**	Colors;
+		internal void*	Scene;
+	}
+
+	internal interface ICertificateObject : IKeySource, ipe81j6
+	{
+    ipe81hs GetEncoded();
+	}
+
+	internal interface IFileTransferReceiver
+	{
+	    void OnConnectionStatus(string A_0, int A_1, string A_2);
+	    void OnDirList(string A_0, string A_1, bool A_2, long A_3, string A_4);
+	    void OnError(int A_0, string A_1);
+	    void OnStartTransfer(int A_0);
+	    void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
+	    void OnEndTransfer(int A_0);
+	    void OnDisconnected(int A_0, string A_1);
+	}
+
+	internal interface IAttachmentReceiver
+	{
+		void OnAttachment(byte[] A_0, string A_1, string A_2, string A_3, int A_4, int A_5);
+		void OnAttachmentInfo(byte[] A_0, string A_1, string A_2, string A_3, bool A_4);
+		void OnRecipient(string A_0, int A_1, string A_2, int A_3);
+		void OnError(int A_0, string A_1);
+		void OnSSLStatus(string A_0);
+	}
+
+	internal interface IRequestReceiver
+	{
+		void OnError(int A_0, string A_1);
+		void OnConnectionStatus(string A_0, int A_1, string A_2);
+		void OnConnected(int A_0, string A_1);
+		void OnEndTransfer(int A_0);
+		void OnDisconnected(int A_0, string A_1);
+		void OnHeader(string A_0, string A_1);
+	    void OnRedirect(string A_0, bool[] A_1);
+	    void OnSetCookie(string A_0, string A_1, string A_2, string A_3, string A_4, bool A_5);
+		void OnReply(string A_0, int A_1, string A_2);
+		void OnStartTransfer(int A_0);
+		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
+	}
+
+	internal interface ISecureChannelReceiver
+	{
+	    void OnError(int A_0, string A_1);
+	    void OnSSLStatus(string A_0);
+        void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
+	}
+
+	internal interface IOptionsReceiver
+	{
+		void OnError(int A_0, string A_1);
+		void OnConnected(int A_0, string A_1);
+		void OnStartTransfer(int A_0);
+		void OnDisconnected(int A_0, string A_1);
+		void OnHeader(string A_0, string A_1);
+		void OnSSLStatus(string A_0);
+		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
+		void OnEndTransfer(int A_0);
+		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
+	}
+
+	internal interface IHttpClientReceiver
+	{
+	    void OnConnectionStatus(string A_0, int A_1, string A_2);
+	    void OnError(int A_0, string A_1);
+	    void OnHeader(string A_0, string A_1);
+	    void OnProgress(long A_0);
+	    void OnConnected(int A_0, string A_1);
+	    void OnSSLStatus(string A_0);
+        void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
+	}
+
+	internal interface IAttachmentSource
+	{
+		byte[] GetBytes();
+	}
+
+	internal interface ISignedDocument : IKeySource, ipe81ca
+	{
+		ipe81hs GetSignedInfo();
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct GlyphMap
+	{
+		internal uint	FirstEncoding;
+		internal ushort	FirstKey;
+		internal uint	SecondEncoding;
+		internal ushort	SecondKey;
+		internal uint	ThirdEncoding;
+		internal ushort	ThirdKey;
+		internal uint	Existing;
+	}
+
+	internal interface IWritable
+	{
+		void Write(byte[] A_0, int A_1, int A_2);
+	}
+
+	internal delegate object WrapCallback(object A_0);
+
+	internal interface ISecureContainer : IContentDigestSource
+	{
+		ipe81hs GetFirst();
+		ipe81hs GetSecond();
+		ipe81hs GetThird();
+		ipe81hs GetFourth();
+		ipe81hs GetFifth();
+		ipe81hs GetSixth();
+	}
+
+	internal interface IKeySource
+	{
+    IKeyHolder GetKeys();
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct BoundingBox
+	{
+		internal int	Left;
+		internal int	Bottom;
+		internal int	Right;
+		internal int	Top;
+		internal int	SpaceWidth;
+	}
+
+	internal interface IListingReceiver
+	{
+    void OnConnectionStatus(string A_0, int A_1, string A_2);
+    void OnDirList(string A_0, string A_1, bool A_2, long A_3, string A_4);
+		void OnStartTransfer(int A_0);
+    void OnError(int A_0, string A_1);
+    void OnConnected(int A_0, string A_1);
+		void OnEndTransfer(int A_0);
+		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
+    void OnSSLStatus(string A_0);
+		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct ScaledColumns
+	{
+		internal int	Count;
+		internal MemoryContext Context;
+	}
+
+	internal interface IBufferReceiver
+	{
+		void OnError(int A_0, string A_1);
+		void OnConnectionStatus(string A_0, int A_1, string A_2);
+		void OnBuffer(byte[] A_0, bool A_1);
+		void OnConnected(int A_0, string A_1);
+		void OnDisconnected(int A_0, string A_1);
+		void OnReady();
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	unsafe internal struct GlyphBytes
+	{
+		internal int	Length;
+		internal byte*	Bytes;
+		internal uint	Id;
+		internal RenderContext*	Context;
+		internal void*	Previous;
+	}
+
+	internal interface ITransferReceiver
+	{
+    void OnConnectionStatus(string A_0, int A_1, string A_2);
+    void OnDirList(string A_0, string A_1, bool A_2, long A_3, string A_4);
+		void OnStartTransfer(int A_0);
+    void OnError(int A_0, string A_1);
+    void OnConnected(int A_0, string A_1);
+		void OnEndTransfer(int A_0);
+		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
+    void OnSSLStatus(string A_0);
+		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
+	}
+}
+	#pragma warning restore

@@ -1,0 +1,131 @@
+using System;
+using System.Text;
+using System.Collections;
+
+namespace nsoftware.core {
+  // String and byte helpers. Text and bytes convert one to one (ISO-8859-1), as the protocols
+  // expect.
+  internal class ipe81bl {
+    private static readonly Encoding latin1 = Encoding.GetEncoding(28591);
+
+    // substring(start)
+    public static string a(string text, int start) {
+      return text.Substring(start);
+    }
+
+    // substring(start, end)
+    public static string a(string text, int start, int end) {
+      return text.Substring(start, end - start);
+    }
+
+    public static string a(byte[] data) {
+      return data == null ? "" : latin1.GetString(data);
+    }
+
+    public static string b(byte[] data) {
+      return data == null ? "" : latin1.GetString(data);
+    }
+
+    public static string b(byte[] data, int offset, int count) {
+      return data == null ? "" : latin1.GetString(data, offset, count);
+    }
+
+    public static string e(byte[] data) {
+      return data == null ? "" : latin1.GetString(data);
+    }
+
+    public static byte[] d(string text) {
+      return text == null ? ipe81cg.la : latin1.GetBytes(text);
+    }
+
+    public static byte[] e(string text) {
+      return text == null ? ipe81cg.la : latin1.GetBytes(text);
+    }
+
+    // Splits at each occurrence of the separator.
+    public static string[] a(string text, string separator) {
+      return a(text, separator, false);
+    }
+
+    // Splits at each occurrence of the separator; with trim, the parts are trimmed and empty parts
+    // are dropped.
+    public static string[] a(string text, string separator, bool trim) {
+      if (text == null) return new string[0];
+      string[] parts = text.Split(new string[] { separator }, StringSplitOptions.None);
+      if (!trim) return parts;
+      ArrayList kept = new ArrayList();
+      foreach (string part in parts) {
+        string value = part.Trim();
+        if (value.Length > 0) kept.Add(value);
+      }
+      return (string[])kept.ToArray(typeof(string));
+    }
+
+    public static string a(string separator, string[] parts) {
+      return parts == null ? "" : string.Join(separator, parts);
+    }
+
+    public static string a(string separator, string[] parts, int start, int count) {
+      return string.Join(separator, parts, start, count);
+    }
+
+    // Equal arrays.
+    public static bool b(byte[] first, byte[] second) {
+      if (first == second) return true;
+      if (first == null || second == null || first.Length != second.Length) return false;
+      for (int index = 0; index < first.Length; index++) {
+        if (first[index] != second[index]) return false;
+      }
+      return true;
+    }
+
+    public static bool a(byte[] first, byte[] second) {
+      return b(first, second);
+    }
+
+    // Equal strings, case ignored.
+    public static bool c(string first, string second) {
+      if (first == null || second == null) return first == second;
+      return string.Compare(first, second, StringComparison.OrdinalIgnoreCase) == 0;
+    }
+
+    public static string b(int value) {
+      return value.ToString("X");
+    }
+
+    public static string c(int value) {
+      return value.ToString();
+    }
+
+    // Decimal number written in bytes.
+    public static int e(byte[] data, int offset, int count) {
+      return int.Parse(latin1.GetString(data, offset, count).Trim());
+    }
+
+    public static byte[] f(byte[] data) {
+      return f(data, 0, data.Length);
+    }
+
+    public static byte[] f(byte[] data, int offset, int count) {
+      return latin1.GetBytes(Convert.ToBase64String(data, offset, count));
+    }
+
+    public static string g(string text) {
+      return text == null ? "" : text;
+    }
+
+    public static byte[] g(byte[] data) {
+      return Convert.FromBase64String(latin1.GetString(data).Trim());
+    }
+
+    public static byte[] h(byte[] data) {
+      return data == null ? null : (byte[])data.Clone();
+    }
+
+    public static byte[] h(byte[] data, int offset, int count) {
+      byte[] result = new byte[count];
+      Array.Copy(data, offset, result, 0, count);
+      return result;
+    }
+  }
+}

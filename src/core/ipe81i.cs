@@ -1,0 +1,264 @@
+using System;
+using System.IO;
+using System.Collections;
+using System.Security.Cryptography.X509Certificates;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.OpenSsl;
+using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.X509;
+
+namespace nsoftware.core {
+  // A certificate, with its private key where the store holds one. It is described by a store
+  // type, the store (a path or the store's bytes), the store password and a subject ("*" takes
+  // the first certificate); the store is read when the certificate is first used.
+  internal class ipe81i {
+    // Store types, as in the public CertStoreTypes.
+    internal const int User = 0, Machine = 1, PFXFile = 2, PFXBlob = 3, PEMKeyFile = 6, PEMKeyBlob = 7,
+      PublicKeyFile = 8, PublicKeyBlob = 9, P7BFile = 11, P7BBlob = 12;
+
+    private int storeType = PublicKeyBlob;
+    private byte[] store = ipe81cg.la;
+    private string password = "";
+    private string subject = "*";
+    private bool loaded = false;
+    private Org.BouncyCastle.X509.X509Certificate certificate = null;
+    private AsymmetricKeyParameter privateKey = null;
+
+    // A public certificate file (DER or PEM).
+    public ipe81i(string path) : this(PublicKeyFile, path, "", "*") {
+    }
+
+    // An encoded certificate (DER, base64 or PEM).
+    public ipe81i(byte[] encoded) {
+      store = encoded == null ? ipe81cg.la : encoded;
+    }
+
+    public ipe81i(int storeType, string store, string password, string subject) :
+      this(storeType, ipe81bl.e(store), password, subject) {
+    }
+
+    public ipe81i(int storeType, byte[] store, string password, string subject) {
+      this.storeType = storeType;
+      this.store = store == null ? ipe81cg.la : store;
+      this.password = password == null ? "" : password;
+      this.subject = subject == null || subject.Length == 0 ? "*" : subject;
+    }
+
+    public int au() {
+      return storeType;
+    }
+
+    public byte[] ao() {
+      return store;
+    }
+
+    public string aa() {
+      return password;
+    }
+
+    public string ac() {
+      return subject;
+    }
+
+    // The DER encoding of the certificate.
+    public byte[] c() {
+      Load();
+      return certificate.GetEncoded();
+    }
+
+    // Whether the private key is available.
+    public bool i() {
+      Load();
+      return privateKey != null;
+    }
+
+    internal Org.BouncyCastle.X509.X509Certificate BcCertificate() {
+      Load();
+      return certificate;
+    }
+
+    internal AsymmetricKeyParameter BcPrivateKey() {
+      Load();
+      return privateKey;
+    }
+
+    // The subject and issuer as distinguished names, most specific part first.
+    internal string SubjectName() {
+      return FormatName(BcCertificate().SubjectDN);
+    }
+
+    internal string IssuerName() {
+      return FormatName(BcCertificate().IssuerDN);
+    }
+
+    internal static string FormatName(X509Name name) {
+      var oids = name.GetOidList();
+      var values = name.GetValueList();
+      string result = "";
+      for (int index = oids.Count - 1; index >= 0; index--) {
+        string symbol;
+        X509Name.DefaultSymbols.TryGetValue(oids[index], out symbol);
+        result += (result.Length > 0 ? ", " : "") + (symbol != null ? symbol : oids[index].ToString()) + "=" + values[index];
+      }
+      return result;
+    }
+
+    private void Load() {
+      if (loaded) return;
+      ArrayList certificates = new ArrayList();
+      ArrayList keys = new ArrayList();
+      try {
+        switch (storeType) {
+          case User:
+          case Machine:
+            ReadSystemStore(certificates, keys);
+            break;
+          case PFXFile:
+          case PFXBlob:
+            ReadPfx(StoreBytes(), certificates, keys);
+            break;
+          case PEMKeyFile:
+          case PEMKeyBlob:
+          case PublicKeyFile:
+          case PublicKeyBlob:
+          case P7BFile:
+          case P7BBlob:
+            ReadCertificates(StoreBytes(), certificates, keys);
+            break;
+          default:
+            throw new ipe81dd(271, "Unsupported certificate store type " + storeType + ".");
+        }
+      }
+      catch (ipe81dd) {
+        throw;
+      }
+      catch (Exception ex) {
+        throw new ipe81dd(ex, 271, "Error opening certificate store: " + ipe81dd.c(ex));
+      }
+
+      for (int index = 0; index < certificates.Count; index++) {
+        Org.BouncyCastle.X509.X509Certificate candidate = (Org.BouncyCastle.X509.X509Certificate)certificates[index];
+        if (Matches(candidate)) {
+          certificate = candidate;
+          privateKey = (AsymmetricKeyParameter)keys[index];
+          break;
+        }
+      }
+      if (certificate == null) {
+        throw new ipe81dd(272, "Certificate not found: " + subject + ".");
+      }
+      loaded = true;
+    }
+
+    private bool IsFileStore() {
+      return storeType == PFXFile || storeType == PEMKeyFile || storeType == PublicKeyFile || storeType == P7BFile;
+    }
+
+    private byte[] StoreBytes() {
+      if (IsFileStore()) {
+        return File.ReadAllBytes(ipe81bl.b(store));
+      }
+      return store;
+    }
+
+    private bool Matches(Org.BouncyCastle.X509.X509Certificate candidate) {
+      if (subject == "*") return true;
+      string wanted = subject.Replace(" ", "");
+      string actual = FormatName(candidate.SubjectDN).Replace(" ", "");
+      if (ipe81bl.c(wanted, actual)) return true;
+      // A single part such as "CN=name", or a bare name, selects by that part alone.
+      foreach (string part in actual.Split(',')) {
+        if (ipe81bl.c(part, wanted) || (wanted.IndexOf('=') < 0 && ipe81bl.c(part.Substring(part.IndexOf('=') + 1), wanted))) {
+          return true;
+        }
+      }
+      return false;
+    }
+
+    private void ReadPfx(byte[] data, ArrayList certificates, ArrayList keys) {
+      Pkcs12Store pfx = new Pkcs12StoreBuilder().Build();
+      pfx.Load(new MemoryStream(data), password.ToCharArray());
+      foreach (string alias in pfx.Aliases) {
+        X509CertificateEntry entry = pfx.GetCertificate(alias);
+        if (entry == null) continue;
+        AsymmetricKeyEntry key = pfx.IsKeyEntry(alias) ? pfx.GetKey(alias) : null;
+        // Certificates with their private key come first, so "*" selects the signer.
+        int position = key != null ? KeyCount(keys) : certificates.Count;
+        certificates.Insert(position, entry.Certificate);
+        keys.Insert(position, key != null ? key.Key : null);
+      }
+    }
+
+    private static int KeyCount(ArrayList keys) {
+      int count = 0;
+      while (count < keys.Count && keys[count] != null) count++;
+      return count;
+    }
+
+    // DER, base64 or PEM certificates, PKCS#7 bundles, and PEM private keys.
+    private void ReadCertificates(byte[] data, ArrayList certificates, ArrayList keys) {
+      AsymmetricKeyParameter key = null;
+      if (ipe81bl.b(data).IndexOf("-----BEGIN") >= 0) {
+        PemReader reader = new PemReader(new StringReader(ipe81bl.b(data)), new PasswordSource(password));
+        object item;
+        while ((item = reader.ReadObject()) != null) {
+          if (item is Org.BouncyCastle.X509.X509Certificate) certificates.Add(item);
+          else if (item is AsymmetricCipherKeyPair) key = ((AsymmetricCipherKeyPair)item).Private;
+          else if (item is AsymmetricKeyParameter && ((AsymmetricKeyParameter)item).IsPrivate) key = (AsymmetricKeyParameter)item;
+        }
+      }
+      else {
+        if (!IsBinary(data)) {
+          data = Convert.FromBase64String(ipe81bl.b(data));
+        }
+        foreach (Org.BouncyCastle.X509.X509Certificate item in new X509CertificateParser().ReadCertificates(data)) {
+          certificates.Add(item);
+        }
+      }
+      foreach (object item in certificates) {
+        keys.Add(key != null && KeyFits((Org.BouncyCastle.X509.X509Certificate)item, key) ? key : null);
+      }
+    }
+
+    private static bool KeyFits(Org.BouncyCastle.X509.X509Certificate item, AsymmetricKeyParameter key) {
+      Org.BouncyCastle.Crypto.Parameters.RsaKeyParameters publicKey = item.GetPublicKey() as Org.BouncyCastle.Crypto.Parameters.RsaKeyParameters;
+      Org.BouncyCastle.Crypto.Parameters.RsaKeyParameters privateRsa = key as Org.BouncyCastle.Crypto.Parameters.RsaKeyParameters;
+      if (publicKey == null || privateRsa == null) return true;
+      return publicKey.Modulus.Equals(privateRsa.Modulus);
+    }
+
+    private static bool IsBinary(byte[] data) {
+      foreach (byte value in data) {
+        if (value > 127 || (value < 32 && value != 9 && value != 10 && value != 13)) return true;
+      }
+      return false;
+    }
+
+    private void ReadSystemStore(ArrayList certificates, ArrayList keys) {
+      X509Store system = new X509Store(store.Length == 0 ? "MY" : ipe81bl.b(store), storeType == Machine ? StoreLocation.LocalMachine : StoreLocation.CurrentUser);
+      system.Open(OpenFlags.ReadOnly);
+      try {
+        foreach (X509Certificate2 item in system.Certificates) {
+          certificates.Add(new X509CertificateParser().ReadCertificate(item.RawData));
+          keys.Add(item.HasPrivateKey ? Org.BouncyCastle.Security.DotNetUtilities.GetKeyPair(item.PrivateKey).Private : null);
+        }
+      }
+      finally {
+        system.Close();
+      }
+    }
+
+    private class PasswordSource : IPasswordFinder {
+      private string password;
+
+      public PasswordSource(string password) {
+        this.password = password;
+      }
+
+      public char[] GetPassword() {
+        return password.ToCharArray();
+      }
+    }
+  }
+}
