@@ -731,9 +731,9 @@ namespace nsoftware.Sys.Internal.Private {
 	[StructLayout(LayoutKind.Sequential)]
 		public unsafe struct ByteBuffer
 	{
-		internal int	Length;
-		internal uint	Capacity;
-		internal byte*	Data;
+		internal int	a;
+		internal uint	b;
+		internal byte*	c;
 	}
 
 	[EditorBrowsable(EditorBrowsableState.Never)]
@@ -754,9 +754,9 @@ namespace nsoftware.Sys.Internal.Private {
 	[StructLayout(LayoutKind.Sequential)]
 		public unsafe struct ByteBufferList
 	{
-		internal uint	Count;
-		internal uint	Capacity;
-		internal ByteBuffer*	Items;
+		internal uint	a;
+		internal uint	b;
+		internal ByteBuffer*	c;
 	}
 
 	[EditorBrowsable(EditorBrowsableState.Never)]

@@ -252,9 +252,9 @@ namespace nsoftware.core{
 			userOffset = offset;
 			userCount = size;
 		
-			// Plaintext left from an earlier read satisfies this call at once, without touching
-			// the socket.
-			if(decryptedCount > 0)
+			// Plaintext left from an earlier read, or the end of the stream, satisfies this call at
+			// once, without touching the socket.
+			if(decryptedCount > 0 || state == 0)
 			{
 				receiveResult.c = true;
 				receiveResult.b = true;
@@ -410,7 +410,7 @@ namespace nsoftware.core{
 					// Plaintext is split into pieces no larger than maxMessageSize. For example,
 					// 40000 bytes with a limit of 16384 go out as 16384, 16384 and 7232.
 					int chunk = System.Math.Min(size,maxMessageSize);
-					ipe81a[] buffers = new ipe81a[4];
+					ByteBuffer[] buffers = new ByteBuffer[4];
 					// The plaintext is placed after room for the header, so sendBuffer holds
 					// header, data and trailer contiguously for in-place encryption.
 					Array.Copy(buffer, offset, sendBuffer, headerSize, chunk);
@@ -430,10 +430,10 @@ namespace nsoftware.core{
 							buffers[3].c = null;
 							buffers[3].a = 0;
 							buffers[3].b = 0;
-							ipe81g desc;
+							ByteBufferList desc;
 							desc.a = 0;
 							desc.b = 4;
-							fixed(ipe81a* descBuffers = buffers)
+							fixed(ByteBuffer* descBuffers = buffers)
 							{
 								desc.c = descBuffers;
 								int status = ipe81iq.ado(contextHandle, 0, &desc, 0);
@@ -522,7 +522,7 @@ namespace nsoftware.core{
 			byte[] copy = new byte[length];
 			fixed(byte* copyPtr = copy)
 			{
-				ipe81c.a(copyPtr, data, length);
+				nsoftware.Sys.Internal.Private.ipe81c.a(copyPtr, data, length);
 			}
 		
 			return base.dk(copy, 0, length, SocketFlags.None);
@@ -541,12 +541,12 @@ namespace nsoftware.core{
 			{
 				// No close notice is attempted once the connection is down; state is set to 0
 				// either way.
-				if(!abu.b && state != 0)
+				if(!sessionData.b && state != 0)
 				{
-					ipe81g desc;
+					ByteBufferList desc;
 					UInt32 flags, attributes;
 					UInt64 expiry;
-					ipe81a token;
+					ByteBuffer token;
 					UInt32 shutdownToken;
 				
 					attributes = 0;
@@ -603,7 +603,7 @@ namespace nsoftware.core{
 			if(error == null) { pendingError = null; }
 			else if(pendingError == null)
 			{
-				pendingError = error is Sys.ipe81dd ? error as Sys.ipe81dd : new 
+				pendingError = error is ipe81dd ? error as ipe81dd : new 
 					ipe81dd(error);
 			}
 		}
