@@ -5,15 +5,6 @@ namespace nsoftware.Sys.Internal.Private {
 
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	[StructLayout(LayoutKind.Sequential)]
-		public unsafe struct ByteBuffer
-	{
-		internal int	Length;
-		internal uint	Capacity;
-		internal byte*	Data;
-	}
-
-	[EditorBrowsable(EditorBrowsableState.Never)]
-	[StructLayout(LayoutKind.Sequential)]
 		public unsafe struct TimeParts
 	{
 		internal short	Year;
@@ -24,15 +15,6 @@ namespace nsoftware.Sys.Internal.Private {
 		internal short	Minute;
 		internal short	Second;
 		internal short	Milliseconds;
-	}
-
-	[EditorBrowsable(EditorBrowsableState.Never)]
-	[StructLayout(LayoutKind.Sequential)]
-		public unsafe struct ByteBufferList
-	{
-		internal uint	Count;
-		internal uint	Capacity;
-		internal ByteBuffer*	Items;
 	}
 
 	[EditorBrowsable(EditorBrowsableState.Never)]
