@@ -185,11 +185,6 @@ namespace nsoftware.core {
 		internal char*	Buffer;
 	}
 
-	internal interface IServerAuthReceiver
-	{
-		void OnSSLStatus(string A_0);
-		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
-	}
 
 	[StructLayout(LayoutKind.Sequential)]
 	unsafe internal struct EncodedText
@@ -386,16 +381,6 @@ namespace nsoftware.core {
     ipe81hs GetEncoded();
 	}
 
-	internal interface IFileTransferReceiver
-	{
-	    void OnConnectionStatus(string A_0, int A_1, string A_2);
-	    void OnDirList(string A_0, string A_1, bool A_2, long A_3, string A_4);
-	    void OnError(int A_0, string A_1);
-	    void OnStartTransfer(int A_0);
-	    void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
-	    void OnEndTransfer(int A_0);
-	    void OnDisconnected(int A_0, string A_1);
-	}
 
 	internal interface IAttachmentReceiver
 	{
@@ -526,15 +511,6 @@ namespace nsoftware.core {
 		internal MemoryContext Context;
 	}
 
-	internal interface IBufferReceiver
-	{
-		void OnError(int A_0, string A_1);
-		void OnConnectionStatus(string A_0, int A_1, string A_2);
-		void OnBuffer(byte[] A_0, bool A_1);
-		void OnConnected(int A_0, string A_1);
-		void OnDisconnected(int A_0, string A_1);
-		void OnReady();
-	}
 
 	[StructLayout(LayoutKind.Sequential)]
 	unsafe internal struct GlyphBytes

@@ -15,6 +15,8 @@ namespace nsoftware.core {
     protected internal object x = null;
     protected internal ipe81dd u = null;
     protected internal bool w = false;
+    // Converts between the text of the protocols and the bytes on the wire.
+    protected internal TextCodec t = new TextCodec();
 
     public ipe81cg(object context) {
       x = context != null ? context : this;

@@ -73,6 +73,31 @@ namespace nsoftware.core {
       return privateKey != null;
     }
 
+    // The certificate context handed to SSPI credentials: a pointer to the context pointer, which
+    // is null when there is no certificate. The context lives as long as this object.
+    private IntPtr context = IntPtr.Zero;
+
+    internal unsafe ipe81in** ag() {
+      if (context == IntPtr.Zero) {
+        byte[] encoded = store.Length == 0 ? ipe81cg.la : c();
+        context = System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(ipe81in*) + sizeof(ipe81in) + encoded.Length);
+        ipe81in** reference = (ipe81in**)context;
+        ipe81in* certContext = (ipe81in*)(reference + 1);
+        certContext->a = 1;
+        certContext->b = (byte*)(certContext + 1);
+        certContext->c = (uint)encoded.Length;
+        certContext->d = null;
+        certContext->e = null;
+        System.Runtime.InteropServices.Marshal.Copy(encoded, 0, (IntPtr)certContext->b, encoded.Length);
+        *reference = encoded.Length == 0 ? null : certContext;
+      }
+      return (ipe81in**)context;
+    }
+
+    ~ipe81i() {
+      if (context != IntPtr.Zero) System.Runtime.InteropServices.Marshal.FreeHGlobal(context);
+    }
+
     internal Org.BouncyCastle.X509.X509Certificate BcCertificate() {
       Load();
       return certificate;

@@ -17,6 +17,11 @@ namespace nsoftware.core {
     protected internal bool j = false;
     protected internal Thread lf = null;
 
+    // HF12FireFromMasterThread: events of a connection are fired on the thread that waits for it.
+    private bool fireFromMasterThread = false;
+    // Whether waits inside a TLS session go through this engine (m), so its events fire meanwhile.
+    private bool waitThroughEngine = false;
+
     public ipe81y() : base(null) {
     }
 
@@ -98,6 +103,32 @@ namespace nsoftware.core {
 
     public void dw() {
       dw(false);
+    }
+
+    public void w(bool value) {
+      fireFromMasterThread = value;
+    }
+
+    public bool d0() {
+      return fireFromMasterThread;
+    }
+
+    public void x(bool value) {
+      waitThroughEngine = value;
+    }
+
+    internal bool dz() {
+      return waitThroughEngine;
+    }
+
+    // The connection is up: a timed operation made progress.
+    internal void dn() {
+      q(0);
+    }
+
+    // The connection is down: threads waiting for it look again.
+    internal void dy() {
+      ipe81id.a(x);
     }
 
     public void m(int milliseconds) {

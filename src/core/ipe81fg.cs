@@ -5,13 +5,17 @@ using System.Threading;
 
 namespace nsoftware.core
 {
-  internal class TcpConnection : ipe81cg
+  // TCP connection under a TCP client (ipe81g6): connects, receives into a ring buffer and hands
+  // the data on in lines, up to a delimiter or in chunks, and sends.
+  internal class ipe81fg : ipe81cg
   {
     private int connectMode;
 
     internal bool marked;
 
-    internal ipe81je socketWrapper = null;
+    internal ipe81je um = null;
+    // Set by MustUseThreadPool.
+    internal bool at = false;
     protected internal ipe81eg socket = null;
     private object pendingSocket = null;
     private object remoteResolveToken = null;
@@ -42,7 +46,7 @@ namespace nsoftware.core
     private int scanPos = 0;
     private int writePos = 0;
     private int bytesSent = 0;
-    internal bool receiveReady = false;
+    internal bool ag = false;
     private bool canSend = false;
     private bool processing = false;
     private int state = 0;
@@ -58,7 +62,7 @@ namespace nsoftware.core
     private ipe81dd pendingError = null;
     private bool sending = false;
 
-    internal TcpConnection(ipe81y ownerComponent, Socket acceptedSocket, object context) : base(context)
+    internal ipe81fg(ipe81y ownerComponent, Socket acceptedSocket, object context) : base(context)
     {
       owner = ownerComponent;
 
@@ -82,9 +86,9 @@ namespace nsoftware.core
 
     internal void AttachSocket(ipe81eg value)
     {
-      if (socketWrapper != null)
+      if (um != null)
       {
-        value = socketWrapper.a(value);
+        value = um.a(value);
       }
 
       socket = value;
@@ -102,7 +106,7 @@ namespace nsoftware.core
 
     internal void SetRemoteHost(string value)
     {
-      lock (x)
+      lock (base.x)
       {
         if (socket != null)
           throw new ipe81dd(101, "Cannot change the RemoteHost at this time. A connection is in progress.");
@@ -143,7 +147,7 @@ namespace nsoftware.core
           }
           catch (ipe81dd)
           {
-            if (socketWrapper == null) throw;
+            if (um == null) throw;
             remoteAddress = IPAddress.Parse("127.0.0.1");
             owner.bd();
           }
@@ -157,7 +161,7 @@ namespace nsoftware.core
 
     internal void ResolveRemoteHost(object token)
     {
-      lock (x)
+      lock (base.x)
       {
         // Only the lookup started by the latest SetRemoteHost may store its result; older queued
         // lookups are discarded.
@@ -180,13 +184,13 @@ namespace nsoftware.core
         }
         catch (Exception ex) { owner.u = new ipe81dd(ex); }
 
-        ipe81id.a(x);
+        ipe81id.a(base.x);
       }
     }
 
     internal void SetRemotePort(int value)
     {
-      lock (x)
+      lock (base.x)
       {
         if (socket != null)
           throw new ipe81dd(100, "Cannot change the RemotePort at this time. A connection is in progress.");
@@ -197,7 +201,7 @@ namespace nsoftware.core
 
     internal string GetLocalHost()
     {
-      lock (x)
+      lock (base.x)
       {
         if (!(socket == null ? true : socket.da() == null))
         {
@@ -229,7 +233,7 @@ namespace nsoftware.core
 
     internal void SetLocalHost(string value)
     {
-      lock (x)
+      lock (base.x)
       {
         if (socket != null)
           throw new ipe81dd(1119, "Cannot change the LocalHost at this time. A connection is in progress.");
@@ -265,7 +269,7 @@ namespace nsoftware.core
 
     internal void ResolveLocalHost(object token)
     {
-      lock (x)
+      lock (base.x)
       {
         // Only the lookup started by the latest SetLocalHost may store its result.
         if (token != localResolveToken)
@@ -287,13 +291,13 @@ namespace nsoftware.core
         catch (Exception ex) { owner.u = new ipe81dd(ex); }
         localResolveToken = null;
 
-        ipe81id.a(x);
+        ipe81id.a(base.x);
       }
     }
 
     internal int GetLocalPort()
     {
-      lock (x)
+      lock (base.x)
       {
         if (!(socket == null ? true : socket.da() == null))
         {
@@ -309,7 +313,7 @@ namespace nsoftware.core
 
     internal void SetLocalPort(int value)
     {
-      lock (x)
+      lock (base.x)
       {
         if (socket != null)
           throw new ipe81dd(106, "Cannot change the LocalPort at this time. A connection is in progress.");
@@ -319,7 +323,7 @@ namespace nsoftware.core
 
     protected internal void SetMaxLineLength(int value)
     {
-      lock (x)
+      lock (base.x)
       {
         maxLineLength = value;
 
@@ -332,7 +336,7 @@ namespace nsoftware.core
 
     protected internal void SetReadLimit(int value)
     {
-      lock (x)
+      lock (base.x)
       {
         readLimit = value;
 
@@ -345,7 +349,7 @@ namespace nsoftware.core
 
     protected internal void SetReceiveBufferSize(int value)
     {
-      lock (x)
+      lock (base.x)
       {
         if (socket != null && socket.dj())
         {
@@ -364,7 +368,7 @@ namespace nsoftware.core
 
     protected internal int GetReceiveBufferSize()
     {
-      lock (x)
+      lock (base.x)
       {
         return receiveBufferSize;
       }
@@ -372,7 +376,7 @@ namespace nsoftware.core
 
     protected internal void SetSendBufferSize(int value)
     {
-      lock (x)
+      lock (base.x)
       {
         if (socket != null && socket.dj())
         {
@@ -390,7 +394,7 @@ namespace nsoftware.core
 
     protected internal int GetSendBufferSize()
     {
-      lock (x)
+      lock (base.x)
       {
         return sendBufferSize;
       }
@@ -398,7 +402,7 @@ namespace nsoftware.core
 
     internal void SetLineMode(bool value)
     {
-      lock (x)
+      lock (base.x)
       {
         lineMode = value;
         SetEol(eol);
@@ -407,7 +411,7 @@ namespace nsoftware.core
 
     protected internal void SetEol(byte[] value)
     {
-      lock (x)
+      lock (base.x)
       {
         eol = value;
 
@@ -420,7 +424,7 @@ namespace nsoftware.core
 
     public void SetOutOfBandInline(bool value)
     {
-      lock (x)
+      lock (base.x)
       {
         if (IsConnected())
         {
@@ -438,7 +442,7 @@ namespace nsoftware.core
 
     internal void SetKeepAlive(bool value)
     {
-      lock (x)
+      lock (base.x)
       {
         if (!(socket == null ? true : !socket.dj()))
         {
@@ -455,7 +459,7 @@ namespace nsoftware.core
 
     internal void SetNoDelay(bool value)
     {
-      lock (x)
+      lock (base.x)
       {
         if (!(socket == null ? true : !socket.dj()))
         {
@@ -472,7 +476,7 @@ namespace nsoftware.core
 
     internal bool GetNoDelay()
     {
-      lock (x)
+      lock (base.x)
       {
         return noDelay;
       }
@@ -480,7 +484,7 @@ namespace nsoftware.core
 
     internal void SetAcceptData(bool value)
     {
-      lock (x)
+      lock (base.x)
       {
         acceptData = value;
 
@@ -493,26 +497,26 @@ namespace nsoftware.core
 
     internal void SetSocketWrapper(string value)
     {
-      bool wasUnset = this.socketWrapper == null;
+      bool wasUnset = this.um == null;
       if (wasUnset)
       {
         if (value.Length != 0)
         {
-          socketWrapper = new ipe81je(value);
+          um = new ipe81je(value);
         }
       }
       else
       {
         if (value.Length == 0)
         {
-          socketWrapper.Dispose();
+          um.Dispose();
         }
       }
     }
 
     internal bool IsConnected()
     {
-      lock (x)
+      lock (base.x)
       {
         return state == 1;
       }
@@ -597,9 +601,9 @@ namespace nsoftware.core
         }
       }
 
-      if (socketWrapper != null)
+      if (um != null)
       {
-        socket = socketWrapper.a(socket);
+        socket = um.a(socket);
       }
 
       ThreadPool.QueueUserWorkItem(connectCallback, (object)socket);
@@ -607,7 +611,7 @@ namespace nsoftware.core
 
     internal void SetBlocking(bool value)
     {
-      lock (x)
+      lock (base.x)
       {
         blocking = value;
         if (IsConnected())
@@ -619,7 +623,7 @@ namespace nsoftware.core
 
     internal bool GetBlocking()
     {
-      lock (x)
+      lock (base.x)
       {
         return socket != null ? socket.dd() : blocking;
       }
@@ -627,7 +631,7 @@ namespace nsoftware.core
 
     internal void Connect(object target)
     {
-      lock (x)
+      lock (base.x)
       {
         // A stale work item queued for an earlier socket must not connect or change state on the
         // current one.
@@ -698,7 +702,7 @@ namespace nsoftware.core
           {
             state = 1;
             socket.de(blocking);
-            canSend = receiveReady = true;
+            canSend = ag = true;
 
             OnConnected();
 
@@ -882,7 +886,7 @@ namespace nsoftware.core
         return;
       }
 
-      lock (x)
+      lock (base.x)
       {
         // Guards against re-entry. FireDataIn handlers can call setters that call ProcessData
         // again, and nesting would consume data out of order.
@@ -900,7 +904,7 @@ namespace nsoftware.core
         // threads just signal that thread and return.
         if (!(owner.lf == null || Thread.CurrentThread == owner.lf))
         {
-          ipe81id.a(x);
+          ipe81id.a(base.x);
           return;
         }
 
@@ -1021,21 +1025,21 @@ namespace nsoftware.core
     }
 
     /// <summary>
-    /// receiveReady is handed to the target and cleared here, so this connection stops starting its
+    /// ag is handed to the target and cleared here, so this connection stops starting its
     /// own receives. The target's buffer is at least 20000 bytes.
     /// </summary>
     internal void SetReceiveTarget(ipe81hg target)
     {
       receiveTarget = target;
-      redirectPending = !receiveReady;
-      target.a(receiveReady);
-      receiveReady = false;
+      redirectPending = !ag;
+      target.a(ag);
+      ag = false;
       target.b(receiveBufferSize > 20000 ? receiveBufferSize : 20000);
     }
 
     internal void BeginReceive()
     {
-      if (!receiveReady)
+      if (!ag)
       {
         return;
       }
@@ -1046,7 +1050,7 @@ namespace nsoftware.core
         return;
       }
 
-      receiveReady = false;
+      ag = false;
       try
       {
         socket.dh(buffer, writePos, free, SocketFlags.None, receiveCallback, socket);
@@ -1064,7 +1068,7 @@ namespace nsoftware.core
 
     internal void OnReceive(IAsyncResult result)
     {
-      lock (x)
+      lock (base.x)
       {
         // A completion from a socket that has since been closed or replaced is ignored, because
         // its buffer positions are no longer valid.
@@ -1100,7 +1104,7 @@ namespace nsoftware.core
             // writePos moves only after the data is in place. BeginReceive never lets a single
             // receive cross the end of the array.
             writePos = Wrap(writePos, received);
-            receiveReady = true;
+            ag = true;
           }
           else
           {
@@ -1117,7 +1121,7 @@ namespace nsoftware.core
 
     private void Close()
     {
-      lock (x)
+      lock (base.x)
       {
         // While a receive target is attached, it becomes the object that is shut down and closed.
         if (receiveTarget != null)
@@ -1181,7 +1185,7 @@ namespace nsoftware.core
 
     internal void Send(byte[] data, int offset, int count)
     {
-      lock (x)
+      lock (base.x)
       {
         if (socket == null)
         {
@@ -1194,7 +1198,7 @@ namespace nsoftware.core
 
     internal void Send(byte[] data, int offset, int count, int mode)
     {
-      lock (x)
+      lock (base.x)
       {
         // Only one Send may be in progress at a time. canSend is cleared here and restored only
         // after the whole buffer is written.
@@ -1225,7 +1229,7 @@ namespace nsoftware.core
 
         while (count > 0)
         {
-          lock (x)
+          lock (base.x)
           {
             // Blocking mode polls writability for 1 second at a time and pumps the owner between
             // polls. It stops early on a pending error or a socket change.
@@ -1299,7 +1303,7 @@ namespace nsoftware.core
 
             WriteWaiter waiter;
 
-            lock (x)
+            lock (base.x)
             {
               // A background item polls for writability. In non-blocking mode the caller gets
               // error 135 now and a ReadyToSend event later. In blocking mode this thread pumps
@@ -1349,7 +1353,7 @@ namespace nsoftware.core
       WriteWaiter waiter = (WriteWaiter)waiterObject;
       object target = waiter.Target;
 
-      lock (x)
+      lock (base.x)
       {
         while (!canSend)
         {
@@ -1362,7 +1366,7 @@ namespace nsoftware.core
           {
             canSend = socket.db(1000, SelectMode.SelectWrite);
 
-            ipe81id.a(x, 10);
+            ipe81id.a(base.x, 10);
 
             if (!waiter.Wait)
             {
@@ -1384,7 +1388,7 @@ namespace nsoftware.core
           FireReadyToSend();
         }
 
-        ipe81id.a(x);
+        ipe81id.a(base.x);
       }
     }
 
@@ -1474,7 +1478,7 @@ namespace nsoftware.core
     {
       if (connectMode == 0)
       {
-        ipe81id.a(x);
+        ipe81id.a(base.x);
       }
 
       owner.q(0);
@@ -1500,8 +1504,47 @@ namespace nsoftware.core
       }
 
       FireConnected(error);
-      ipe81id.a(x);
+      ipe81id.a(base.x);
     }
+
+    // The members under the names the TCP client calls.
+    internal void a(bool connect, bool wait) { SetConnected(connect, wait); }
+    internal void a(string host) { SetRemoteHost(host); }
+    internal void e(int port) { SetRemotePort(port); }
+    internal void c(string host) { SetLocalHost(host); }
+    internal string d() { return GetLocalHost(); }
+    internal void f(int port) { SetLocalPort(port); }
+    internal int s() { return GetLocalPort(); }
+    internal void c(bool value) { SetUseIPv6(value); }
+    internal bool c() { return GetUseIPv6(); }
+    internal void a(bool value) { SetAcceptData(value); }
+    internal void d(bool value) { SetLineMode(value); }
+    internal void g(bool value) { SetNoDelay(value); }
+    internal bool f() { return GetNoDelay(); }
+    internal bool g() { return IsConnected(); }
+    internal void e(bool value) { SetBlocking(value); }
+    internal bool l() { return GetBlocking(); }
+    internal void c(byte[] value) { SetEol(value); }
+    internal void d(int value) { SetMaxLineLength(value); }
+    internal void c(int value) { SetReceiveBufferSize(value); }
+    internal int u() { return GetReceiveBufferSize(); }
+    internal void b(int value) { SetSendBufferSize(value); }
+    internal int m() { return GetSendBufferSize(); }
+    internal void b(bool value) { SetOutOfBandInline(value); }
+    internal void f(bool value) { linger = value; }
+    internal void d(object value) { SetSocket(value); }
+    internal void d(byte[] data) { Send(data); }
+    internal void b(byte[] data) { SendUrgent(data); }
+    internal void a(byte[] data, int offset, int count) { Send(data, offset, count); }
+    internal void a(byte[] data, int offset, int count, int mode) { Send(data, offset, count, mode); }
+    internal ipe81eg x() { return GetSocket(); }
+    internal object i() { return GetSocketHandle(); }
+    internal void a(ipe81eg value) { AttachSocket(value); }
+    internal void a(ipe81hg target) { SetReceiveTarget(target); }
+    internal void a(ipe81eg target, bool skip) { ApplySocketOptions(target, skip); }
+    internal void e(string value) { SetSocketWrapper(value); }
+    internal void w() { BeginReceive(); }
+    internal void k() { ProcessData(); }
 
     public virtual void FireConnected(ipe81dd error) { }
 

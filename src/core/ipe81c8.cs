@@ -5,11 +5,13 @@ using nsoftware.core.j2cs;
 namespace nsoftware.core
 {
 			
-	internal class LineProtocolClient:ipe81g6
+	// Base of the clients of line protocols (FTP, SMTP, POP3, OFTP): commands and replies, the
+	// local file or streams of a transfer and its progress, and the SASL helpers.
+	internal class ipe81c8:ipe81g6
 	{
 		protected internal int _timeout = 0;
 
-		internal LineProtocolClient(Object owner, Object context):this(owner, null, context)
+		internal ipe81c8(Object owner, Object context):this(owner, null, context)
 		{
 		}
       
@@ -18,32 +20,32 @@ namespace nsoftware.core
 
       private ipe81eq _inbuffer = new ipe81eq();
 		
-		protected internal String _optionlinebuffer = null;
+		protected internal String ps = null;
 		
 		// stream to send from
-		protected internal nsoftware.core.j2cs.ipe81c _sendstream = null;
+		protected internal nsoftware.core.j2cs.ipe81c pt = null;
 		
 		// path to a local file to send or that resulted from receiving
-		protected internal String _sendfile = "";
-		protected internal String _localfile = "";
+		protected internal String g = "";
+		protected internal String h = "";
 		
 		protected internal int _localfilemode = 0;
 		
 		// streams to use
-		protected internal nsoftware.core.j2cs.ipe81c _localstream = null;
+		protected internal nsoftware.core.j2cs.ipe81c j = null;
 		private nsoftware.core.j2cs.ipe81m _localfilestream = null;
 		
 		protected internal String _domain = ipe81cg.d;
-		internal Int64 _bytestransferred = 0;
+		internal Int64 pu = 0;
 		
-		protected internal ipe81jn[] _slots = new ipe81jn[]{new ipe81jn(), new ipe81jn()};
+		protected internal ipe81jn[] o = new ipe81jn[]{new ipe81jn(), new ipe81jn()};
 		
 		private nsoftware.Sys.Internal.Private.ipe81e _ntlmgenerator = null;
 		
-		internal int _timeoutreference = 0;
+		internal int q = 0;
 		#endregion
 		
-		internal LineProtocolClient(Object owner, Socket socket, Object context):base(owner, socket, context)
+		internal ipe81c8(Object owner, Socket socket, Object context):base(owner, socket, context)
 		{
          dv(60);
          x(true);
@@ -97,7 +99,7 @@ namespace nsoftware.core
 			
 			if (oa == 0)
 			{
-				oa = bo() == _timeoutreference ? 2 : 1;
+				oa = bo() == q ? 2 : 1;
 			}
 		}
 		#endregion
@@ -114,28 +116,28 @@ namespace nsoftware.core
 		}
 		public String getOption()
 		{
-			return ((object) _optionlinebuffer != null?_optionlinebuffer:"");
+			return ((object) ps != null?ps:"");
 		}
 		public String getLocalFile()
 		{
-          return _localfile;
+          return h;
 		}
 		public void  setLocalFile(String value)
 		{
-			_localfile = ipe81bl.g(value);
-			if (_localfile.Length != 0)
+			h = ipe81bl.g(value);
+			if (h.Length != 0)
 			{
-				_localstream = null;
+				j = null;
 			}
 		}
 		
 		public void  setLocalStreamDirect(nsoftware.core.j2cs.ipe81c stream)
 		{
-			_localstream = stream;
+			j = stream;
 		}
 		public void  setRemoteStreamDirect(nsoftware.core.j2cs.ipe81c stream)
 		{
-			_sendstream = stream;
+			pt = stream;
 		}
 		#endregion
 		
@@ -260,30 +262,30 @@ namespace nsoftware.core
 		
 		protected internal bool _localtargetavailable()
 		{
-			return ((_localstream != null) || (_localfile.Length != 0));
+			return ((j != null) || (h.Length != 0));
 		}
 		
 		protected internal Int64 _totalsendsize()
 		{
-			if ((_sendstream == null) && (((object) _sendfile == null)  || _sendfile.Length == 0))
+			if ((pt == null) && (((object) g == null)  || g.Length == 0))
 				return 0;
 			
-			if (_sendstream != null)
+			if (pt != null)
 			{
 				try
 				{
 					try
 					{
-						if (_sendstream.li != null)
+						if (pt.li != null)
 						{
-							return (_sendstream.li.Length) - (_sendstream.li.Position);
+							return (pt.li.Length) - (pt.li.Position);
 						}
 					}
 					catch (System.IO.IOException)
 					{
 					}
 					
-					return _sendstream.fh();
+					return pt.fh();
 				}
 				catch (Exception)
 				{
@@ -291,7 +293,7 @@ namespace nsoftware.core
 				}
 			}
 			
-			nsoftware.core.j2cs.ipe81p file = new nsoftware.core.j2cs.ipe81p(_sendfile);
+			nsoftware.core.j2cs.ipe81p file = new nsoftware.core.j2cs.ipe81p(g);
 			if (file.j())
 			{
 				return file.c();
@@ -306,18 +308,18 @@ namespace nsoftware.core
 			{
 				if (offset == 0)
 				{
-					if (System.IO.File.Exists(_localfile))
-						System.IO.File.Delete(_localfile);
+					if (System.IO.File.Exists(h))
+						System.IO.File.Delete(h);
 				}
 				
-				_localfilestream = new nsoftware.core.j2cs.ipe81m(_localfile, "w");
+				_localfilestream = new nsoftware.core.j2cs.ipe81m(h, "w");
 				_localfilestream.a(offset);
 				if (offset > 0)
 					_localfilestream.b(offset);
 			}
 			catch (System.IO.IOException)
 			{
-				ipe81dd error = new ipe81dd(304, "Cannot open/write file \"" + _localfile + "\".");
+				ipe81dd error = new ipe81dd(304, "Cannot open/write file \"" + h + "\".");
 				switch (_localfilemode)
 				{
 					case 0:
@@ -336,15 +338,15 @@ namespace nsoftware.core
 		
 		protected internal void  _addrecvbytes(byte[] data, int offset, int count, byte[] trailer)
 		{
-			if (_localstream != null)
+			if (j != null)
 			{
 				try
 				{
-					_localstream.d1(data, offset, count);
+					j.d1(data, offset, count);
 					
 					if (trailer.Length > 0)
 					{
-						_localstream.d0(trailer);
+						j.d0(trailer);
 					}
 				}
 				catch (System.IO.IOException)
@@ -367,7 +369,7 @@ namespace nsoftware.core
 				catch (System.IO.IOException)
 				{
 					_closelocalstreamifnecessary();
-					throw new ipe81dd(304, "Cannot write file \"" + _localfile + "\".");
+					throw new ipe81dd(304, "Cannot write file \"" + h + "\".");
 				}
 			}
 		}
@@ -375,11 +377,11 @@ namespace nsoftware.core
 		protected internal void  _closelocalstreamifnecessary()
 		{
 			
-			if ((_localstream != null) && df())
+			if ((j != null) && df())
 			{
 				try
 				{
-					_localstream.d3();
+					j.d3();
 				}
 				catch (System.IO.IOException)
 				{
@@ -405,10 +407,10 @@ namespace nsoftware.core
 		
 		protected internal void  _uploadstreamtofile(String path, int mode, int filemode, bool append, nsoftware.core.j2cs.ipe81c target)
 		{
-			if (_sendstream == null)
+			if (pt == null)
 				_uploadfiletofile(path, mode, filemode, append, target);
 			else
-				_uploadstreamtofile(_sendstream, mode, filemode, append, target);
+				_uploadstreamtofile(pt, mode, filemode, append, target);
 		}
 		
 		protected internal void  _uploadfiletofile(String path, int mode, int filemode, bool append, nsoftware.core.j2cs.ipe81c target)
@@ -430,7 +432,7 @@ namespace nsoftware.core
 				}
 				catch (System.IO.IOException)
 				{
-					throw new ipe81dd(303, "Cannot open file \"" + _localfile + "\".");
+					throw new ipe81dd(303, "Cannot open file \"" + h + "\".");
 				}
 			}
 			finally
@@ -453,7 +455,7 @@ namespace nsoftware.core
 			}
 			finally
 			{
-				if (_sendstream == null || df())
+				if (pt == null || df())
 				{
 					try
 					{
@@ -512,7 +514,7 @@ namespace nsoftware.core
 			if (lineend != - 1)
 			{
 				byte[] contents = _inbuffer.d();
-				_optionlinebuffer = _decodeline(contents, 0, lineend);
+				ps = _decodeline(contents, 0, lineend);
 				
 				_inbuffer.a(0, lineend + terminatorlength);
 				
@@ -525,14 +527,14 @@ namespace nsoftware.core
 		internal virtual void  _readresponse()
 		{
 			d8();
-			_optionlinebuffer = null;
+			ps = null;
 			
 			if (_inbuffer.a() <= 0 || !_readFullLine())
 			{
 				r(true);
 				ds(0);
 				
-				while ((object) _optionlinebuffer == null)
+				while ((object) ps == null)
 				{
 					if (!bf())
 					{
@@ -553,7 +555,7 @@ namespace nsoftware.core
       {
          if (_inbuffer.a() == 0 && complete)
          {
-            _optionlinebuffer = _decodeline(data, 0, data.Length);
+            ps = _decodeline(data, 0, data.Length);
          }
          else
          {
@@ -577,8 +579,8 @@ namespace nsoftware.core
 		{
 			if (((ipe81cg)this).u == null)
 			{
-				_bytestransferred += count;
-				fireTransfer(0, _bytestransferred, data);
+				pu += count;
+				e6(0, pu, data);
 			}
 		}
 		
@@ -586,29 +588,66 @@ namespace nsoftware.core
 		{
 		}
 		
-		public virtual void  fireTrail(int direction, String text)
+		public virtual void  e9(int direction, String text)
 		{
 		}
 		
-		public virtual void  fireStartTransfer(int direction)
+		public virtual void  e5(int direction)
 		{
 		}
 		
 		public virtual void  fireTransfer(int direction, long bytestransferred, byte[] data, int offset, int count)
 		{
-			fireTransfer(direction, bytestransferred, ipe81bl.h(data, offset, count));
+			e6(direction, bytestransferred, ipe81bl.h(data, offset, count));
 		}
 		
-		public virtual void  fireTransfer(int direction, long bytestransferred, byte[] data)
+		public virtual void  e6(int direction, long bytestransferred, byte[] data)
 		{
 		}
 		
-		public virtual void  fireEndTransfer(int direction)
+		public virtual void  e7(int direction)
 		{
 		}
 
-		protected internal static byte[] _spacebytes = ipe81bl.d(" ");
-		protected internal static byte[] _dashbytes = ipe81bl.d("-");
+		// The authentication mechanism of the protocol (POP3: 0 USER/PASS, 1 CRAM-MD5, 2 APOP, 3 NTLM;
+		// SMTP: 0 LOGIN, 1 CRAM-MD5, 2 NTLM).
+		protected internal int m = 0;
+
+		public int ck()
+		{
+			return m;
+		}
+
+		public void n(int value)
+		{
+			m = value;
+		}
+
+		// The members under the names the protocol clients call.
+		internal void c(String command, String parameters, String trailer) { _done(command, parameters, trailer); }
+		internal void f(String command, String trailer) { _respond(command, trailer); }
+		internal void cp() { _readresponse(); }
+		internal void co() { _disconnect(); }
+		internal void bc(String text) { _checkaddcrlf(text); }
+		internal void c(byte[] data) { _checkaddbytes(data); }
+		public String cn() { return getOption(); }
+		public void am(String value) { setLocalFile(value); }
+		public String cl() { return getLocalFile(); }
+		public void e(nsoftware.core.j2cs.ipe81c stream) { setLocalStreamDirect(stream); }
+		public void f(nsoftware.core.j2cs.ipe81c stream) { setRemoteStreamDirect(stream); }
+		internal static String a(String text) { return _getprettyparams(text); }
+		internal byte[] a(byte[] challenge, String username, String password) { return _doCRAMMD5Response(challenge, username, password); }
+		internal String a(String scheme, String username, String password, String hostname, String challenge) { return _computeNTLMEncoding(ipe81cg.d, hostname, username, password, challenge); }
+		internal void b(long offset) { _openfilecontent(offset); }
+		internal void a(byte[] data, byte[] trailer) { _addreceivebytes(data, trailer); }
+		internal void cq() { _closelocalstreamifnecessary(); }
+		internal void a(String text, nsoftware.core.j2cs.ipe81c target) { _addcrlf(text, target); }
+		internal void a(byte[] data, int mode, nsoftware.core.j2cs.ipe81c target) { _addbytes(data, mode, target); }
+		internal void b(String path, int mode, int filemode, bool append, nsoftware.core.j2cs.ipe81c target) { _uploadstreamtofile(path, mode, filemode, append, target); }
+		internal long cm() { return _totalsendsize(); }
+
+		protected internal static byte[] pp = ipe81bl.d(" ");
+		protected internal static byte[] pq = ipe81bl.d("-");
 		
 		internal static String[] CommandStates = new String[]{"CLIENT", "SERVER", "INFO"};
 		#endregion
