@@ -10,10 +10,10 @@ namespace nsoftware.SynoVel {
 	/// Hidden from COM; backs the About property's designer editor.
 	/// </summary>
 	[ComVisible(false)]
-	public class AboutFtpsTypeEditor: AboutTypeEditorBase {
+	public class AboutFtpsTypeEditor: ipe81dr {
 		public override Object EditValue(ITypeDescriptorContext context, IServiceProvider provider, Object value) {
 			// Shows the About box for product code 17, matching the Ftps license code.
-			return ShowAbout(17, context, provider, value);        
+			return a(17, context, provider, value);        
 		}
 	}
 

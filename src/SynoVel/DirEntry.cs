@@ -6,6 +6,64 @@ using System.Collections.Generic;
 namespace nsoftware.SynoVel
 {
 	/// <summary>
+	/// One entry of a directory listing: the line as the server listed it, and the file name,
+	/// size, time and directory flag read from it.
+	/// </summary>
+	[System.ComponentModel.TypeConverter(typeof(System.ComponentModel.ExpandableObjectConverter))]
+	public class DirEntry : ICloneable
+	{
+		private ipe81i9 obj = null;
+
+		/// <summary>
+		/// Shares the given record, so list wrappers read the engine's own entries.
+		/// </summary>
+		internal DirEntry(ipe81i9 obj)
+		{
+			this.obj = obj;
+		}
+
+		internal ipe81i9 Unwrap()
+		{
+			return obj;
+		}
+
+		/// <summary>The entry as the server listed it.</summary>
+		public string Entry
+		{
+			get { return obj.a(); }
+		}
+
+		/// <summary>The name of the file or directory.</summary>
+		public string FileName
+		{
+			get { return obj.d(); }
+		}
+
+		/// <summary>The size of the file in bytes.</summary>
+		public long FileSize
+		{
+			get { return obj.e(); }
+		}
+
+		/// <summary>The time of the file as listed.</summary>
+		public string FileTime
+		{
+			get { return obj.f(); }
+		}
+
+		/// <summary>Whether the entry is a directory.</summary>
+		public bool IsDir
+		{
+			get { return obj.b(); }
+		}
+
+		public object Clone()
+		{
+			return new DirEntry((ipe81i9)obj.Clone());
+		}
+	}
+
+	/// <summary>
 	/// Wraps a live internal list without copying it, so every change made through this list also
 	/// changes the record that owns the list. Items are stored unwrapped and given a new wrapper on
 	/// each read.
@@ -71,7 +129,7 @@ namespace nsoftware.SynoVel
 
 		public IEnumerator<DirEntry> GetEnumerator ()
 		{
-			return new DirEntryEnumerator(m_List.GetEnumerator(), new Wrapper(Wrap));
+			return new DirEntryEnumerator(m_List.GetEnumerator(), new WrapCallback(Wrap));
 		}
 
 		// System.Collections.IList
@@ -129,13 +187,13 @@ namespace nsoftware.SynoVel
 			// Values that are already wrappers are passed through, so a list that holds a mix of
 			// wrapped and internal items still reads back as wrappers.
 			if (o is DirEntry) return o;
-			return new DirEntry((DirEntryInternal)o);
+			return new DirEntry((ipe81i9)o);
 		}
 
 		private static Object Unwrap(Object o)
 		{
 			// A value of any other type fails the cast and throws InvalidCastException.
-			if (o is DirEntryInternal) return o;
+			if (o is ipe81i9) return o;
 			return ((DirEntry)o).Unwrap();
 		}
 
@@ -231,14 +289,14 @@ namespace nsoftware.SynoVel
 
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
 		{
-			return new EnumeratorHelper(m_List.GetEnumerator(), Wrap);
+			return new ipe81jc(m_List.GetEnumerator(), new WrapCallback(Wrap));
 		}
 
 		// System.ICloneable
 
 		public Object Clone()
 		{
-			nsoftware.core.j2cs.ArrayList copy = new nsoftware.core.j2cs.ArrayList();
+			nsoftware.core.j2cs.ipe81g copy = new nsoftware.core.j2cs.ipe81g();
 			for(int i = 0; i < Count; i++)
 			{
 				copy.Add(this[i].Clone());
@@ -253,11 +311,11 @@ namespace nsoftware.SynoVel
 	/// </summary>
 	public class DirEntryEnumerator : IEnumerator<DirEntry>
 	{
-		private Wrapper Wrap;
+		private WrapCallback Wrap;
 
 		private IEnumerator m_Enumerator = null;
 
-		internal DirEntryEnumerator(IEnumerator enumerator, Wrapper wrap)
+		internal DirEntryEnumerator(IEnumerator enumerator, WrapCallback wrap)
 		{
 			this.m_Enumerator = enumerator;
 			this.Wrap = wrap;

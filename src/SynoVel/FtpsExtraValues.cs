@@ -24,7 +24,7 @@ namespace nsoftware.SynoVel {
 					if (text != null) {
 						// The key is passed as a null-terminated byte string in the default
 						// encoding.
-						olicense = new ComponentLicense(System.Text.Encoding.Default.GetBytes(text + "\0"));
+						olicense = new ipe81jx(System.Text.Encoding.Default.GetBytes(text + "\0"));
 						// The cast throws if instance is not an Ftps, so this provider only suits
 						// that type.
 						Ftps control = (Ftps) instance;
@@ -36,7 +36,7 @@ namespace nsoftware.SynoVel {
 				if (olicense == null) {
 					text = null;
 					try {
-						text = LicenseData.GetRuntimeLicense(17, type, ref ak);
+						text = ipe81hr.a(17, type, ref ak);
 					} catch (Exception) {
 						//eat it
 					}
@@ -48,7 +48,7 @@ namespace nsoftware.SynoVel {
 
 				// Without a saved runtime key this always returns an empty license and never
 				// denies.
-				return new ComponentLicense(null);
+				return new ipe81jx(null);
 			}
 
 			// A null context gives no license.

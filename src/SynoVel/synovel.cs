@@ -2,60 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using nsoftware.core;
-namespace nsoftware.SynoVel 
-{
-	#region FtpsSSLStartModes
-
-	/// <summary>
-	/// Determines how the component starts the SSL negotiation.
-	/// </summary>
-	public enum FtpsSSLStartModes {
-
-		/// <summary>
-		/// The component will try the available StartModes in order (sslExplicit, sslImplicit) until SSL negotiation succeeds.
-		///</summary>
-		sslAutomatic = 0,
-	
-		/// <summary>
-		/// SSL negotiation is started automatically, when the connection is established.
-		///</summary>
-		sslImplicit = 1,
-	
-		/// <summary>
-		/// Explicit requests to start the SSL process will be expected. The component will send the server the AUTH command to initiate the session; the server must be configured to recognize this command in order for the session to proceed.
-		///</summary>
-		sslExplicit = 2
-
-	}
-
-	#endregion
-
-	#region FtpsTransferModes
-
-	/// <summary>
-	/// The transfer mode (ASCII or Binary).  If the value is 0 (default), the initial server mode will be used.
-	/// </summary>
-	public enum FtpsTransferModes {
-
-			/// <summary>
-		///The server's current transfer mode will be used.
-		/// </summary>
-		tmDefault = 0,
-		
-			/// <summary>
-		///In this mode, data are interpreted as lines of text.
-		/// </summary>
-		tmAscii = 1,
-		
-			/// <summary>
-		///In this mode, data are interpreted as binary data.
-		/// </summary>
-		tmBinary = 2
-
-	}
-
-	#endregion
-}
 namespace nsoftware.SynoVel {
 	#region Ftps Class
 

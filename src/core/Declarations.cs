@@ -464,8 +464,6 @@ namespace nsoftware.core {
 		void Write(byte[] A_0, int A_1, int A_2);
 	}
 
-	internal delegate object WrapCallback(object A_0);
-
 	internal interface ISecureContainer : IContentDigestSource
 	{
 		ipe81hs GetFirst();

@@ -46,12 +46,12 @@ namespace nsoftware.core {
       return ((IPEndPoint)socket.RemoteEndPoint).Address.ToString();
     }
 
-    public static int c(Socket socket) {
-      return ((IPEndPoint)socket.LocalEndPoint).Port;
+    public static string c(Socket socket) {
+      return ((IPEndPoint)socket.LocalEndPoint).Address.ToString();
     }
 
-    public static string d(Socket socket) {
-      return ((IPEndPoint)socket.LocalEndPoint).Address.ToString();
+    public static int d(Socket socket) {
+      return ((IPEndPoint)socket.LocalEndPoint).Port;
     }
 
     public static string a() {
