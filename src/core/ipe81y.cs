@@ -19,8 +19,10 @@ namespace nsoftware.core {
 
     // HF12FireFromMasterThread: events of a connection are fired on the thread that waits for it.
     private bool fireFromMasterThread = false;
-    // Whether waits inside a TLS session go through this engine (m), so its events fire meanwhile.
-    private bool waitThroughEngine = false;
+    // Whether an operation makes its thread the event thread (lf): the line-protocol clients do, so
+    // their events fire on the caller's thread; the others fire them where they happen. With it,
+    // waits inside a TLS session go through this engine (m), so its events fire meanwhile.
+    private bool masterThread = false;
 
     public ipe81y() : base(null) {
     }
@@ -39,7 +41,7 @@ namespace nsoftware.core {
     // Starts an operation on the calling thread.
     internal void bd() {
       e = Now();
-      j = lf == null;
+      j = lf == null && masterThread;
       if (j) {
         lf = Thread.CurrentThread;
       }
@@ -55,8 +57,8 @@ namespace nsoftware.core {
 
     // Waits up to the given time for a signal on the sync root.
     internal virtual void ds(int milliseconds) {
-      if (Monitor.IsEntered(x)) {
-        Monitor.Wait(x, milliseconds);
+      if (Monitor.IsEntered(base.x)) {
+        Monitor.Wait(base.x, milliseconds);
       }
       else if (milliseconds > 0) {
         Thread.Sleep(milliseconds);
@@ -87,8 +89,8 @@ namespace nsoftware.core {
     // Interrupts the operation in progress.
     internal virtual void d9() {
       ee(new ipe81dd(301, "Interrupted."));
-      if (Monitor.IsEntered(x)) {
-        Monitor.PulseAll(x);
+      if (Monitor.IsEntered(base.x)) {
+        Monitor.PulseAll(base.x);
       }
     }
 
@@ -114,11 +116,11 @@ namespace nsoftware.core {
     }
 
     public void x(bool value) {
-      waitThroughEngine = value;
+      masterThread = value;
     }
 
     internal bool dz() {
-      return waitThroughEngine;
+      return masterThread;
     }
 
     // The connection is up: a timed operation made progress.
@@ -128,7 +130,7 @@ namespace nsoftware.core {
 
     // The connection is down: threads waiting for it look again.
     internal void dy() {
-      ipe81id.a(x);
+      ipe81id.a(base.x);
     }
 
     public void m(int milliseconds) {
