@@ -37,7 +37,7 @@ namespace nsoftware.core
     private int readLimit = 0;
     private int lastTerminator = -1;
     private bool acceptData = true;
-    private bool linger = true;
+    private bool linger = false;
     private bool noDelay = false;
     private bool keepAlive = false;
     private bool blocking = true;
@@ -510,6 +510,7 @@ namespace nsoftware.core
         if (value.Length == 0)
         {
           um.Dispose();
+          um = null;
         }
       }
     }
@@ -582,17 +583,19 @@ namespace nsoftware.core
         localAddress = useIPv6 ? IPAddress.IPv6Any : IPAddress.Any;
       }
 
-      // An accepted or supplied socket is used as it is. Options are applied only to sockets
-      // created here.
+      // An accepted or supplied socket is used as it is, once. Options are applied only to
+      // sockets created here.
       if (pendingSocket is ipe81eg)
       {
         socket = (ipe81eg)pendingSocket;
+        pendingSocket = null;
       }
       else
       {
         if (pendingSocket != null)
         {
           socket = new ipe81eg(pendingSocket);
+          pendingSocket = null;
         }
         else
         {
@@ -1094,7 +1097,7 @@ namespace nsoftware.core
           {
             if (redirectPending)
             {
-              receiveTarget.a(buffer, readPos, received);
+              receiveTarget.a(buffer, writePos, received);
               receiveTarget = null;
               redirectPending = false;
               return;

@@ -244,7 +244,7 @@ using System.Web;
         {
             if (setting.a("BlockConnectOnPASV") || setting.a("ConnectDIFirst"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return ipe81cg.d + GetBlockConnectOnPasv();
                 }
@@ -255,7 +255,7 @@ using System.Web;
             }
             else if (setting.a("FTPProxyUser"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return proxyUser;
                 }
@@ -266,7 +266,7 @@ using System.Web;
             }
             else if (setting.a("PortRange"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return ipe81cg.d + dataChannel.f();
                 }
@@ -277,7 +277,7 @@ using System.Web;
             }
             else if (setting.a("UseRemoteHostAddressForPassive"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return ipe81cg.d + useRemoteHostAddressForPassive;
                 }
@@ -288,7 +288,7 @@ using System.Web;
             }
             else if (setting.a("ActiveModePORTAddress"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return ipe81cg.d + activeModePortAddress;
                 }
@@ -299,7 +299,7 @@ using System.Web;
             }
             else if (setting.a("MaxDirEntries"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return ipe81cg.d + maxDirEntries;
                 }
@@ -310,7 +310,7 @@ using System.Web;
             }
             else if (setting.a("UseClearChannel") || setting.a("UseClearCommandChannel"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return ipe81cg.d + l();
                 }
@@ -321,7 +321,7 @@ using System.Web;
             }
             else if (setting.a("UseClearDataChannel"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return ipe81cg.d + aq();
                 }
@@ -332,7 +332,7 @@ using System.Web;
             }
             else if (setting.a("IgnorableErrors"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return ignorableErrors;
                 }
@@ -343,7 +343,7 @@ using System.Web;
             }
             else if (setting.a(""))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return ipe81cg.d + j();
                 }
@@ -354,7 +354,7 @@ using System.Web;
             }
             else if (setting.a("ReuseSSLSessionInDI"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return ipe81cg.d + h();
                 }
@@ -365,7 +365,7 @@ using System.Web;
             }
             else if (setting.a("UseProtWhenImplicit"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return ipe81cg.d + useProtWhenImplicit;
                 }
@@ -376,7 +376,7 @@ using System.Web;
             }
             else if (setting.a("UseEPSV"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return ipe81cg.d + useEpsv;
                 }
@@ -387,7 +387,7 @@ using System.Web;
             }
             else if (setting.a("SingleLineCommandResponse"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return ipe81cg.d + singleLineCommandResponse;
                 }
@@ -398,7 +398,7 @@ using System.Web;
             }
             else if (setting.a("DirEntryFormat"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return dirEntryFormat != null ? dirEntryFormat.b : ipe81cg.d;
                 }
@@ -409,7 +409,7 @@ using System.Web;
             }
             else if (setting.a("SynchronizeDIEvents"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return ipe81cg.d + synchronizeEvents;
                 }
@@ -420,7 +420,7 @@ using System.Web;
             }
             else if (setting.a("CalculatePercentDone"))
             {
-                if (!setting.c())
+                if (setting.c())
                 {
                     return "" + calculatePercentDone;
                 }
