@@ -819,7 +819,7 @@ using System.Web;
                 dataChannel.cv(cu());
             }
 
-            dataChannel.t(passive);
+            dataChannel.t(true);
             dataChannel.m(h());
             dataChannel.u(v());
             if (passive)

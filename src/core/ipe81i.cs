@@ -61,8 +61,10 @@ namespace nsoftware.core {
       return subject;
     }
 
-    // The DER encoding of the certificate.
+    // The DER encoding of the certificate. The blob "*" stands for any certificate (as
+    // SSLAcceptServerCert takes it) and is returned as it is.
     public byte[] c() {
+      if (storeType == PublicKeyBlob && store.Length == 1 && store[0] == (byte)'*') return store;
       Load();
       return certificate.GetEncoded();
     }

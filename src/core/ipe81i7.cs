@@ -50,9 +50,10 @@ namespace nsoftware.core
     }
 
 
-    // Notify the listener about the error
+    // Record the error and notify the listener about it
     public override void ee(System.Exception e)
     {
+      base.ee(e);
       mylistener.ee(e);
     }
 

@@ -50,14 +50,17 @@ namespace SynoVel.Tests
                 conf = "ModulePath /usr/lib/proftpd\nLoadModule mod_tls.c\n" + conf + tlsConf +
                     "<VirtualHost 127.0.0.1>\nPort " + ImplicitPort + "\n" + tlsConf.Replace("NoSessionReuseRequired", "NoSessionReuseRequired UseImplicitSSL") +
                     "AuthOrder mod_auth_file.c\nAuthUserFile " + dir.File("passwd") + "\nAuthGroupFile " + dir.File("group") +
-                    "\nRequireValidShell off\nDefaultRoot ~\nAllowOverwrite on\nUmask 022\n</VirtualHost>\n";
+                    "\nRequireValidShell off\nDefaultRoot ~\nAllowOverwrite on\nAllowStoreRestart on\nAllowRetrieveRestart on\nUmask 022\n</VirtualHost>\n";
             }
             File.WriteAllText(dir.File("proftpd.conf"), conf);
             process = Process.Start(new ProcessStartInfo("proftpd", "-n -q -c " + dir.File("proftpd.conf")) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
-            for (int tries = 0; ; tries++)
+            foreach (int port in tls ? new[] { Port, ImplicitPort } : new[] { Port })
             {
-                try { using (var probe = new TcpClient("127.0.0.1", Port)) break; }
-                catch (SocketException) when (tries < 100 && !process.HasExited) { Thread.Sleep(50); }
+                for (int tries = 0; ; tries++)
+                {
+                    try { using (var probe = new TcpClient("127.0.0.1", port)) break; }
+                    catch (SocketException) when (tries < 100 && !process.HasExited) { Thread.Sleep(50); }
+                }
             }
         }
 
