@@ -10,7 +10,7 @@ namespace SynoVel.Tests
     // Debian's proftpd on 127.0.0.1 for the Ftps tests: user "tester" (password "secret") with a
     // temporary root, plain FTP; with tls, mod_tls on a certificate made for the run (explicit AUTH
     // TLS on Port, implicit TLS on ImplicitPort).
-    sealed class FtpServer : IDisposable
+    public sealed class FtpServer : IDisposable
     {
         public const string User = "tester", Password = "secret";
         // SHA-512 crypt of Password.
