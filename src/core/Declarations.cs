@@ -89,13 +89,6 @@ namespace nsoftware.core {
 		ipe81hs GetCertificate();
 	}
 
-	internal interface ICryptoObject
-	{
-	    string GetName(); 
-	    void SetName(string A_0);
-		bool Check(nsoftware.core.j2cs.ipe81j A_0, string A_1);
-	}
-
 	[StructLayout(LayoutKind.Sequential)]
 	unsafe internal struct ByteRanges
 	{
@@ -418,26 +411,6 @@ namespace nsoftware.core {
 	    void OnSetCookie(string A_0, string A_1, string A_2, string A_3, string A_4, bool A_5);
 		void OnReply(string A_0, int A_1, string A_2);
 		void OnStartTransfer(int A_0);
-		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
-	}
-
-	internal interface ISecureChannelReceiver
-	{
-	    void OnError(int A_0, string A_1);
-	    void OnSSLStatus(string A_0);
-        void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
-	}
-
-	internal interface IOptionsReceiver
-	{
-		void OnError(int A_0, string A_1);
-		void OnConnected(int A_0, string A_1);
-		void OnStartTransfer(int A_0);
-		void OnDisconnected(int A_0, string A_1);
-		void OnHeader(string A_0, string A_1);
-		void OnSSLStatus(string A_0);
-		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
-		void OnEndTransfer(int A_0);
 		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
 	}
 

@@ -570,7 +570,7 @@ namespace nsoftware.core {
 		/// order.
 		/// </summary>
 		private string buildHeaders() {
-			ipe81j r = new ipe81j();
+			j2cs.ipe81j r = new j2cs.ipe81j();
 
 			for (int i = 0; i < headerNames.a(); i++) {
 				r.a(headerNames.b(i) + ": " + headerValues.b(i) + ipe81cg.g);

@@ -49,7 +49,7 @@ namespace nsoftware.core
         /// </summary>
         public override string ToString()
         {
-            ipe81j builder = new ipe81j();
+            j2cs.ipe81j builder = new j2cs.ipe81j();
             IEnumerator keys = ipe81id.a((IDictionary)table);
             while (keys.MoveNext())
             {

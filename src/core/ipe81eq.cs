@@ -50,6 +50,17 @@ namespace nsoftware.core {
       return -1;
     }
 
+    // Index of the first occurrence of the pattern at or after the offset, or -1.
+    public int b(byte[] pattern, int offset) {
+      if (pattern == null || pattern.Length == 0) return -1;
+      for (int index = Math.Max(0, offset); index <= count - pattern.Length; index++) {
+        int matched = 0;
+        while (matched < pattern.Length && data[index + matched] == pattern[matched]) matched++;
+        if (matched == pattern.Length) return index;
+      }
+      return -1;
+    }
+
     // The bytes from start up to end.
     public byte[] b(int start, int end) {
       byte[] result = new byte[end - start];
@@ -84,6 +95,11 @@ namespace nsoftware.core {
 
     public void c() {
       count = 0;
+    }
+
+    // Keeps the first length bytes.
+    public void c(int length) {
+      if (length >= 0 && length < count) count = length;
     }
 
     // The content; callers read only the first a() bytes.

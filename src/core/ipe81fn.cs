@@ -79,6 +79,17 @@ namespace nsoftware.core {
       else encoded = output;
     }
 
+    // Base64 in lines of 76 characters separated by CRLF, as MIME bodies carry it.
+    internal static byte[] WrappedBase64(byte[] data) {
+      string text = Convert.ToBase64String(data);
+      System.Text.StringBuilder result = new System.Text.StringBuilder(text.Length + text.Length / 38 + 2);
+      for (int index = 0; index < text.Length; index += 76) {
+        if (index > 0) result.Append("\r\n");
+        result.Append(text, index, Math.Min(76, text.Length - index));
+      }
+      return ipe81bl.e(result.ToString());
+    }
+
     // The byte written as two hex digits at the offset.
     public static byte a(byte[] data, int offset) {
       return (byte)(HexValue(data[offset]) * 16 + HexValue(data[offset + 1]));

@@ -51,6 +51,8 @@ namespace nsoftware.core
         protected internal System.Collections.Hashtable al = new Hashtable();
         protected internal object am = null;
         protected internal object an = null;
+        // False signs, encrypts and reads the data alone, without MIME headers.
+        protected internal bool includeHeaders = true;
 
         private ipe81hq.fy ao;
 
@@ -320,7 +322,7 @@ namespace nsoftware.core
             return lastp;
         }
 
-        private void ComputeMics(byte[] A_0)
+        protected internal void ComputeMics(byte[] A_0)
         {
             if (this.aer)
             {
@@ -512,13 +514,187 @@ namespace nsoftware.core
             cm();
         }
 
+        // Verifies the signed message in afd (multipart/signed by the headers, otherwise opaque
+        // signed-data); afd becomes the signed content and the signer's certificate ab() when none
+        // was given.
+        public virtual void cm()
+        {
+            string contentType = ipe81fu.a(p, "Content-Type");
+            byte[] content;
+            if (contentType.ToLower().IndexOf("multipart/signed") != -1)
+            {
+                afi.u();
+                afi.e(ai());
+                afi.a(afd);
+                try
+                {
+                    afi.e();
+                }
+                catch (ipe81dd ex)
+                {
+                    throw new ipe81kx(ex, 447, "Missing data: " + ex.b());
+                }
+                if (afi.h().a() < 2)
+                {
+                    throw new ipe81kx(447, "Missing data: the signature part was not found.");
+                }
+                content = afi.RawPart(0);
+                VerifyDetached(content, a(afi.f(1).t()));
+            }
+            else
+            {
+                content = VerifyOpaque(a(afd));
+            }
+            ComputeMics(content);
+            afd = content;
+            p.Clear();
+            if (includeHeaders)
+            {
+                SplitHeaders();
+            }
+        }
+
+        // CryptoAPI: signs the data with the signing certificate aj, detached when aem is set.
+        protected internal virtual byte[] a(byte[] A_0, byte[] A_1)
+        {
+            unsafe
+            {
+                IntPtr context = aj.l();
+                byte[] hashOid = ipe81bl.d((aey.Length > 0 ? aey : ipe81cb.aj) + "\0");
+                fixed (byte* oid = hashOid, data = A_0)
+                {
+                    SignMessagePara para = default(SignMessagePara);
+                    void* certificates = (void*)context;
+                    para.Size = sizeof(SignMessagePara);
+                    para.EncodingType = 65537;
+                    para.SigningCert = (void*)context;
+                    para.HashAlgorithm.a = oid;
+                    para.CertCount = 1;
+                    para.Certs = &certificates;
+                    byte* dataPtr = data;
+                    int length = A_0.Length;
+                    int size = 0;
+                    if (!ipe81iq.CryptSignMessage(&para, aem, 1, &dataPtr, &length, null, &size))
+                        throw new ipe81dd(nsoftware.Sys.Internal.Private.ipe81c.b(), nsoftware.Sys.Internal.Private.ipe81c.a());
+                    byte[] signature = new byte[size];
+                    fixed (byte* output = signature)
+                    {
+                        if (!ipe81iq.CryptSignMessage(&para, aem, 1, &dataPtr, &length, output, &size))
+                            throw new ipe81dd(nsoftware.Sys.Internal.Private.ipe81c.b(), nsoftware.Sys.Internal.Private.ipe81c.a());
+                    }
+                    return ipe81bl.h(signature, 0, size);
+                }
+            }
+        }
+
+        // CryptoAPI: verifies a detached signature of the content, against the signer certificate
+        // afl when one was given.
+        protected internal virtual void VerifyDetached(byte[] content, byte[] signature)
+        {
+            unsafe
+            {
+                ipe81in* expected = ExpectedSigner();
+                try
+                {
+                    VerifyMessagePara para = VerifyParameters(expected);
+                    ipe81in* signer = null;
+                    fixed (byte* signatureData = signature, data = content)
+                    {
+                        byte* dataPtr = data;
+                        int length = content.Length;
+                        if (!ipe81iq.CryptVerifyDetachedMessageSignature(&para, 0, signatureData, signature.Length, 1, &dataPtr, &length, &signer))
+                            throw SignatureError();
+                    }
+                    TakeSigner(signer);
+                }
+                finally
+                {
+                    if (expected != null) ipe81iq.CertFreeCertificateContext(expected);
+                }
+            }
+        }
+
+        // CryptoAPI: verifies opaque signed-data and returns its content.
+        protected internal virtual byte[] VerifyOpaque(byte[] signedData)
+        {
+            unsafe
+            {
+                ipe81in* expected = ExpectedSigner();
+                try
+                {
+                    VerifyMessagePara para = VerifyParameters(expected);
+                    ipe81in* signer = null;
+                    fixed (byte* data = signedData)
+                    {
+                        int size = 0;
+                        if (!ipe81iq.CryptVerifyMessageSignature(&para, 0, data, signedData.Length, null, &size, null))
+                            throw SignatureError();
+                        byte[] content = new byte[size];
+                        fixed (byte* output = content)
+                        {
+                            if (!ipe81iq.CryptVerifyMessageSignature(&para, 0, data, signedData.Length, output, &size, &signer))
+                                throw SignatureError();
+                        }
+                        TakeSigner(signer);
+                        return ipe81bl.h(content, 0, size);
+                    }
+                }
+                finally
+                {
+                    if (expected != null) ipe81iq.CertFreeCertificateContext(expected);
+                }
+            }
+        }
+
+        private unsafe ipe81in* ExpectedSigner()
+        {
+            if (afl == null) return null;
+            byte[] encoded = afl.c();
+            return (ipe81in*)ipe81iq.CertCreateCertificateContext(65537, encoded, encoded.Length);
+        }
+
+        // The callback GetCertificateCallback returns the expected signer's context; without one
+        // the signer's certificate is taken from the message.
+        private unsafe VerifyMessagePara VerifyParameters(ipe81in* expected)
+        {
+            VerifyMessagePara para = default(VerifyMessagePara);
+            para.Size = sizeof(VerifyMessagePara);
+            para.EncodingType = 65537;
+            para.GetSignerCertificate = expected == null ? IntPtr.Zero : System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(ao);
+            para.GetArgument = expected;
+            return para;
+        }
+
+        private unsafe void TakeSigner(ipe81in* signer)
+        {
+            if (signer == null) return;
+            if (afl == null)
+            {
+                byte[] encoded = new byte[signer->c];
+                System.Runtime.InteropServices.Marshal.Copy((IntPtr)signer->b, encoded, 0, encoded.Length);
+                afl = new ipe81i(encoded);
+            }
+            ipe81iq.CertFreeCertificateContext(signer);
+        }
+
+        private ipe81kx SignatureError()
+        {
+            int code = nsoftware.Sys.Internal.Private.ipe81c.b();
+            string text = nsoftware.Sys.Internal.Private.ipe81c.a();
+            if (code == unchecked((int)0x8009100E))
+                return new ipe81kx(201, text);
+            if (code == unchecked((int)0x80093102))
+                return new ipe81kx(447, text);
+            return new ipe81kx(code, text);
+        }
+
         public virtual void ch(string A_0, string A_1)
         {
             string lastret = "This functionality is not supported with the CAPI configuration option.";
             throw new System.SystemException(lastret);
         }
 
-        private byte[] Encrypt(byte[] A_0)
+        protected internal virtual byte[] Encrypt(byte[] A_0)
         {
             unsafe
             {
@@ -563,7 +739,7 @@ namespace nsoftware.core
 
                 try
                 {
-                    byte[] temp_byte = ipe81bl.d(v);
+                    byte[] temp_byte = ipe81bl.d(v + "\0");
                     fixed (byte* temp_byteArray = temp_byte)
                     {
                         fixed (byte* temp_message = A_0)
@@ -623,7 +799,7 @@ namespace nsoftware.core
             }
         }
 
-        private void Decrypt(byte[] A_0)
+        protected internal virtual void Decrypt(byte[] A_0)
         {
             unsafe
             {
@@ -707,7 +883,7 @@ namespace nsoftware.core
             return pushbackStream.ai();
         }
 
-        unsafe private void CheckSigningCertificate()
+        protected internal virtual unsafe void CheckSigningCertificate()
         {
             if ((void*)aj.l() == (void*)IntPtr.Zero)
             {
@@ -723,7 +899,7 @@ namespace nsoftware.core
             }
         }
 
-        private void SplitHeaders()
+        protected internal void SplitHeaders()
         {
             ipe81eq pushbackStream = new ipe81eq();
             pushbackStream.a(afd);

@@ -386,7 +386,7 @@ namespace nsoftware.core {
             }
 
             // build all of the headers.
-            ipe81j o = new nsoftware.core.j2cs.ipe81j();
+            j2cs.ipe81j o = new nsoftware.core.j2cs.ipe81j();
 
             // Add To.
             String item = this.l();
@@ -970,7 +970,7 @@ namespace nsoftware.core {
         }
 
         private string getRecipients(int type) {
-            ipe81j t = new nsoftware.core.j2cs.ipe81j();
+            j2cs.ipe81j t = new nsoftware.core.j2cs.ipe81j();
 
             // collect recipients of the given type into one comma separated list.
             for (int i = 0; i < this.recipients.a(); i++) {

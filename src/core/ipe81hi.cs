@@ -1498,7 +1498,7 @@ using System.Web;
                         isDir = ipe81bl.c(sizeOrDir, "<DIR>");
                         if (!isDir)
                         {
-                            ipe81j digits = new ipe81j();
+                            j2cs.ipe81j digits = new j2cs.ipe81j();
                             for (int index = 0, length = sizeOrDir.Length; index < length; index++)
                             {
                                 current = sizeOrDir[index];

@@ -24,6 +24,7 @@ namespace nsoftware.core {
     private bool loaded = false;
     private Org.BouncyCastle.X509.X509Certificate certificate = null;
     private AsymmetricKeyParameter privateKey = null;
+    private IntPtr context = IntPtr.Zero;
 
     // A public certificate file (DER or PEM).
     public ipe81i(string path) : this(PublicKeyFile, path, "", "*") {
@@ -71,6 +72,31 @@ namespace nsoftware.core {
     public bool i() {
       Load();
       return privateKey != null;
+    }
+
+    // The CryptoAPI context of the certificate in its store, which carries the private key;
+    // zero when the store cannot be opened through CryptoAPI or does not hold the certificate.
+    public unsafe IntPtr l() {
+      if (context != IntPtr.Zero) return context;
+      ipe81c6 opened = new ipe81c6(storeType, store, password, this);
+      if (opened.j() == IntPtr.Zero) return IntPtr.Zero;
+      try {
+        byte[] wanted = c();
+        ipe81in* item = null;
+        while ((item = ipe81iq.CertEnumCertificatesInStore(opened.j(), item)) != null) {
+          byte[] encoded = new byte[item->c];
+          System.Runtime.InteropServices.Marshal.Copy((IntPtr)item->b, encoded, 0, encoded.Length);
+          if (ipe81bl.b(encoded, wanted)) {
+            context = (IntPtr)ipe81iq.CertDuplicateCertificateContext(item);
+            ipe81iq.CertFreeCertificateContext(item);
+            break;
+          }
+        }
+      }
+      finally {
+        opened.h();
+      }
+      return context;
     }
 
     internal Org.BouncyCastle.X509.X509Certificate BcCertificate() {

@@ -5,13 +5,14 @@ using System.Runtime.InteropServices;
 namespace nsoftware.Sys.Internal.Private
 {
 	/// <summary>
-	/// Native helpers: the last Win32 error code and its text, and a raw memory copy.
+	/// Native helpers: the last Win32 error code and its text (GetLastError and FormatMessage of the
+	/// kernel32 stand-in in stubs/secur32), and a raw memory copy.
 	/// </summary>
 	internal static class ipe81c
 	{
-		internal static int b() { return Marshal.GetLastWin32Error(); }
+		internal static int b() { return Secur32Stub.Kernel32.GetLastError(); }
 
-		internal static string a() { return new Win32Exception(b()).Message; }
+		internal static string a() { return Secur32Stub.Kernel32.FormatMessage(b()); }
 
 		internal static unsafe void a(byte* destination, byte* source, int length)
 		{
