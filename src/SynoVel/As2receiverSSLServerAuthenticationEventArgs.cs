@@ -12,7 +12,7 @@ namespace nsoftware.SynoVel {
 		/// <summary>
 		/// Converted from CertEncodedB on every read.
 		/// </summary>
-		public String CertEncoded {	get { return ipe81i.ByteArrayToString(CertEncodedB); }}
+		public String CertEncoded {	get { return ipe81i.a(CertEncodedB); }}
 
 		public String CertSubject {	get { return _CertSubject; }}
 		internal String _CertSubject = null;
