@@ -4,7 +4,7 @@ namespace nsoftware.SynoVel{
 	public class AboutAs1senderTypeEditor : nsoftware.core.ipe81dr {
 		public override System.Object EditValue(System.ComponentModel.ITypeDescriptorContext context, System.IServiceProvider provider, System.Object value) {
 			// Uses the same type ID, 95, as the sender's licence provider.
-			return EditIPWorksValue(95, context, provider, value);
+			return a(95, context, provider, value);
 		}
 	}
 }

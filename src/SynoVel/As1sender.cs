@@ -70,9 +70,9 @@ namespace nsoftware.SynoVel {
       catch(ipe81dd ex) {
       }
 
-      // When ipe81cg.b() is false, no runtime key is needed and later calls skip the key
+      // When ipe81cg.b() is true, no runtime key is needed and later calls skip the key
       // registration.
-      if (!ipe81cg.b()) {
+      if (ipe81cg.b()) {
         rtk_pass = true;
       }
       else if (rtk != null) {

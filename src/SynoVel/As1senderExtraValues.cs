@@ -28,7 +28,7 @@ namespace nsoftware.SynoVel{
 					String snkey = null;
 					try{
 						// Lookup failures are swallowed, and a null-key licence is still returned.
-						snkey = ipe81hr.GetStandardLicenseKey(RuntimeLicenseTypeID, type, ref keyStatus);
+						snkey = ipe81hr.a(RuntimeLicenseTypeID, type, ref keyStatus);
 					}catch (Exception) {}
 					{if(snkey != null) {
 						context.SetSavedLicenseKey(type, snkey);

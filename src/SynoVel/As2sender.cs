@@ -379,7 +379,7 @@ namespace nsoftware.SynoVel {
       // passed; a supplied runtime key is registered and marked as passed; a web context at run
       // time validates under a temporary license context; otherwise the standard LicenseManager
       // validation runs and its result is kept in lob for disposal.
-      if (!nsoftware.core.ipe81cg.b()) {
+      if (nsoftware.core.ipe81cg.b()) {
         rtk_pass = true;
       } else if (rtk != null) {
         this.rtk = rtk;

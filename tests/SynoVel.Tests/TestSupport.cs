@@ -26,3 +26,13 @@ namespace SynoVel.Tests
         public void Dispose() { try { Directory.Delete(Path, true); } catch (IOException) { } }
     }
 }
+
+namespace SynoVel.Tests
+{
+    static class TestFiles
+    {
+        public static string Data(string name) { return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", name); }
+
+        public static string Cert(string name) { return Data(System.IO.Path.Combine("certs", name)); }
+    }
+}
