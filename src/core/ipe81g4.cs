@@ -486,7 +486,7 @@ namespace nsoftware.core
                     p.Add(new ipe81jy("Content-Transfer-Encoding", "base64"));
                 p.Add(new ipe81jy("Content-Disposition", "attachment; filename=\"smime.p7z\""));
             }
-            afd = aen ? ipe81bl.f(compressed) : compressed;
+            afd = aen ? ipe81fn.WrappedBase64(compressed) : compressed;
         }
 
         private void Decompress()

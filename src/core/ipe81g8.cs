@@ -385,7 +385,7 @@ namespace nsoftware.core
             p.Add(new ipe81jy("Content-Disposition", "attachment; filename=\"smime.p7m\""));
 
             if (aen)
-                afd = ipe81bl.f(lastret, 0, lastret.Length);
+                afd = ipe81fn.WrappedBase64(lastret);
             else
                 afd = lastret;
 
@@ -465,7 +465,7 @@ namespace nsoftware.core
                 if (aeo)
                     msg.d(final);
                 else
-                    msg.d(ipe81bl.f(final, 0, final.Length));
+                    msg.d(ipe81fn.WrappedBase64(final));
                 msg.d(ipe81bl.d("\r\n--" + afi.w() + "--\r\n"));
                 afd = msg.e();
                 i(afi.b());
@@ -480,7 +480,7 @@ namespace nsoftware.core
                 p.Add(new ipe81jy("Content-Disposition", "attachment; filename=\"smime.p7m\""));
 
                 if (aen)
-                    afd = ipe81bl.f(final, 0, final.Length);
+                    afd = ipe81fn.WrappedBase64(final);
                 else
                     afd = final;
             }
