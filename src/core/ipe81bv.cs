@@ -97,6 +97,17 @@ namespace nsoftware.core {
       return selected == null ? ipe81cg.d : selected.InnerText;
     }
 
+    // The attributes of the selected element.
+    public nsoftware.core.j2cs.ipe81g av() {
+      nsoftware.core.j2cs.ipe81g attributes = new nsoftware.core.j2cs.ipe81g();
+      if (selected != null) {
+        foreach (XmlAttribute attribute in selected.Attributes) {
+          attributes.a(new ipe81o(attribute.Name, attribute.Value));
+        }
+      }
+      return attributes;
+    }
+
     // The child elements of the selected element.
     public nsoftware.core.j2cs.ipe81g ao() {
       nsoftware.core.j2cs.ipe81g children = new nsoftware.core.j2cs.ipe81g();

@@ -102,7 +102,7 @@ namespace nsoftware.core {
 			grow = (length > 0);
 			if (grow) {
 				temp = new byte[d + length];
-				ipe81o.a(c,0,temp,0,d);
+				j2cs.ipe81o.a(c,0,temp,0,d);
 				c = temp;
 			}
 		}
@@ -116,7 +116,7 @@ namespace nsoftware.core {
 
 		public void a(byte[] data, int start, int length) {
 			b(length);
-			ipe81o.a(data, start, c, e, length);
+			j2cs.ipe81o.a(data, start, c, e, length);
 			e+=length;
 			d+=length;
 		}

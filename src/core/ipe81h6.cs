@@ -523,7 +523,7 @@ namespace nsoftware.core
         /// </summary>
         private String MakeContentId(String partName)
         {
-            String suffix = ipe81bl.b((int)(ipe81o.a() % 100000));
+            String suffix = ipe81bl.b((int)(j2cs.ipe81o.a() % 100000));
             if (useAngleBrackets)
             {
                 return "<" + partName + ".IPWorksRNIF." + suffix + ".cid>";

@@ -714,7 +714,7 @@ catch (ipe81dd) {
         else {
           byte[] original = data;
           data = new byte[length];
-          ipe81o.a(original, 1, data, 0, length);
+          j2cs.ipe81o.a(original, 1, data, 0, length);
         }
         }
         this.atLineStart = eol;

@@ -30,7 +30,7 @@ public ipe81kn(byte[] data) {
    }
    asf=ipe81bl.c(data,start,end);
    b=new byte[data.Length-end-4];
-   ipe81o.a(data,end+4,b,0,b.Length);
+   j2cs.ipe81o.a(data,end+4,b,0,b.Length);
 }
 
 }}
