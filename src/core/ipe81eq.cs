@@ -93,6 +93,15 @@ namespace nsoftware.core {
       return encoding.GetString(data, 0, count);
     }
 
+    // 0 when the data starts with the prefix.
+    public static int b(byte[] data, byte[] prefix) {
+      if (data == null || prefix == null || data.Length < prefix.Length) return -1;
+      for (int index = 0; index < prefix.Length; index++) {
+        if (data[index] != prefix[index]) return data[index] - prefix[index];
+      }
+      return 0;
+    }
+
     public void c() {
       count = 0;
     }

@@ -29,6 +29,12 @@ namespace nsoftware.core.j2cs
             return this;
         }
 
+        /// <summary>Length of the text.</summary>
+        internal int b()
+        {
+            return text.Length;
+        }
+
         internal string a()
         {
             return text.ToString();

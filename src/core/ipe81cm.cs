@@ -1,16 +1,18 @@
 using System;
 
 namespace nsoftware.core {
-	internal class AddressEntry : ipe81a, ICloneable {
-		public AddressEntry() : this("", "", "", 0, ipe81fq.jw) {}
-		public AddressEntry(String displayName, String address, String description, int number) : this(displayName, address, description, number, ipe81fq.jw) {}
+	// A mail recipient: display name, address, description (the RCPT options) and its type (0 To,
+	// 1 Cc, 2 Bcc).
+	internal class ipe81cm : ipe81a, ICloneable {
+		public ipe81cm() : this("", "", "", 0, ipe81fq.jw) {}
+		public ipe81cm(String displayName, String address, String description, int number) : this(displayName, address, description, number, ipe81fq.jw) {}
 		private String displayName = "";
 		private String address = "";
 		private String description = "";
 		private int number = 0;
 		private byte[] data = ipe81fq.jw;
 
-		public AddressEntry(String displayName, String address, String description, int number, byte[] data) {
+		public ipe81cm(String displayName, String address, String description, int number, byte[] data) {
 			this.displayName = displayName;
 			this.address = address;
 			this.description = description;
@@ -18,19 +20,19 @@ namespace nsoftware.core {
 			this.data = data;
 		}
 
-		public String GetAddress() {
+		public String c() {
 			return address;
 		}
 
-		public String GetDescription() {
+		public String d() {
 			return description;
 		}
 
-		public int GetNumber() {
+		public int a() {
 			return number;
 		}
 
-		public String GetFormatted() {
+		public String b() {
 			// An empty display name gives the bare address rather than the quoted-name form.
 			if (displayName.Length > 0)
 				return "\"" + displayName + "\" <" + address + ">";
@@ -39,11 +41,11 @@ namespace nsoftware.core {
 		}
 
 		public override bool Equals(Object obj) {
-			if (obj is AddressEntry) {
-				AddressEntry r = (AddressEntry) obj;
+			if (obj is ipe81cm) {
+				ipe81cm r = (ipe81cm) obj;
 				// Only address and number decide equality; display name, description and data are
 				// ignored.
-				return address.Equals(r.GetAddress()) && number == r.GetNumber();
+				return address.Equals(r.c()) && number == r.a();
 			} else
 				return false;
 		}
