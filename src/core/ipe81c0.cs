@@ -101,17 +101,20 @@ namespace nsoftware.core {
       return data;
     }
 
-    // The file that holds the content; content held in memory is first written to a temporary
-    // file.
+    // The file that holds the content; content held in memory is first written to a file of its
+    // own folder in the temporary folder, under the part's file name when it has one.
     public string r() {
       if (pd) return ov;
       if (spillFile.Length == 0 || !File.Exists(spillFile)) {
         byte[] content = t();
         try {
-          spillFile = ipe81p.a(owner != null ? owner.TempDirectory() : "").e();
+          string folder = Path.Combine(owner != null && owner.TempDirectory().Length > 0 ? owner.TempDirectory() : Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+          Directory.CreateDirectory(folder);
+          string name = Path.GetFileName(ov.Replace('\\', '/'));
+          spillFile = name.Length > 0 && name != "." && name != ".." && name.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 ? Path.Combine(folder, name) : ipe81p.a(folder).e();
           File.WriteAllBytes(spillFile, content);
         }
-        catch (IOException ex) {
+        catch (Exception ex) {
           throw new ipe81dd(ex, 751, "Cannot write temporary file: " + ex.Message);
         }
       }

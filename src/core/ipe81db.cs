@@ -1962,12 +1962,12 @@ namespace nsoftware.core
           }
         }
         
-        if (! profile.g())
+        if (profile.g())
         {
           requireEncrypt = true;
         }
         
-        if (! profile.ab())
+        if (profile.ab())
         {
           requireSign = true;
         }
