@@ -24,6 +24,7 @@ namespace nsoftware.core {
     private bool loaded = false;
     private Org.BouncyCastle.X509.X509Certificate certificate = null;
     private AsymmetricKeyParameter privateKey = null;
+    private IntPtr context = IntPtr.Zero;
 
     // A public certificate file (DER or PEM).
     public ipe81i(string path) : this(PublicKeyFile, path, "", "*") {
@@ -75,13 +76,13 @@ namespace nsoftware.core {
 
     // The certificate context handed to SSPI credentials: a pointer to the context pointer, which
     // is null when there is no certificate. The context lives as long as this object.
-    private IntPtr context = IntPtr.Zero;
+    private IntPtr sspiContext = IntPtr.Zero;
 
     internal unsafe ipe81in** ag() {
-      if (context == IntPtr.Zero) {
+      if (sspiContext == IntPtr.Zero) {
         byte[] encoded = store.Length == 0 ? ipe81cg.la : c();
-        context = System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(ipe81in*) + sizeof(ipe81in) + encoded.Length);
-        ipe81in** reference = (ipe81in**)context;
+        sspiContext = System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(ipe81in*) + sizeof(ipe81in) + encoded.Length);
+        ipe81in** reference = (ipe81in**)sspiContext;
         ipe81in* certContext = (ipe81in*)(reference + 1);
         certContext->a = 1;
         certContext->b = (byte*)(certContext + 1);
@@ -91,11 +92,36 @@ namespace nsoftware.core {
         System.Runtime.InteropServices.Marshal.Copy(encoded, 0, (IntPtr)certContext->b, encoded.Length);
         *reference = encoded.Length == 0 ? null : certContext;
       }
-      return (ipe81in**)context;
+      return (ipe81in**)sspiContext;
     }
 
     ~ipe81i() {
-      if (context != IntPtr.Zero) System.Runtime.InteropServices.Marshal.FreeHGlobal(context);
+      if (sspiContext != IntPtr.Zero) System.Runtime.InteropServices.Marshal.FreeHGlobal(sspiContext);
+    }
+
+    // The CryptoAPI context of the certificate in its store, which carries the private key;
+    // zero when the store cannot be opened through CryptoAPI or does not hold the certificate.
+    public unsafe IntPtr l() {
+      if (context != IntPtr.Zero) return context;
+      ipe81c6 opened = new ipe81c6(storeType, store, password, this);
+      if (opened.j() == IntPtr.Zero) return IntPtr.Zero;
+      try {
+        byte[] wanted = c();
+        ipe81in* item = null;
+        while ((item = ipe81iq.CertEnumCertificatesInStore(opened.j(), item)) != null) {
+          byte[] encoded = new byte[item->c];
+          System.Runtime.InteropServices.Marshal.Copy((IntPtr)item->b, encoded, 0, encoded.Length);
+          if (ipe81bl.b(encoded, wanted)) {
+            context = (IntPtr)ipe81iq.CertDuplicateCertificateContext(item);
+            ipe81iq.CertFreeCertificateContext(item);
+            break;
+          }
+        }
+      }
+      finally {
+        opened.h();
+      }
+      return context;
     }
 
     internal Org.BouncyCastle.X509.X509Certificate BcCertificate() {
