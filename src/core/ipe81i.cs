@@ -74,6 +74,31 @@ namespace nsoftware.core {
       return privateKey != null;
     }
 
+    // The certificate context handed to SSPI credentials: a pointer to the context pointer, which
+    // is null when there is no certificate. The context lives as long as this object.
+    private IntPtr sspiContext = IntPtr.Zero;
+
+    internal unsafe ipe81in** ag() {
+      if (sspiContext == IntPtr.Zero) {
+        byte[] encoded = store.Length == 0 ? ipe81cg.la : c();
+        sspiContext = System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(ipe81in*) + sizeof(ipe81in) + encoded.Length);
+        ipe81in** reference = (ipe81in**)sspiContext;
+        ipe81in* certContext = (ipe81in*)(reference + 1);
+        certContext->a = 1;
+        certContext->b = (byte*)(certContext + 1);
+        certContext->c = (uint)encoded.Length;
+        certContext->d = null;
+        certContext->e = null;
+        System.Runtime.InteropServices.Marshal.Copy(encoded, 0, (IntPtr)certContext->b, encoded.Length);
+        *reference = encoded.Length == 0 ? null : certContext;
+      }
+      return (ipe81in**)sspiContext;
+    }
+
+    ~ipe81i() {
+      if (sspiContext != IntPtr.Zero) System.Runtime.InteropServices.Marshal.FreeHGlobal(sspiContext);
+    }
+
     // The CryptoAPI context of the certificate in its store, which carries the private key;
     // zero when the store cannot be opened through CryptoAPI or does not hold the certificate.
     public unsafe IntPtr l() {
