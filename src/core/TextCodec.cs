@@ -23,5 +23,35 @@ namespace nsoftware.core {
       if (charset.Length == 0) return ipe81bl.b(data);
       return data == null ? "" : System.Text.Encoding.GetEncoding(charset).GetString(data);
     }
+
+    // A header line of the name and the value, the value in an encoded word (RFC 2047) when it
+    // is not plain ASCII and a character set is given, folded at spaces to the line length.
+    public string a(string name, string value, int lineLength) {
+      return a(name + EncodedWord(value), lineLength);
+    }
+
+    // The header line folded at spaces so that no line is longer than the line length.
+    public string a(string line, int lineLength) {
+      if (line == null || lineLength <= 0 || line.Length <= lineLength) return line;
+      System.Text.StringBuilder result = new System.Text.StringBuilder();
+      int start = 0;
+      while (line.Length - start > lineLength) {
+        int fold = line.LastIndexOf(' ', start + lineLength, lineLength);
+        if (fold <= start) fold = line.IndexOf(' ', start + lineLength);
+        if (fold < 0) break;
+        result.Append(line, start, fold - start).Append("\r\n");
+        start = fold;
+      }
+      return result.Append(line, start, line.Length - start).ToString();
+    }
+
+    private string EncodedWord(string value) {
+      if (value == null) return "";
+      if (charset.Length == 0) return value;
+      foreach (char c in value) {
+        if (c > 126) return "=?" + charset + "?B?" + System.Convert.ToBase64String(a(value)) + "?=";
+      }
+      return value;
+    }
   }
 }
