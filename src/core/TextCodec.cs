@@ -14,6 +14,51 @@ namespace nsoftware.core {
       return charset;
     }
 
+    // Back to no character set.
+    public void b() {
+      charset = "";
+    }
+
+    // Takes the character set from the charset parameter of a Content-Type value, when .NET knows
+    // it.
+    public void d(string contentType) {
+      System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(contentType == null ? "" : contentType, "charset\\s*=\\s*\"?([^\";\\s]+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+      if (!m.Success) return;
+      try {
+        System.Text.Encoding.GetEncoding(m.Groups[1].Value);
+        charset = m.Groups[1].Value;
+      }
+      catch (System.ArgumentException) {
+      }
+    }
+
+    // A header value with its encoded words (RFC 2047, "=?charset?B|Q?text?=") decoded; words
+    // in a character set .NET does not know stay as they are.
+    public string c(string value) {
+      if (value == null || value.IndexOf("=?") < 0) return value;
+      return System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(value, "(?<=\\?=)\\s+(?==\\?)", ""), "=\\?([^?]+)\\?([BbQq])\\?([^?]*)\\?=", delegate(System.Text.RegularExpressions.Match m) {
+        try {
+          System.Text.Encoding encoding = System.Text.Encoding.GetEncoding(m.Groups[1].Value.Split('*')[0]);
+          string text = m.Groups[3].Value;
+          byte[] data;
+          if (m.Groups[2].Value.ToUpper() == "B") {
+            data = System.Convert.FromBase64String(text);
+          }
+          else {
+            ipe81fn codec = new ipe81fn(null, null);
+            codec.wt = 2;
+            codec.a(ipe81bl.e(text.Replace('_', ' ')));
+            codec.c(1);
+            data = codec.ai();
+          }
+          return encoding.GetString(data);
+        }
+        catch (System.Exception) {
+          return m.Value;
+        }
+      });
+    }
+
     public byte[] a(string text) {
       if (charset.Length == 0) return ipe81bl.e(text);
       return System.Text.Encoding.GetEncoding(charset).GetBytes(text == null ? "" : text);

@@ -93,6 +93,21 @@ namespace nsoftware.core {
       return value.ToString("X");
     }
 
+    // The text transformed as the kind says: 6 its MD5 digest (one byte a character), 8 its bytes
+    // in lower-case hex (APOP).
+    public static string a(int kind, string text) {
+      byte[] data = e(text);
+      if (kind == 6) {
+        using (System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create()) {
+          return b(md5.ComputeHash(data));
+        }
+      }
+      if (kind == 8) {
+        return BitConverter.ToString(data).Replace("-", "").ToLowerInvariant();
+      }
+      throw new ArgumentException("kind");
+    }
+
     public static string c(int value) {
       return value.ToString();
     }

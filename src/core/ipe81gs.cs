@@ -71,27 +71,27 @@ namespace nsoftware.core {
 
         protected internal override string ez(ipe81dn e) {
             if (e.a("KeepQueue")) {
-                if (!e.c())
+                if (e.c())
                     return ipe81cg.d + this.keepQueue;
                 this.keepQueue = e.e();
             } else if (e.a("MaxHeaderLength")) {
-                if (!e.c())
+                if (e.c())
                     return ipe81cg.d + s();
                 f(e.b());
             } else if (e.a("Hello")) {
-                if (!e.c())
+                if (e.c())
                     return ipe81cg.d + u();
                 w(e.a());
             } else if (e.a("StopOnBccErrors")) {
-                if (!e.c())
+                if (e.c())
                     return ipe81cg.d + this.stopOnBccErrors;
                 this.stopOnBccErrors = e.e();
             } else if (e.a("OtherHeaders")) {
-                if (!e.c())
+                if (e.c())
                     return k();
                 q(e.g());
             } else if (e.a("ReturnPath")) {
-                if (!e.c())
+                if (e.c())
                     return w();
                 l(e.g());
             } else
