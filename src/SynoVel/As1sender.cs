@@ -12,7 +12,7 @@ namespace nsoftware.SynoVel {
     "CA1501:AvoidExcessiveInheritance",
     Justification = "Code for this class is generated.")]
   [LicenseProviderAttribute(typeof(As1senderExtraValues)), DefaultEvent("OnTransfer")]
-  public class As1sender : System.ComponentModel.Component, ipe81c  {
+  public class As1sender : System.ComponentModel.Component, ipe81c9  {
    #region Statics
 
     private static readonly object licenseManagerLock = new object();
@@ -258,9 +258,9 @@ namespace nsoftware.SynoVel {
 
     #region Methods
 
-    #region ipe81c Members
+    #region ipe81c9 Members
 
-    void ipe81c.a(string connectionEvent, int statusCode, string description) {
+    void ipe81c9.a(string connectionEvent, int statusCode, string description) {
       if (OnConnectionStatus != null) {
 
         As1senderConnectionStatusEventArgs e = new As1senderConnectionStatusEventArgs();
@@ -336,7 +336,7 @@ namespace nsoftware.SynoVel {
       }
     }
 
-      void ipe81c.b(int errorCode, string description) {
+      void ipe81c9.b(int errorCode, string description) {
 
       if (OnError != null) {
 
@@ -365,7 +365,7 @@ namespace nsoftware.SynoVel {
       }
     }
 
-      void ipe81c.a(string field, string value) {
+      void ipe81c9.a(string field, string value) {
 
       if (OnHeader != null) {
 
@@ -401,7 +401,7 @@ namespace nsoftware.SynoVel {
       }
 
     }
-      void ipe81c.a(int direction, string message) {
+      void ipe81c9.a(int direction, string message) {
 
       if (OnPITrail != null) {
 
@@ -437,7 +437,7 @@ namespace nsoftware.SynoVel {
       }
 
     }
-      void ipe81c.a(byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept) {
+      void ipe81c9.a(byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept) {
 
       if (OnSSLServerAuthentication != null) {
 
@@ -481,7 +481,7 @@ namespace nsoftware.SynoVel {
       }
 
     }
-      void ipe81c.a(string message) {
+      void ipe81c9.a(string message) {
 
       if (OnSSLStatus != null) {
 
@@ -550,7 +550,7 @@ namespace nsoftware.SynoVel {
       }
 
     }
-      void ipe81c.a(long bytesTransferred) {
+      void ipe81c9.a(long bytesTransferred) {
 
       if (OnTransfer != null) {
 

@@ -15,7 +15,7 @@ internal class ipe81du:ipe81ew,ipe81br,ipe81kh,ipe81cc {
 private ipe81ex pop=null;
 private ipe81ef smtp=null;
 private string generatedMessageId="";
-private ipe81c events=null;
+private ipe81c9 events=null;
 
 private byte[] messageData=ipe81cg.la;
 
@@ -46,8 +46,8 @@ public ipe81du(object listener,object state)
   catch ( Exception ) {
   }
 
-  if(listener is ipe81c)
-    events=(ipe81c)listener;
+  if(listener is ipe81c9)
+    events=(ipe81c9)listener;
 }     
 
 protected internal override void du()
