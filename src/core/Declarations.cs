@@ -225,15 +225,6 @@ namespace nsoftware.core {
 		internal int	Second;
 	}
 
-	internal interface IStatusReceiver
-	{
-		void OnError(int A_0, string A_1);
-		void OnConnected(int A_0, string A_1);
-		void OnDisconnected(int A_0, string A_1);
-		void OnHeader(string A_0, string A_1);
-		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
-	}
-
 	internal interface ITextSource
 	{
 		string GetText();
