@@ -10,11 +10,11 @@ namespace nsoftware.SynoVel {
 	/// Hidden from COM; editor behind the Gisbreceiver About property.
 	/// </summary>
 	[ComVisible(false)]
-	public class AboutGisbreceiverTypeEditor: AboutTypeEditorBase {
+	public class AboutGisbreceiverTypeEditor: ipe81dr {
 
 		public override Object EditValue(ITypeDescriptorContext context, IServiceProvider provider, Object value) {
 			// Code 98 matches the Gisbreceiver license code.
-			return ShowAbout(98, context, provider, value);        
+			return a(98, context, provider, value);        
 		}
 	}
 

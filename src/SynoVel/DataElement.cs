@@ -9,30 +9,30 @@ namespace nsoftware.SynoVel
 	/// Lets property grids expand Name and Value in place.
 	/// </summary>
 	[System.ComponentModel.TypeConverter(typeof(System.ComponentModel.ExpandableObjectConverter))]
-	public class DataElement : ICloneable, IDisposable, nsoftware.core.Descriptive
+	public class DataElement : ICloneable, IDisposable, nsoftware.core.IDescriptiveObject
 	{
-		private DataElementInternal obj = null;
+		private ipe81fz obj = null;
 
 		public DataElement()
 		{
-			this.obj = new DataElementInternal();
+			this.obj = new ipe81fz();
 		}
 
 		public DataElement(string name, string value)
 		{
-			this.obj = new DataElementInternal(name, value);
+			this.obj = new ipe81fz(name, value);
 		}
 
 		/// <summary>
 		/// Shares the given record rather than copying it; list wrappers depend on this so that
 		/// edits reach the owning list.
 		/// </summary>
-		internal DataElement(DataElementInternal obj)
+		internal DataElement(ipe81fz obj)
 		{
 			this.obj = obj;
 		}
 
-		internal DataElementInternal Unwrap()
+		internal ipe81fz Unwrap()
 		{
 			return obj;
 		}
@@ -44,15 +44,15 @@ namespace nsoftware.SynoVel
 		{
 			get
 			{
-				return obj.GetName();
+				return obj.b();
 			}
 			set
 			{
 				try
 				{
-					obj.SetName(value);
+					obj.a(value);
 				}
-				catch(synovelException ex)
+				catch(ipe81dd ex)
 				{
 					// Turns the internal exception into the public type so that callers only have
 					// to catch SynoVelException.
@@ -66,15 +66,15 @@ namespace nsoftware.SynoVel
 		{
 			get
 			{
-				return obj.GetValue();
+				return obj.a();
 			}
 			set
 			{
 				try
 				{
-					obj.SetValue(value);
+					obj.b(value);
 				}
-				catch(synovelException ex)
+				catch(ipe81dd ex)
 				{
 					throw new SynoVelException(ex);
 				}
@@ -99,7 +99,7 @@ namespace nsoftware.SynoVel
 		{
 			// Deep copy: the clone wraps its own copy of the record, so edits to it do not affect
 			// this object.
-			return new DataElement((DataElementInternal)obj.Clone());
+			return new DataElement((ipe81fz)obj.Clone());
 		}
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -107,9 +107,9 @@ namespace nsoftware.SynoVel
 		{
 			// When the record is not Descriptive, an empty array is returned, which means there
 			// are no properties to describe.
-			if (obj is nsoftware.core.Descriptive) 
+			if (obj is nsoftware.core.IDescriptiveObject) 
 			{
-				return ((nsoftware.core.Descriptive)obj).GetDescriptiveProps();
+				return ((nsoftware.core.IDescriptiveObject)obj).GetDescriptiveProps();
 			} 
 
 			return new string[0];
@@ -118,9 +118,9 @@ namespace nsoftware.SynoVel
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public bool GetShouldSerialize()
 		{
-			if (obj is nsoftware.core.Descriptive)
+			if (obj is nsoftware.core.IDescriptiveObject)
 			{
-				return ((nsoftware.core.Descriptive)obj).GetShouldSerialize();
+				return ((nsoftware.core.IDescriptiveObject)obj).GetShouldSerialize();
 			} 
 			
 			return false;
@@ -186,7 +186,7 @@ namespace nsoftware.SynoVel
 
 		public IEnumerator<DataElement> GetEnumerator ()
 		{
-			return new DataElementEnumerator(m_List.GetEnumerator(), new Wrapper(Wrap));
+			return new DataElementEnumerator(m_List.GetEnumerator(), new WrapCallback(Wrap));
 		}
 
 		// System.Collections.IList
@@ -242,14 +242,14 @@ namespace nsoftware.SynoVel
 		private static Object Wrap(Object o)
 		{
 			if (o is DataElement) return o;
-			return new DataElement((DataElementInternal)o);
+			return new DataElement((ipe81fz)o);
 		}
 
 		private static Object Unwrap(Object o)
 		{
 			// Any value that is neither the wrapper nor the internal type throws
 			// InvalidCastException.
-			if (o is DataElementInternal) return o;
+			if (o is ipe81fz) return o;
 			return ((DataElement)o).Unwrap();
 		}
 
@@ -344,14 +344,14 @@ namespace nsoftware.SynoVel
 
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
 		{
-			return new EnumeratorHelper(m_List.GetEnumerator(), Wrap);
+			return new ipe81jc(m_List.GetEnumerator(), new WrapCallback(Wrap));
 		}
 
 		// System.ICloneable
 
 		public Object Clone()
 		{
-			nsoftware.core.j2cs.ArrayList copy = new nsoftware.core.j2cs.ArrayList();
+			nsoftware.core.j2cs.ipe81g copy = new nsoftware.core.j2cs.ipe81g();
 			for(int i = 0; i < Count; i++)
 			{
 				copy.Add(this[i].Clone());
@@ -365,11 +365,11 @@ namespace nsoftware.SynoVel
 	/// </summary>
 	public class DataElementEnumerator : IEnumerator<DataElement>
 	{
-		private Wrapper Wrap;
+		private WrapCallback Wrap;
 
 		private IEnumerator m_Enumerator = null;
 
-		internal DataElementEnumerator(IEnumerator enumerator, Wrapper wrap)
+		internal DataElementEnumerator(IEnumerator enumerator, WrapCallback wrap)
 		{
 			this.m_Enumerator = enumerator;
 			this.Wrap = wrap;

@@ -11,8 +11,8 @@ namespace nsoftware.SynoVel {
 	/// </summary>
 	[DefaultEvent("OnTransactionId")]
 	[LicenseProvider(typeof(GisbreceiverExtraValues))]
-	public class Gisbreceiver : System.ComponentModel.Component, ICoreEventSink {
-		internal GisbReceiverCore obj;
+	public class Gisbreceiver : System.ComponentModel.Component, ipe81w {
+		internal ipe81g2 obj;
 		private String rtk;
 		private License lob;
 
@@ -49,28 +49,28 @@ namespace nsoftware.SynoVel {
 
 			try {
 				// The component passes itself both as owner and as event sink.
-				obj = new GisbReceiverCore(this, this);	
-				obj.SetLogDirectory("");		
-				obj.SetPGPProvider("");		
-				obj.SetReceiptSigningProtocol("");		
-				obj.SetRequestHeaders("");		
+				obj = new ipe81g2(this, this);	
+				obj.m("");		
+				obj.l("");		
+				obj.i("");		
+				obj.c("");		
 				// RequestStatus starts as "ok", matching its DefaultValue attribute.
-				obj.SetRequestStatus("ok");		
-				obj.SetServerId("");		
-				obj.SetTransactionId("");		
-			} catch (CoreException) {
+				obj.j("ok");		
+				obj.e("");		
+				obj.k("");		
+			} catch (ipe81dd) {
 				//eat the exception
 			}
 		
 			// Checked first: an active override skips every other check.
-			if (LicenseOverride.IsActive()) {
+			if (ipe81cg.b()) {
 				rtk_pass = true;
 			}
 			else if(rtk != null){
 				this.rtk = rtk;
 				// An explicit key is validated now; an invalid key surfaces here as an exception
 				// from the constructor.
-				LicenseData.ValidateRuntimeLicense(98, typeof(Gisbreceiver), rtk);
+				ipe81hr.a(98, typeof(Gisbreceiver), rtk);
 				rtk_pass = true;
 			}
 			else if (GetHttpContext() != null && LicenseManager.CurrentContext.UsageMode == LicenseUsageMode.Runtime) {
@@ -81,7 +81,7 @@ namespace nsoftware.SynoVel {
 					try {
 						// Validates against a design-time context, then restores the caller's
 						// context in finally even when validation fails.
-						LicenseManager.CurrentContext = new DesigntimeLicenseContextBase();
+						LicenseManager.CurrentContext = new ipe81dj();
 						LicenseManager.LockContext(licenseManagerLock);
 						LicenseManager.Validate(typeof(Gisbreceiver), this);
 					} catch(Exception) { //eat it
@@ -120,7 +120,7 @@ namespace nsoftware.SynoVel {
 				if(!(rtk == null || rtk.Length <= 0)) return rtk ;
 				try{
 					int ak = 0;
-					rtk = LicenseData.GetRuntimeLicense(98, typeof(Gisbreceiver), ref ak);
+					rtk = ipe81hr.a(98, typeof(Gisbreceiver), ref ak);
 				}catch(Exception){ //eat it
 				}
 				return  rtk == null ? "" : rtk;
@@ -166,192 +166,192 @@ namespace nsoftware.SynoVel {
 
 		[Description("Gets or sets an object that can be used to synchronize access to this component."), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false)]
 		public object SyncRoot {
-			get { return obj.GetSyncRoot(); }
-			set { obj.SetSyncRoot(value); }
+			get { return obj.d2(); }
+			set { obj.f(value); }
 		}
 
 		[Category("GISBReceiver"), Description("Collection of data elements for the client's request."), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), Browsable(false)]
 		public DataElementList DataElements {
 			// Wraps the core's list in a new object on every read.
-			get { return new DataElementList(obj.GetDataElements(), false); }
+			get { return new DataElementList(obj.ax(), false); }
 		}
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), ReadOnly(true), Category("GISBReceiver"), Description("The identity of the sending system."), DefaultValue(""), Browsable(true)]
 		public string DataFrom {
-			get { return obj.GetDataFrom(); }
+			get { return obj.au(); }
 		}
 
 		[Description("The identity of the receiving system."), Category("GISBReceiver"), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), DefaultValue(""), ReadOnly(true), Browsable(true)]
 		public string DataTo {
-			get { return obj.GetDataTo(); }
+			get { return obj.ak(); }
 		}
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Category("GISBReceiver"), Description("The EDI data sent in Request."), ReadOnly(true), Browsable(false)]
 		public byte[] EDIDataB {
-			get { return obj.GetEDIData(); }
+			get { return obj.an(); }
 		}
 
 		[DefaultValue(""), Description("The EDI data sent in Request."), Category("GISBReceiver"), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(true)]
 		public string EDIData {
-			get { return StringUtils.BytesToString(obj.GetEDIData()); }
+			get { return nsoftware.core.j2cs.ipe81i.a(obj.an()); }
 		}
 
 		[Browsable(true), Category("GISBReceiver"), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Description("The type of EDI data received."), DefaultValue(""), ReadOnly(true)]
 		public string EDIType {
-			get { return obj.GetEDIType(); }
+			get { return obj.am(); }
 		}
 
 		[Description("The MIME type of the encrypted data."), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Category("GISBReceiver"), Browsable(true), DefaultValue(""), ReadOnly(true)]
 		public string EncryptionType {
-			get { return obj.GetEncryptionType(); }
+			get { return obj.ab(); }
 		}
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), DefaultValue(""), Category("GISBReceiver"), Description("If the client sent an error notification, the error message."), ReadOnly(true), Browsable(true)]
 		public string ErrorMessage {
-			get { return obj.GetErrorMessage(); }
+			get { return obj.aq(); }
 		}
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), DefaultValue("1.4"), ReadOnly(true), Description("The version of the GISB/NAESB protocol used."), Category("GISBReceiver"), Browsable(true)]
 		public string GISBVersion {
-			get { return obj.GetGISBVersion(); }
+			get { return obj.z(); }
 		}
 
 		[Category("GISBReceiver"), Description("The path to a directory for logging."), DefaultValue(""), Browsable(true)]
 		public string LogDirectory {
-			get { return obj.GetLogDirectory(); }
-			set { try { obj.SetLogDirectory(value); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); } }
+			get { return obj.ce(); }
+			set { try { obj.m(value); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); } }
 		}
 
 		[Category("GISBReceiver"), ReadOnly(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Description("The log file written."), DefaultValue(""), Browsable(true)]
 		public string LogFile {
-			get { return obj.GetLogFile(); }
+			get { return obj.aa(); }
 		}
 
 		[Category("GISBReceiver"), Description("The PGP provider provides an interface to the PGP cryptography software."), DefaultValue(""), Browsable(true)]
 		public string PGPProvider {
-			get { return obj.GetPGPProvider(); }
-			set { try { obj.SetPGPProvider(value); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); } }
+			get { return obj.s(); }
+			set { try { obj.l(value); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); } }
 		}
 
 		[DefaultValue(""), Description("The protocol used to sign the receipt, if any."), Category("GISBReceiver"), Browsable(true)]
 		public string ReceiptSigningProtocol {
-			get { return obj.GetReceiptSigningProtocol(); }
-			set { try { obj.SetReceiptSigningProtocol(value); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); } }
+			get { return obj.ay(); }
+			set { try { obj.i(value); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); } }
 		}
 
 		[Description("The type of receipt to be returned, if any."), Category("GISBReceiver"), DefaultValue(""), Browsable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), ReadOnly(true)]
 		public string ReceiptType {
-			get { return obj.GetReceiptType(); }
+			get { return obj.ag(); }
 		}
 
 		[Category("GISBReceiver"), Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Description("The HTTP request to be processed.")]
 		public byte[] RequestB {
-			get { return obj.GetRequest(); }
+			get { return obj.ac(); }
 			// The array is cloned so later changes by the caller do not reach the core.
-			set { try { obj.SetRequest((value != null)?(byte[]) value.Clone():null);			 } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); } }
+			set { try { obj.a((value != null)?(byte[]) value.Clone():null);			 } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); } }
 		}
 	
 		[Category("GISBReceiver"), DefaultValue(""), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Description("The HTTP request to be processed."), Browsable(false)]
 		public string Request {
-			get { return StringUtils.BytesToString(obj.GetRequest()); }
-			set { try { obj.SetRequest(StringUtils.StringToBytes(value)); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); } }
+			get { return nsoftware.core.j2cs.ipe81i.a(obj.ac()); }
+			set { try { obj.a(nsoftware.core.j2cs.ipe81i.a(value)); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); } }
 		}
 		/// <summary>
 		/// Copies length bytes starting at offset, so the caller's buffer may be reused afterwards.
 		/// </summary>
 		public void SetRequest(byte[] value, int offset, int length) {       
-			try { obj.SetRequest(ByteUtils.CopyRange(value, offset, length)); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); }
+			try { obj.a(ipe81bl.h(value, offset, length)); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); }
 		}
 
 		[Category("GISBReceiver"), Description("The HTTP headers in the request."), DefaultValue(""), Browsable(true)]
 		public string RequestHeaders {
-			get { return obj.GetRequestHeaders(); }
-			set { try { obj.SetRequestHeaders(value); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); } }
+			get { return obj.ae(); }
+			set { try { obj.c(value); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); } }
 		}
 
 		[Category("GISBReceiver"), Description("The status of the request."), DefaultValue("ok"), Browsable(true)]
 		public string RequestStatus {
-			get { return obj.GetRequestStatus(); }
-			set { try { obj.SetRequestStatus(value); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); } }
+			get { return obj.ad(); }
+			set { try { obj.j(value); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); } }
 		}
 
 		[Category("GISBReceiver"), ReadOnly(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false), Description("The response generated by the component.")]
 		public byte[] ResponseB {
-			get { return obj.GetResponse(); }
+			get { return obj.y(); }
 		}
 	
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Category("GISBReceiver"), DefaultValue(""), Description("The response generated by the component."), Browsable(true)]
 		public string Response {
-			get { return StringUtils.BytesToString(obj.GetResponse()); }
+			get { return nsoftware.core.j2cs.ipe81i.a(obj.y()); }
 		}
 
 		[Category("GISBReceiver"), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Description("The response headers generated by the component."), DefaultValue(""), ReadOnly(true), Browsable(true)]
 		public string ResponseHeaders {
-			get { return obj.GetResponseHeaders(); }
+			get { return obj.az(); }
 		}
 
 		[Category("GISBReceiver"), Description("The ID of your server."), DefaultValue(""), Browsable(true)]
 		public string ServerId {
-			get { return obj.GetServerId(); }
-			set { try { obj.SetServerId(value); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); } }
+			get { return obj.u(); }
+			set { try { obj.e(value); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); } }
 		}
 
 		[Browsable(true), Category("GISBReceiver"), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Description("The MIME type of the signature (if any)."), DefaultValue(""), ReadOnly(true)]
 		public string SignatureType {
-			get { return obj.GetSignatureType(); }
+			get { return obj.ap(); }
 		}
 
 		[Category("GISBReceiver"), Description("The transaction ID of the message."), Browsable(true), DefaultValue("")]
 		public string TransactionId {
-			get { return obj.GetTransactionId(); }
-			set { try { obj.SetTransactionId(value); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); } }
+			get { return obj.aw(); }
+			set { try { obj.k(value); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); } }
 		}
 
 		public string Config(string configurationString) {
 			// Deferred license check: runs once, on the first method call, for instances that
 			// passed no check in the constructor.
-			if (!rtk_pass) { LicenseData.ValidateRuntimeLicense(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
+			if (!rtk_pass) { ipe81hr.a(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
 			// "NodeID" is answered locally from the machine and never reaches the core.
 			if (configurationString == "NodeID")
-					return MachineInfo.GetNodeId();
-			try { return obj.Config(configurationString); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); }       
+					return ipe81bc.a();
+			try { return obj.bi(configurationString); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); }       
 			
 		}
 
 		public void CreateResponse() {       
 			// Same one-time license check as in Config, repeated in every public method.
-			if (!rtk_pass) { LicenseData.ValidateRuntimeLicense(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
-			try { obj.CreateResponse(); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); }
+			if (!rtk_pass) { ipe81hr.a(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
+			try { obj.ah(); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); }
 		}
 
 		public void ParseFormData() {       
-			if (!rtk_pass) { LicenseData.ValidateRuntimeLicense(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
-			try { obj.ParseFormData(); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); }
+			if (!rtk_pass) { ipe81hr.a(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
+			try { obj.av(); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); }
 		}
 
 		public void ParseRequest() {       
-			if (!rtk_pass) { LicenseData.ValidateRuntimeLicense(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
-			try { obj.ParseRequest(); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); }
+			if (!rtk_pass) { ipe81hr.a(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
+			try { obj.ai(); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); }
 		}
 
 		public void ProcessRequest() {       
-			if (!rtk_pass) { LicenseData.ValidateRuntimeLicense(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
-			try { obj.ProcessRequest(); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); }
+			if (!rtk_pass) { ipe81hr.a(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
+			try { obj.af(); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); }
 		}
 
 		public void ReadRequest() {       
-			if (!rtk_pass) { LicenseData.ValidateRuntimeLicense(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
-			try { obj.ReadRequest(); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); }
+			if (!rtk_pass) { ipe81hr.a(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
+			try { obj.x(); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); }
 		}
 
 		public void SendResponse() {       
-			if (!rtk_pass) { LicenseData.ValidateRuntimeLicense(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
-			try { obj.SendResponse(); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); }
+			if (!rtk_pass) { ipe81hr.a(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
+			try { obj.al(); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); }
 		}
 
 		public void SetPGPParam(string name, string value) {       
-			if (!rtk_pass) { LicenseData.ValidateRuntimeLicense(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
-			try { obj.SetPGPParam(name, value); } catch(CoreException ex){ throw new SynoVelGisbreceiverException(ex); }
+			if (!rtk_pass) { ipe81hr.a(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
+			try { obj.b(name, value); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); }
 		}
 		//Lic stuff
 		private static readonly Object licenseManagerLock = new Object(); 
@@ -373,7 +373,7 @@ namespace nsoftware.SynoVel {
 					text = context.GetSavedLicenseKey(type, null);
 					if (text != null) {
 						// Saved key as a null-terminated byte string in the default encoding.
-						olicense = new ComponentLicense(System.Text.Encoding.Default.GetBytes(text + "\0"));
+						olicense = new ipe81jx(System.Text.Encoding.Default.GetBytes(text + "\0"));
 						// The cast throws for any instance that is not a Gisbreceiver.
 						Gisbreceiver control = (Gisbreceiver) instance;
 						control.RuntimeLicense = text;
@@ -384,7 +384,7 @@ namespace nsoftware.SynoVel {
 				if (olicense == null) {
 					text = null;
 					try {
-						text = LicenseData.GetRuntimeLicense(98, type, ref ak);
+						text = ipe81hr.a(98, type, ref ak);
 					} catch (Exception) {
 						//eat it
 					}
@@ -395,7 +395,7 @@ namespace nsoftware.SynoVel {
 				}
 
 				// Returns an empty license rather than null, so Validate does not throw here.
-				return new ComponentLicense(null);
+				return new ipe81jx(null);
 			}
 
 			return null;

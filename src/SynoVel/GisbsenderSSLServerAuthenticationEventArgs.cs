@@ -15,7 +15,7 @@ namespace nsoftware.SynoVel {
 		/// Decoded from CertEncodedB on each read.
 		/// </summary>
 		public string CertEncoded {
-			get { return StringUtils.BytesToString(CertEncodedB); }
+			get { return nsoftware.core.j2cs.ipe81i.a(CertEncodedB); }
 		}
 		public string CertSubject {
 			get { return _CertSubject; }

@@ -24,7 +24,7 @@ namespace nsoftware.SynoVel {
 		/// Built from TextB on every read; null TextB is passed to the conversion as is.
 		/// </summary>
 		public string Text {
-			get { return StringUtils.BytesToString(TextB); }
+			get { return nsoftware.core.j2cs.ipe81i.a(TextB); }
 		}
 		internal int _Direction = 0;
 		internal long _BytesTransferred = 0;

@@ -98,6 +98,13 @@ namespace nsoftware.core {
 		/// PGP operation below fails with error 665 until this succeeds.
 		/// </summary>
 		public void a(string providerAssemblyPath) {
+			// An empty path means no provider.
+			if (providerAssemblyPath == null || providerAssemblyPath.Length == 0) {
+				providerAssembly = "";
+				providerType = null;
+				provider = null;
+				return;
+			}
 			try {
 				// Store the provider assembly.
 				// Load the Assembly and Type info for this PGP provider.

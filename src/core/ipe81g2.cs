@@ -323,6 +323,9 @@ namespace nsoftware.core {
 			inputData = null;
 			atw = "";
 			aty = "";
+			atx = "";
+			atz = "";
+			receiptSecuritySelection = "";
 			formFields.Clear();
 			att = "1.4";
 			auc = GenerateTransactionId();
@@ -422,6 +425,7 @@ namespace nsoftware.core {
 				String partType = security.c().ToLower();
 				if (partType.IndexOf("multipart/signed") != -1) {
 					secured = true;
+					signatureType = "application/pgp-signature";
 					if (security.g() == false) {
 						aua = ipe81ki.b;
 						error = new ipe81dd(732, "The signature could not be validated.");
@@ -429,6 +433,7 @@ namespace nsoftware.core {
 					}
 				} else if (partType.IndexOf("multipart/encrypted") != -1) {
 					secured = true;
+					encryptionType = "application/pgp-encrypted";
 					try {
 						security.b();
 					} catch ( ipe81dd decryptError) {

@@ -28,7 +28,7 @@ public ipe81kn(byte[] data) {
      else
        end++;
    }
-   asf=ipe81bl.c(data,start,end);
+   asf=ipe81bl.b(data,start,end-start);
    b=new byte[data.Length-end-4];
    ipe81o.a(data,end+4,b,0,b.Length);
 }
