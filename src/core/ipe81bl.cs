@@ -127,5 +127,35 @@ namespace nsoftware.core {
       Array.Copy(data, offset, result, 0, count);
       return result;
     }
+
+    // Joins the parts with the separator.
+    public static string a(string[] parts, string separator) {
+      return a(separator, parts);
+    }
+
+    // Writes the value big-endian into count bytes at offset.
+    public static void a(long value, byte[] data, int offset, int count) {
+      for (int index = count - 1; index >= 0; index--) {
+        data[offset + index] = (byte)value;
+        value >>= 8;
+      }
+    }
+
+    // The four big-endian bytes of a value.
+    public static byte[] a(int value) {
+      byte[] data = new byte[4];
+      a((long)value, data, 0, 4);
+      return data;
+    }
+
+    // Reads a big-endian 32-bit integer.
+    public static int a(byte[] data, int offset) {
+      return (data[offset] << 24) | (data[offset + 1] << 16) | (data[offset + 2] << 8) | data[offset + 3];
+    }
+
+    // Rounds the value up to a multiple of the given size.
+    public static int a(int value, int multiple) {
+      return multiple <= 0 ? value : (value + multiple - 1) / multiple * multiple;
+    }
   }
 }

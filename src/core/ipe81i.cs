@@ -4,6 +4,8 @@ using System.Collections;
 using System.Security.Cryptography.X509Certificates;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Parameters;
+using Org.BouncyCastle.Crypto.Utilities;
 using Org.BouncyCastle.OpenSsl;
 using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.X509;
@@ -15,7 +17,7 @@ namespace nsoftware.core {
   internal class ipe81i {
     // Store types, as in the public CertStoreTypes.
     internal const int User = 0, Machine = 1, PFXFile = 2, PFXBlob = 3, PEMKeyFile = 6, PEMKeyBlob = 7,
-      PublicKeyFile = 8, PublicKeyBlob = 9, P7BFile = 11, P7BBlob = 12;
+      PublicKeyFile = 8, PublicKeyBlob = 9, SSHPublicKey = 10, P7BFile = 11, P7BBlob = 12;
 
     private int storeType = PublicKeyBlob;
     private byte[] store = ipe81cg.la;
@@ -24,6 +26,8 @@ namespace nsoftware.core {
     private bool loaded = false;
     private Org.BouncyCastle.X509.X509Certificate certificate = null;
     private AsymmetricKeyParameter privateKey = null;
+    // The public key of a store that holds a key and no certificate.
+    private AsymmetricKeyParameter publicKey = null;
 
     // A public certificate file (DER or PEM).
     public ipe81i(string path) : this(PublicKeyFile, path, "", "*") {
@@ -61,10 +65,10 @@ namespace nsoftware.core {
       return subject;
     }
 
-    // The DER encoding of the certificate.
+    // The DER encoding of the certificate; for a bare key, its SSH public key blob.
     public byte[] c() {
       Load();
-      return certificate.GetEncoded();
+      return certificate != null ? certificate.GetEncoded() : OpenSshPublicKeyUtilities.EncodePublicKey(PublicKey());
     }
 
     // Whether the private key is available.
@@ -85,11 +89,11 @@ namespace nsoftware.core {
 
     // The subject and issuer as distinguished names, most specific part first.
     internal string SubjectName() {
-      return FormatName(BcCertificate().SubjectDN);
+      return BcCertificate() == null ? "" : FormatName(BcCertificate().SubjectDN);
     }
 
     internal string IssuerName() {
-      return FormatName(BcCertificate().IssuerDN);
+      return BcCertificate() == null ? "" : FormatName(BcCertificate().IssuerDN);
     }
 
     internal static string FormatName(X509Name name) {
@@ -126,6 +130,9 @@ namespace nsoftware.core {
           case P7BBlob:
             ReadCertificates(StoreBytes(), certificates, keys);
             break;
+          case SSHPublicKey:
+            publicKey = ReadSshPublicKey(store);
+            break;
           default:
             throw new ipe81dd(271, "Unsupported certificate store type " + storeType + ".");
         }
@@ -145,7 +152,12 @@ namespace nsoftware.core {
           break;
         }
       }
-      if (certificate == null) {
+      if (certificate == null && certificates.Count == 0 && keys.Count == 0 && KeyOnly != null) {
+        // A key file with no certificate: the key stands alone, as for SSH.
+        privateKey = KeyOnly.IsPrivate ? KeyOnly : null;
+        publicKey = KeyOnly.IsPrivate ? null : KeyOnly;
+      }
+      if (certificate == null && privateKey == null && publicKey == null) {
         throw new ipe81dd(272, "Certificate not found: " + subject + ".");
       }
       loaded = true;
@@ -199,6 +211,10 @@ namespace nsoftware.core {
     // DER, base64 or PEM certificates, PKCS#7 bundles, and PEM private keys.
     private void ReadCertificates(byte[] data, ArrayList certificates, ArrayList keys) {
       AsymmetricKeyParameter key = null;
+      if (ipe81bl.b(data).IndexOf("-----BEGIN OPENSSH PRIVATE KEY-----") >= 0) {
+        KeyOnly = OpenSshPrivateKeyUtilities.ParsePrivateKeyBlob(new Org.BouncyCastle.Utilities.IO.Pem.PemReader(new StringReader(ipe81bl.b(data))).ReadPemObject().Content);
+        return;
+      }
       if (ipe81bl.b(data).IndexOf("-----BEGIN") >= 0) {
         PemReader reader = new PemReader(new StringReader(ipe81bl.b(data)), new PasswordSource(password));
         object item;
@@ -219,6 +235,78 @@ namespace nsoftware.core {
       foreach (object item in certificates) {
         keys.Add(key != null && KeyFits((Org.BouncyCastle.X509.X509Certificate)item, key) ? key : null);
       }
+      if (certificates.Count == 0) {
+        KeyOnly = key;
+      }
+    }
+
+    // The key read from a store that holds no certificate.
+    private AsymmetricKeyParameter KeyOnly = null;
+
+    // An SSH public key: the blob, or a line "ssh-rsa AAAA... comment" as in authorized_keys.
+    private static AsymmetricKeyParameter ReadSshPublicKey(byte[] data) {
+      string text = ipe81bl.b(data).Trim();
+      if (text.StartsWith("ssh-")) {
+        data = Convert.FromBase64String(text.Split(' ')[1]);
+      }
+      return OpenSshPublicKeyUtilities.ParsePublicKey(data);
+    }
+
+    // The public key: the certificate's, the bare one, or the one of the private key.
+    internal AsymmetricKeyParameter PublicKey() {
+      Load();
+      if (certificate != null) return certificate.GetPublicKey();
+      if (publicKey != null) return publicKey;
+      if (privateKey is RsaPrivateCrtKeyParameters) {
+        RsaPrivateCrtKeyParameters rsa = (RsaPrivateCrtKeyParameters)privateKey;
+        return new RsaKeyParameters(false, rsa.Modulus, rsa.PublicExponent);
+      }
+      if (privateKey is DsaPrivateKeyParameters) {
+        DsaPrivateKeyParameters dsa = (DsaPrivateKeyParameters)privateKey;
+        return new DsaPublicKeyParameters(dsa.Parameters.G.ModPow(dsa.X, dsa.Parameters.P), dsa.Parameters);
+      }
+      return null;
+    }
+
+    // Key algorithm: 1 RSA, 2 DSA.
+    public int ai() {
+      AsymmetricKeyParameter key = PublicKey();
+      return key is DsaKeyParameters ? 2 : 1;
+    }
+
+    // The private key as an ipe81fd/ipe81ho (RSA) or ipe81fx (DSA); null without one.
+    public object j() {
+      AsymmetricKeyParameter key = BcPrivateKey();
+      if (key is RsaPrivateCrtKeyParameters) {
+        RsaPrivateCrtKeyParameters rsa = (RsaPrivateCrtKeyParameters)key;
+        return new ipe81ho(new ipe81hs(rsa.Modulus), new ipe81hs(rsa.PublicExponent), new ipe81hs(rsa.Exponent), new ipe81hs(rsa.P),
+          new ipe81hs(rsa.Q), new ipe81hs(rsa.DP), new ipe81hs(rsa.DQ), new ipe81hs(rsa.QInv));
+      }
+      if (key is RsaKeyParameters) {
+        return new ipe81fd(new ipe81hs(((RsaKeyParameters)key).Modulus), new ipe81hs(((RsaKeyParameters)key).Exponent));
+      }
+      if (key is DsaPrivateKeyParameters) {
+        DsaPrivateKeyParameters dsa = (DsaPrivateKeyParameters)key;
+        return new ipe81fx(new ipe81hs(dsa.X), DsaDomain(dsa.Parameters));
+      }
+      return null;
+    }
+
+    // The public key as an ipe81dp (RSA) or ipe81h (DSA).
+    public object ay() {
+      AsymmetricKeyParameter key = PublicKey();
+      if (key is RsaKeyParameters) {
+        return new ipe81dp(new ipe81hs(((RsaKeyParameters)key).Modulus), new ipe81hs(((RsaKeyParameters)key).Exponent));
+      }
+      if (key is DsaPublicKeyParameters) {
+        DsaPublicKeyParameters dsa = (DsaPublicKeyParameters)key;
+        return new ipe81h(new ipe81hs(dsa.Y), DsaDomain(dsa.Parameters));
+      }
+      return null;
+    }
+
+    private static ipe81ah DsaDomain(DsaParameters parameters) {
+      return new ipe81ah(new ipe81hs(parameters.P), new ipe81hs(parameters.Q), new ipe81hs(parameters.G));
     }
 
     private static bool KeyFits(Org.BouncyCastle.X509.X509Certificate item, AsymmetricKeyParameter key) {

@@ -1,17 +1,17 @@
 using System.Text.RegularExpressions;
 namespace nsoftware.core {
 	// regex
-	internal class RegexWrapper {
+	internal class ipe81ju {
 		/// <summary>
 		/// Flags 0 leaves the options at None.
 		/// </summary>
-		public RegexWrapper(string pattern) : this(pattern, 0) {
+		public ipe81ju(string pattern) : this(pattern, 0) {
 		}
 
 		System.Text.RegularExpressions.RegexOptions options = System.Text.RegularExpressions.RegexOptions.None;
 		string pattern = "";
 
-		public RegexWrapper(string pattern, int flags) {
+		public ipe81ju(string pattern, int flags) {
 			options = System.Text.RegularExpressions.RegexOptions.None;
 			// Bit 1 takes precedence: when bits 1 and 2 are both set, only Singleline applies, so
 			// flags 3 behaves like flags 1.
@@ -29,12 +29,16 @@ namespace nsoftware.core {
 			return System.Text.RegularExpressions.Regex.IsMatch(input, pattern, options);
 		}
 		
+		public bool a(string input) {
+			return IsMatch(input);
+		}
+
 		public ipe81ft Matches(string input) {
 			return new ipe81ft(input, System.Text.RegularExpressions.Regex.Matches(input, pattern, options));
 		}
 
 		public static string Replace(string input, string pattern, string replacement) {
-			RegexWrapper regex = new RegexWrapper(pattern);
+			ipe81ju regex = new ipe81ju(pattern);
 			ipe81ft matches = regex.Matches(input);
 			if (!matches.d())
 				return input;
