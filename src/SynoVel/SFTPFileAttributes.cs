@@ -17,7 +17,7 @@ namespace nsoftware.SynoVel {
   #endregion
   
 	[TypeConverter (typeof (ExpandableObjectConverter))]
-  public class SFTPFileAttributes : nsoftware.core.ipe81n, ICloneable, IDisposable {
+  public class SFTPFileAttributes : nsoftware.core.IDescriptiveObject, ICloneable, IDisposable {
     private nsoftware.core.ipe81kj obj = null;
 
     internal SFTPFileAttributes(nsoftware.core.ipe81kj obj) {
@@ -242,15 +242,15 @@ namespace nsoftware.SynoVel {
 
     [EditorBrowsable(EditorBrowsableState.Never)]
     public string[] GetDescriptiveProps() {
-      if (this.obj is nsoftware.core.ipe81n) 
-        return ((nsoftware.core.ipe81n)this.obj).GetDescriptiveProps(); 
+      if (this.obj is nsoftware.core.IDescriptiveObject) 
+        return ((nsoftware.core.IDescriptiveObject)this.obj).GetDescriptiveProps(); 
       else return new string[] {};
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]
     public bool GetShouldSerialize() {
-      if (this.obj is nsoftware.core.ipe81n) 
-        return ((nsoftware.core.ipe81n)this.obj).GetShouldSerialize();
+      if (this.obj is nsoftware.core.IDescriptiveObject) 
+        return ((nsoftware.core.IDescriptiveObject)this.obj).GetShouldSerialize();
       else return false;
     }
   }

@@ -59,7 +59,7 @@ namespace nsoftware.core {
 		internal nint	Pointer;
 	}
 
-	internal interface IMessageReceiver : IReceiver
+	internal interface IMessageReceiver : ipe81cr
 	{
 		void OnError(int A_0, string A_1);
 		void OnConnectionStatus(string A_0, int A_1, string A_2);
@@ -201,13 +201,6 @@ namespace nsoftware.core {
 		internal void*	Text;
 	}
 
-	internal interface IReceiver
-	{
-		void OnRequest(string A_0, string A_1, string A_2, string[] A_3, bool A_4);
-		void OnStatus(string A_0);
-		void OnCertificate(byte[] A_0, string A_1, string A_2, bool[] A_3);
-	}
-
 	internal interface IDataReceiver
 	{
 		void OnStartTransfer(int A_0);
@@ -282,18 +275,6 @@ namespace nsoftware.core {
 		internal int	Open;
 		internal int	Used;
 		internal void**	Items;
-	}
-
-	internal interface IDirectoryReceiver : IReceiver
-	{
-	    void OnReply(int A_0, string A_1);
-	    void OnConnectionStatus(string A_0, int A_1, string A_2);
-	    void OnDirList(string A_0, string A_1, bool A_2, long A_3, string A_4);
-	    void OnInfo(int A_0, string A_1);
-		void OnStartTransfer(int A_0);
-		void OnNotice(int A_0, string A_1);
-		void OnEndTransfer(int A_0);
-		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
 	}
 
 	[StructLayout(LayoutKind.Sequential)]
@@ -478,8 +459,6 @@ namespace nsoftware.core {
 	{
 		void Write(byte[] A_0, int A_1, int A_2);
 	}
-
-	internal delegate object WrapCallback(object A_0);
 
 	internal interface ISecureContainer : IContentDigestSource
 	{

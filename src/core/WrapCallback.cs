@@ -1,0 +1,3 @@
+namespace nsoftware.core {
+	internal delegate object WrapCallback(object A_0);
+}
