@@ -5,7 +5,6 @@ namespace nsoftware.SynoVel{
 	using System.Runtime.CompilerServices;
 	using System.IO;
 	using nsoftware.core;
-	using nsoftware.core.j2cs;
 
 
 	[LicenseProvider(typeof(SftpExtraValues))]
@@ -1197,7 +1196,7 @@ namespace nsoftware.SynoVel{
 				rtk_pass = true;
 			}
 			try {
-				obj.a(ipe81c.a(downloadStream));
+				obj.a(nsoftware.core.j2cs.ipe81c.a(downloadStream));
 			} catch (ipe81dd e) {
 				throw new SynoVelSftpException(e);
 			}
@@ -1209,7 +1208,7 @@ namespace nsoftware.SynoVel{
 				rtk_pass = true;
 			}
 			try {
-				obj.b(ipe81c.a(uploadStream));
+				obj.b(nsoftware.core.j2cs.ipe81c.a(uploadStream));
 			} catch (ipe81dd e) {
 				throw new SynoVelSftpException(e);
 			}
