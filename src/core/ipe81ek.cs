@@ -18,7 +18,7 @@ internal class ipe81ek : ipe81gk {
   private const int ChunkSize = 32768;
 
   private const int ActionList = 1, ActionDownload = 2, ActionUpload = 3, ActionAppend = 4, ActionDelete = 5,
-    ActionMakeDir = 6, ActionRemoveDir = 7, ActionRename = 8, ActionSetAttributes = 9, ActionStat = 10;
+    ActionMakeDir = 6, ActionRemoveDir = 7, ActionRename = 8, ActionSetAttributes = 9, ActionStat = 10, ActionChangeDir = 11, ActionExists = 12;
 
   private ipe81et events = null;
   private string localFile = "";
@@ -63,12 +63,10 @@ internal class ipe81ek : ipe81gk {
   // A path set while logged on is resolved by the server, relative to the current one.
   public void n(string value) {
     value = ipe81bl.g(value);
-    lock (((ipe81cg)this).x) {
-      if (bf() && ahy != null && value.Length > 0) {
-        remotePath = RealPath(Resolve(value));
-      } else {
-        remotePath = value;
-      }
+    if (bf() && ahy != null && value.Length > 0) {
+      DoAction(ActionChangeDir, value);
+    } else {
+      remotePath = value;
     }
   }
   public string ae() {
@@ -110,7 +108,7 @@ internal class ipe81ek : ipe81gk {
 
   public bool ag() {
     try {
-      DoAction(ActionStat, null);
+      DoAction(ActionExists, null);
       return true;
     } catch (ipe81dd) {
       return false;
@@ -194,9 +192,16 @@ internal class ipe81ek : ipe81gk {
           attributes.a(setstat, false);
           Expect(Call(setstat), FxpStatus);
           break;
+        case ActionChangeDir:
+          remotePath = RealPath(Resolve(argument));
+          break;
         case ActionStat:
+        case ActionExists:
           RequireRemoteFile();
-          attributes = new ipe81kj(Expect(Call(Start(FxpStat).Path(Resolve(remoteFile))), FxpAttrs));
+          ipe81kj stat = new ipe81kj(Expect(Call(Start(FxpStat).Path(Resolve(remoteFile))), FxpAttrs));
+          if (action == ActionStat) {
+            attributes = stat;
+          }
           break;
         }
       } finally {

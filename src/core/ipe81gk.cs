@@ -90,16 +90,18 @@ internal class ipe81gk : ipe81g3 {
       try {
         bd();
         ((ipe81g6)this).c(true);
-        bu();
-        Authenticate();
-        OpenSession();
-        bs();
-      } catch (ipe81dd) {
         try {
-          c(false, false);
+          bu();
+          Authenticate();
+          OpenSession();
+          bs();
         } catch (ipe81dd) {
+          try {
+            c(false, false);
+          } catch (ipe81dd) {
+          }
+          throw;
         }
-        throw;
       } finally {
         ((ipe81y)this).e = 0L;
         if (release) {
