@@ -152,10 +152,10 @@ namespace nsoftware.core {
           break;
         }
       }
-      if (certificate == null && certificates.Count == 0 && keys.Count == 0 && KeyOnly != null) {
+      if (certificate == null && certificates.Count == 0 && keys.Count == 0 && keyOnly != null) {
         // A key file with no certificate: the key stands alone, as for SSH.
-        privateKey = KeyOnly.IsPrivate ? KeyOnly : null;
-        publicKey = KeyOnly.IsPrivate ? null : KeyOnly;
+        privateKey = keyOnly.IsPrivate ? keyOnly : null;
+        publicKey = keyOnly.IsPrivate ? null : keyOnly;
       }
       if (certificate == null && privateKey == null && publicKey == null) {
         throw new ipe81dd(272, "Certificate not found: " + subject + ".");
@@ -212,7 +212,7 @@ namespace nsoftware.core {
     private void ReadCertificates(byte[] data, ArrayList certificates, ArrayList keys) {
       AsymmetricKeyParameter key = null;
       if (ipe81bl.b(data).IndexOf("-----BEGIN OPENSSH PRIVATE KEY-----") >= 0) {
-        KeyOnly = OpenSshPrivateKeyUtilities.ParsePrivateKeyBlob(new Org.BouncyCastle.Utilities.IO.Pem.PemReader(new StringReader(ipe81bl.b(data))).ReadPemObject().Content);
+        keyOnly = OpenSshPrivateKeyUtilities.ParsePrivateKeyBlob(new Org.BouncyCastle.Utilities.IO.Pem.PemReader(new StringReader(ipe81bl.b(data))).ReadPemObject().Content);
         return;
       }
       if (ipe81bl.b(data).IndexOf("-----BEGIN") >= 0) {
@@ -236,12 +236,12 @@ namespace nsoftware.core {
         keys.Add(key != null && KeyFits((Org.BouncyCastle.X509.X509Certificate)item, key) ? key : null);
       }
       if (certificates.Count == 0) {
-        KeyOnly = key;
+        keyOnly = key;
       }
     }
 
     // The key read from a store that holds no certificate.
-    private AsymmetricKeyParameter KeyOnly = null;
+    private AsymmetricKeyParameter keyOnly = null;
 
     // An SSH public key: the blob, or a line "ssh-rsa AAAA... comment" as in authorized_keys.
     private static AsymmetricKeyParameter ReadSshPublicKey(byte[] data) {
