@@ -89,13 +89,6 @@ namespace nsoftware.core {
 		ipe81hs GetCertificate();
 	}
 
-	internal interface ICryptoObject
-	{
-	    string GetName(); 
-	    void SetName(string A_0);
-		bool Check(nsoftware.core.j2cs.ipe81j A_0, string A_1);
-	}
-
 	[StructLayout(LayoutKind.Sequential)]
 	unsafe internal struct ByteRanges
 	{
@@ -185,11 +178,6 @@ namespace nsoftware.core {
 		internal char*	Buffer;
 	}
 
-	internal interface IServerAuthReceiver
-	{
-		void OnSSLStatus(string A_0);
-		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
-	}
 
 	[StructLayout(LayoutKind.Sequential)]
 	unsafe internal struct EncodedText
@@ -367,16 +355,6 @@ namespace nsoftware.core {
     ipe81hs GetEncoded();
 	}
 
-	internal interface IFileTransferReceiver
-	{
-	    void OnConnectionStatus(string A_0, int A_1, string A_2);
-	    void OnDirList(string A_0, string A_1, bool A_2, long A_3, string A_4);
-	    void OnError(int A_0, string A_1);
-	    void OnStartTransfer(int A_0);
-	    void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
-	    void OnEndTransfer(int A_0);
-	    void OnDisconnected(int A_0, string A_1);
-	}
 
 	internal interface IAttachmentReceiver
 	{
@@ -399,26 +377,6 @@ namespace nsoftware.core {
 	    void OnSetCookie(string A_0, string A_1, string A_2, string A_3, string A_4, bool A_5);
 		void OnReply(string A_0, int A_1, string A_2);
 		void OnStartTransfer(int A_0);
-		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
-	}
-
-	internal interface ISecureChannelReceiver
-	{
-	    void OnError(int A_0, string A_1);
-	    void OnSSLStatus(string A_0);
-        void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
-	}
-
-	internal interface IOptionsReceiver
-	{
-		void OnError(int A_0, string A_1);
-		void OnConnected(int A_0, string A_1);
-		void OnStartTransfer(int A_0);
-		void OnDisconnected(int A_0, string A_1);
-		void OnHeader(string A_0, string A_1);
-		void OnSSLStatus(string A_0);
-		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
-		void OnEndTransfer(int A_0);
 		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
 	}
 
@@ -505,15 +463,6 @@ namespace nsoftware.core {
 		internal MemoryContext Context;
 	}
 
-	internal interface IBufferReceiver
-	{
-		void OnError(int A_0, string A_1);
-		void OnConnectionStatus(string A_0, int A_1, string A_2);
-		void OnBuffer(byte[] A_0, bool A_1);
-		void OnConnected(int A_0, string A_1);
-		void OnDisconnected(int A_0, string A_1);
-		void OnReady();
-	}
 
 	[StructLayout(LayoutKind.Sequential)]
 	unsafe internal struct GlyphBytes

@@ -50,6 +50,17 @@ namespace nsoftware.core {
       return -1;
     }
 
+    // Index of the first occurrence of the pattern at or after the offset, or -1.
+    public int b(byte[] pattern, int offset) {
+      if (pattern == null || pattern.Length == 0) return -1;
+      for (int index = Math.Max(0, offset); index <= count - pattern.Length; index++) {
+        int matched = 0;
+        while (matched < pattern.Length && data[index + matched] == pattern[matched]) matched++;
+        if (matched == pattern.Length) return index;
+      }
+      return -1;
+    }
+
     // The bytes from start up to end.
     public byte[] b(int start, int end) {
       byte[] result = new byte[end - start];
@@ -82,8 +93,22 @@ namespace nsoftware.core {
       return encoding.GetString(data, 0, count);
     }
 
+    // 0 when the data starts with the prefix.
+    public static int b(byte[] data, byte[] prefix) {
+      if (data == null || prefix == null || data.Length < prefix.Length) return -1;
+      for (int index = 0; index < prefix.Length; index++) {
+        if (data[index] != prefix[index]) return data[index] - prefix[index];
+      }
+      return 0;
+    }
+
     public void c() {
       count = 0;
+    }
+
+    // Keeps the first length bytes.
+    public void c(int length) {
+      if (length >= 0 && length < count) count = length;
     }
 
     // The content; callers read only the first a() bytes.

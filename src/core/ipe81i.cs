@@ -28,6 +28,7 @@ namespace nsoftware.core {
     private AsymmetricKeyParameter privateKey = null;
     // The public key of a store that holds a key and no certificate.
     private AsymmetricKeyParameter publicKey = null;
+    private IntPtr context = IntPtr.Zero;
 
     // A public certificate file (DER or PEM).
     public ipe81i(string path) : this(PublicKeyFile, path, "", "*") {
@@ -75,6 +76,56 @@ namespace nsoftware.core {
     public bool i() {
       Load();
       return privateKey != null;
+    }
+
+    // The certificate context handed to SSPI credentials: a pointer to the context pointer, which
+    // is null when there is no certificate. The context lives as long as this object.
+    private IntPtr sspiContext = IntPtr.Zero;
+
+    internal unsafe ipe81in** ag() {
+      if (sspiContext == IntPtr.Zero) {
+        byte[] encoded = store.Length == 0 ? ipe81cg.la : c();
+        sspiContext = System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(ipe81in*) + sizeof(ipe81in) + encoded.Length);
+        ipe81in** reference = (ipe81in**)sspiContext;
+        ipe81in* certContext = (ipe81in*)(reference + 1);
+        certContext->a = 1;
+        certContext->b = (byte*)(certContext + 1);
+        certContext->c = (uint)encoded.Length;
+        certContext->d = null;
+        certContext->e = null;
+        System.Runtime.InteropServices.Marshal.Copy(encoded, 0, (IntPtr)certContext->b, encoded.Length);
+        *reference = encoded.Length == 0 ? null : certContext;
+      }
+      return (ipe81in**)sspiContext;
+    }
+
+    ~ipe81i() {
+      if (sspiContext != IntPtr.Zero) System.Runtime.InteropServices.Marshal.FreeHGlobal(sspiContext);
+    }
+
+    // The CryptoAPI context of the certificate in its store, which carries the private key;
+    // zero when the store cannot be opened through CryptoAPI or does not hold the certificate.
+    public unsafe IntPtr l() {
+      if (context != IntPtr.Zero) return context;
+      ipe81c6 opened = new ipe81c6(storeType, store, password, this);
+      if (opened.j() == IntPtr.Zero) return IntPtr.Zero;
+      try {
+        byte[] wanted = c();
+        ipe81in* item = null;
+        while ((item = ipe81iq.CertEnumCertificatesInStore(opened.j(), item)) != null) {
+          byte[] encoded = new byte[item->c];
+          System.Runtime.InteropServices.Marshal.Copy((IntPtr)item->b, encoded, 0, encoded.Length);
+          if (ipe81bl.b(encoded, wanted)) {
+            context = (IntPtr)ipe81iq.CertDuplicateCertificateContext(item);
+            ipe81iq.CertFreeCertificateContext(item);
+            break;
+          }
+        }
+      }
+      finally {
+        opened.h();
+      }
+      return context;
     }
 
     internal Org.BouncyCastle.X509.X509Certificate BcCertificate() {
