@@ -141,6 +141,10 @@ namespace nsoftware.core
                     {
                         throw new ipe81h3(ex, ex.a(), ex.b());
                     }
+                    catch (Exception ex)
+                    {
+                        throw new ipe81h3(ex, 711, "Invalid encrypted data: " + ex.Message);
+                    }
                 }
                 else if (kind == CompressedData)
                 {
@@ -162,6 +166,10 @@ namespace nsoftware.core
                     catch (ipe81dd ex)
                     {
                         throw new ipe81kx(ex, ex.a(), ex.b());
+                    }
+                    catch (Exception ex)
+                    {
+                        throw new ipe81kx(ex, 202, "Invalid signed data: " + ex.Message);
                     }
                     signatureFound = true;
                     continue;
