@@ -716,7 +716,8 @@ namespace nsoftware.core
         amk = nsoftware.core.j2cs.ipe81c.a(req.InputStream);
         
         bv.Clear();
-        System.Collections.Specialized.NameValueCollection headers = req.Headers;
+        // Unvalidated: Mono validates request headers, which AS2 Message-Ids ("<abc@host>") fail.
+        System.Collections.Specialized.NameValueCollection headers = req.Unvalidated.Headers;
         String[] names = headers.AllKeys;
         for (int i = 0; i < names.Length; i++)
         {
