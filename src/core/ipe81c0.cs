@@ -5,9 +5,10 @@ using nsoftware.core.j2cs;
 namespace nsoftware.core {
   // One MIME part: its headers, its content and the transfer encoding the content gets when the
   // part is written (0 7bit, 1 quoted-printable, 2 base64, 3 8bit, 4 binary; only 1 and 2 change
-  // the bytes, the others write the content as it is, and 7bit and 8bit add no header). The content is held in memory, read from
-  // a stream, or kept in a file (pd set, the file is ov). A part read from a message holds its
-  // decoded content; r() spills it to a temporary file when a caller needs it there.
+  // the bytes, the others write the content as it is, and 7bit and 8bit add no header). The
+  // content is held in memory, read from a stream, or kept in a file (pd set, the file is ov). A
+  // part read from a message holds its decoded content; r() spills it to a file when a caller
+  // needs it there.
   internal class ipe81c0 {
     protected internal bool pd = false;
     protected internal string ov = "";
