@@ -17,10 +17,13 @@ namespace nsoftware.core {
       this.description = message == null ? "" : message;
     }
 
-    // Wraps any exception; an engine exception keeps its code and description.
+    // Wraps any exception; an engine exception keeps its code and description, a socket error
+    // its error code.
     public ipe81dd(Exception inner) : base(c(inner), inner) {
       if (inner is ipe81dd) {
         this.code = ((ipe81dd)inner).a();
+      } else if (inner is System.Net.Sockets.SocketException) {
+        this.code = ((System.Net.Sockets.SocketException)inner).ErrorCode;
       }
       this.description = c(inner);
     }
