@@ -76,8 +76,9 @@ namespace nsoftware.core
         {
             this.aer = A_3;
             this.aes = A_4;
-            this.afe = la;
-            this.aff = la;
+            // A MIC not asked for stays null, so af()/y() report it as absent.
+            this.afe = null;
+            this.aff = null;
             co();
             bool micTaken = false;
             if (A_0)
