@@ -53,7 +53,8 @@ public void e() {
   try {
     HttpRequest request=context.Request;
 
-    headers=request.Headers;
+    // Unvalidated: Mono validates request headers, which AS2 Message-Ids ("<abc@host>") fail.
+    headers=request.Unvalidated.Headers;
     String lengthText=header("Content-Length",true);
     if(lengthText.Equals("")) {
       throw new ipe81dd(702,"Invalid HTTP headers: no Content-Length.");
