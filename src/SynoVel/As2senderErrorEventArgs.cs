@@ -1,0 +1,27 @@
+namespace nsoftware.SynoVel {
+    using System;
+
+    /// <summary>
+    ///   The event args class of which events are provided by instances of As2sender
+    /// </summary>
+    public class As2senderErrorEventArgs : System.EventArgs
+    {
+        internal int _ErrorCode;
+        internal string _Description;
+  
+        /// <summary>The code associated with this error.</summary>
+        public int ErrorCode {
+            get {
+                return _ErrorCode;
+            } 
+        }
+      
+        /// <summary>The textual description of the error.</summary>
+        public string Description {
+            get {
+                return _Description;
+            } 
+        }
+      
+    }  // end As2senderErrorEventArgs
+}
