@@ -107,6 +107,10 @@ namespace nsoftware.core
         // assumeSigned the outer layer is taken as that kind when the headers do not name it.
         public void a(bool A_0, bool A_1)
         {
+            // The layers replace the headers: the caller's list (the request headers) stays as it is.
+            j2cs.ipe81g headers = new j2cs.ipe81g();
+            headers.AddRange(p);
+            this.p = headers;
             co();
             this.t = "";
             this.aex = "";
