@@ -19,7 +19,7 @@ namespace nsoftware.SynoVel {
 /// </summary>
 [LicenseProvider(typeof(OftpclientExtraValues))]
 [DefaultEvent("OnTransfer")]
-public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.IDisposable {
+public class Oftpclient : Component, ipe81av, System.IDisposable {
     public delegate void OnEndResponseHandler(object sender, OftpclientEndResponseEventArgs e);
     public delegate void OnEndTransferHandler(object sender, OftpclientEndTransferEventArgs e);
     public delegate void OnErrorHandler(object sender, OftpclientErrorEventArgs e);
@@ -27,7 +27,7 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
     public delegate void OnSSLStatusHandler(object sender, OftpclientSSLStatusEventArgs e);
     public delegate void OnStartTransferHandler(object sender, OftpclientStartTransferEventArgs e);
     public delegate void OnTransferHandler(object sender, OftpclientTransferEventArgs e);
-  internal nsoftware.core.OftpclientCore obj;
+  internal ipe81f6 obj;
   private String rtk;
   private static Object GetHttpContextBase() {
     return null;
@@ -63,37 +63,37 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   // component even if licensing later in the constructor throws.
   if (container != null) container.Add(this);
     try {
-      // The core receives this object twice: once as the owner and once as the IOftpclientEvents
-      // sink that its Fire calls land on.
-      obj = new nsoftware.core.OftpclientCore(this, this);
+      // The core receives this object twice: once as the owner and once as the context; as the
+      // owner it is the ipe81av sink that the core's events land on.
+      obj = new ipe81f6(this, this);
       // These calls set the core to the same values named in the DefaultValue attributes below.
       // The designer only serializes a property when it differs from those values.
-      obj.setClientPassword("");
-      obj.setClientSFIDCode("");
-      obj.setClientSSIDCode("");
-      obj.setDownloadDirectory(".\\");
-      obj.setMaxRecordSize(0);
-      obj.setOverwrite(false);
-      obj.setRemoteHost("");
-      obj.setServerPassword("");
-      obj.setServerSFIDCode("");
-      obj.setServerSSIDCode("");
-      obj.setVersion(0);
-      obj.setVirtualFileDate("");
-    } catch (nsoftware.core.CoreException e) {
+      obj.m("");
+      obj.c("");
+      obj.j("");
+      obj.l(".\\");
+      obj.g(0);
+      obj.f(false);
+      obj.an("");
+      obj.a("");
+      obj.i("");
+      obj.k("");
+      obj.d(0);
+      obj.e("");
+    } catch (ipe81dd e) {
     }
 
     // The license sources are tried in order: exemption, an explicit runtime key, a hosted-web
     // context, and finally the design-time LicenseManager. Only the first two set rtk_pass, so the
     // other two paths are checked again on the first method call.
-    if (ComponentCore.isRuntimeLicenseExempt()) {
+    if (ipe81cg.b()) {
       rtk_pass = true;
     }
     else if (rtk != null) {
       this.rtk = rtk;
       // A bad key throws out of the constructor here, so rtk_pass is only set after the check
       // passes.
-      Runtime.validateRuntimeLicense(88, typeof(Oftpclient), rtk);
+      ipe81hr.a(88, typeof(Oftpclient), rtk);
       rtk_pass = true;
     }
     else if ((GetHttpContext() != null) && (LicenseManager.CurrentContext.UsageMode == LicenseUsageMode.Runtime)) {
@@ -104,7 +104,7 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
         try {
           // A different license context is installed only for this one Validate call. LockContext
           // then stops other code from replacing it while validation runs.
-          LicenseManager.CurrentContext = new AspLicenseContext();
+          LicenseManager.CurrentContext = new ipe81dj();
           LicenseManager.LockContext(licenseManagerLock);
           LicenseManager.Validate(typeof(Oftpclient), this);
         }
@@ -153,7 +153,7 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
           int retCode = 0;
           // Lookup failures are swallowed, and the getter then returns an empty string rather than
           // null.
-          rtk = Runtime.checkRuntimeLicense(88, typeof(Oftpclient), ref retCode);
+          rtk = ipe81hr.a(88, typeof(Oftpclient), ref retCode);
         }
         catch(System.Exception e) {
 
@@ -270,17 +270,17 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   public Object SyncRoot {
     // This reads the core's sync object, and the setter replaces it.
     get { 
-      return obj.getSyncRoot(); 
+      return obj.d2(); 
     }
     set { 
-      ((nsoftware.core.ComponentCore) obj).setSyncRoot(value); 
+      ((ipe81cg) obj).f(value); 
     }
   }  
   /// <summary>
-  /// Each Fire method raises its event only when a handler is attached. With no subscriber, no
+  /// Each ipe81av method raises its event only when a handler is attached. With no subscriber, no
   /// event-args object is built.
   /// </summary>
-  void nsoftware.core.IOftpclientEvents.FireEndResponse(string virtualFileName, string dateTimeStamp, string userData, string destination, string originator, string creator, int reasonCode, string reasonText) {
+  void ipe81av.a(string virtualFileName, string dateTimeStamp, string userData, string destination, string originator, string creator, int reasonCode, string reasonText) {
     if(OnEndResponse != null) {
       OftpclientEndResponseEventArgs e = new OftpclientEndResponseEventArgs();
       e._VirtualFileName = virtualFileName;
@@ -294,12 +294,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
 
       try {
         // The lock on this means only one marshaled event is waiting on the UI thread at a time.
-        // The loop polls IsCompleted every 10 ms through AsyncHelper.Delay instead of blocking
+        // The loop polls IsCompleted every 10 ms through ipe81id.a instead of blocking
         // straight inside EndInvoke.
         if(invoker != null && invoker.InvokeRequired) lock(this) {
           IAsyncResult iar;
           iar = invoker.BeginInvoke(OnEndResponse, new object[] {this, e});
-          while (!(iar.IsCompleted)) AsyncHelper.Delay(this, 10);
+          while (!(iar.IsCompleted)) ipe81id.a(this, 10);
           // EndInvoke rethrows any exception the handler raised on the UI thread, so it reaches
           // the catch below just like a direct call.
           invoker.EndInvoke(iar);
@@ -309,19 +309,19 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
         // An exception from user code is wrapped with code -1 and the message prefix "External
         // application error: ". Subscribers get it through OnError first, and then it is passed to
         // the core.
-        nsoftware.core.CoreException exc = new nsoftware.core.CoreException(exc1, -1, "External application error: " + exc1.Message);
+        ipe81dd exc = new ipe81dd(exc1, -1, "External application error: " + exc1.Message);
         if(OnError != null) {
           OftpclientErrorEventArgs e1 = new OftpclientErrorEventArgs();
-          e1._ErrorCode = exc.getCode();
-          e1._Description = exc.getDescription();
+          e1._ErrorCode = exc.a();
+          e1._Description = exc.b();
           OnError(this, e1);
         }
-        obj.Error(exc);
+        obj.ee(exc);
       }
     }
   }
 
-  void nsoftware.core.IOftpclientEvents.FireEndTransfer(int direction, long fileSize) {
+  void ipe81av.a(int direction, long fileSize) {
     if(OnEndTransfer != null) {
       OftpclientEndTransferEventArgs e = new OftpclientEndTransferEventArgs();
       e._Direction = direction;
@@ -331,24 +331,24 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
         if(invoker != null && invoker.InvokeRequired) lock(this) {
           IAsyncResult iar;
           iar = invoker.BeginInvoke(OnEndTransfer, new object[] {this, e});
-          while (!(iar.IsCompleted)) AsyncHelper.Delay(this, 10);
+          while (!(iar.IsCompleted)) ipe81id.a(this, 10);
           invoker.EndInvoke(iar);
         }
         else OnEndTransfer(this, e);
       }catch(Exception exc1){
-        nsoftware.core.CoreException exc = new nsoftware.core.CoreException(exc1, -1, "External application error: " + exc1.Message);
+        ipe81dd exc = new ipe81dd(exc1, -1, "External application error: " + exc1.Message);
         if(OnError != null) {
           OftpclientErrorEventArgs e1 = new OftpclientErrorEventArgs();
-          e1._ErrorCode = exc.getCode();
-          e1._Description = exc.getDescription();
+          e1._ErrorCode = exc.a();
+          e1._Description = exc.b();
           OnError(this, e1);
         }
-        obj.Error(exc);
+        obj.ee(exc);
       }
     }
   }
 
-  void nsoftware.core.IOftpclientEvents.FireError(int errorCode, string description) {
+  void ipe81av.a(int errorCode, string description) {
     if(OnError != null) {
       OftpclientErrorEventArgs e = new OftpclientErrorEventArgs();
       e._ErrorCode = errorCode;
@@ -358,20 +358,20 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
         if(invoker != null && invoker.InvokeRequired) lock(this) {
           IAsyncResult iar;
           iar = invoker.BeginInvoke(OnError, new object[] {this, e});
-          while (!(iar.IsCompleted)) AsyncHelper.Delay(this, 10);
+          while (!(iar.IsCompleted)) ipe81id.a(this, 10);
           invoker.EndInvoke(iar);
         }
         else OnError(this, e);
       }catch(Exception exc1){
-        nsoftware.core.CoreException exc = new nsoftware.core.CoreException(exc1, -1, "External application error: " + exc1.Message);
+        ipe81dd exc = new ipe81dd(exc1, -1, "External application error: " + exc1.Message);
         // OnError is not raised again here, because a failure inside the OnError handler itself
         // would otherwise call back into the same handler.
-        obj.Error(exc);
+        obj.ee(exc);
       }
     }
   }
 
-  void nsoftware.core.IOftpclientEvents.FireSSLServerAuthentication(byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept) {
+  void ipe81av.a(byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept) {
     if(OnSSLServerAuthentication != null) {
       OftpclientSSLServerAuthenticationEventArgs e = new OftpclientSSLServerAuthenticationEventArgs();
       e._CertEncodedB = certEncoded;
@@ -386,19 +386,19 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
         if(invoker != null && invoker.InvokeRequired) lock(this) {
           IAsyncResult iar;
           iar = invoker.BeginInvoke(OnSSLServerAuthentication, new object[] {this, e});
-          while (!(iar.IsCompleted)) AsyncHelper.Delay(this, 10);
+          while (!(iar.IsCompleted)) ipe81id.a(this, 10);
           invoker.EndInvoke(iar);
         }
         else OnSSLServerAuthentication(this, e);
       }catch(Exception exc1){
-        nsoftware.core.CoreException exc = new nsoftware.core.CoreException(exc1, -1, "External application error: " + exc1.Message);
+        ipe81dd exc = new ipe81dd(exc1, -1, "External application error: " + exc1.Message);
         if(OnError != null) {
           OftpclientErrorEventArgs e1 = new OftpclientErrorEventArgs();
-          e1._ErrorCode = exc.getCode();
-          e1._Description = exc.getDescription();
+          e1._ErrorCode = exc.a();
+          e1._Description = exc.b();
           OnError(this, e1);
         }
-        obj.Error(exc);
+        obj.ee(exc);
       }
       // The copy back happens after the try/catch, so the core still gets e.Accept when the
       // handler threw after changing it.
@@ -406,7 +406,7 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
     }
   }
 
-  void nsoftware.core.IOftpclientEvents.FireSSLStatus(string message) {
+  void ipe81av.a(string message) {
     if(OnSSLStatus != null) {
       OftpclientSSLStatusEventArgs e = new OftpclientSSLStatusEventArgs();
       e._Message = message;
@@ -415,24 +415,24 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
         if(invoker != null && invoker.InvokeRequired) lock(this) {
           IAsyncResult iar;
           iar = invoker.BeginInvoke(OnSSLStatus, new object[] {this, e});
-          while (!(iar.IsCompleted)) AsyncHelper.Delay(this, 10);
+          while (!(iar.IsCompleted)) ipe81id.a(this, 10);
           invoker.EndInvoke(iar);
         }
         else OnSSLStatus(this, e);
       }catch(Exception exc1){
-        nsoftware.core.CoreException exc = new nsoftware.core.CoreException(exc1, -1, "External application error: " + exc1.Message);
+        ipe81dd exc = new ipe81dd(exc1, -1, "External application error: " + exc1.Message);
         if(OnError != null) {
           OftpclientErrorEventArgs e1 = new OftpclientErrorEventArgs();
-          e1._ErrorCode = exc.getCode();
-          e1._Description = exc.getDescription();
+          e1._ErrorCode = exc.a();
+          e1._Description = exc.b();
           OnError(this, e1);
         }
-        obj.Error(exc);
+        obj.ee(exc);
       }
     }
   }
 
-  void nsoftware.core.IOftpclientEvents.FireStartTransfer(int direction, string[] localFile, string virtualFileName, string virtualFileDate) {
+  void ipe81av.a(int direction, string[] localFile, string virtualFileName, string virtualFileDate) {
     if(OnStartTransfer != null) {
       OftpclientStartTransferEventArgs e = new OftpclientStartTransferEventArgs();
       e._Direction = direction;
@@ -446,19 +446,19 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
         if(invoker != null && invoker.InvokeRequired) lock(this) {
           IAsyncResult iar;
           iar = invoker.BeginInvoke(OnStartTransfer, new object[] {this, e});
-          while (!(iar.IsCompleted)) AsyncHelper.Delay(this, 10);
+          while (!(iar.IsCompleted)) ipe81id.a(this, 10);
           invoker.EndInvoke(iar);
         }
         else OnStartTransfer(this, e);
       }catch(Exception exc1){
-        nsoftware.core.CoreException exc = new nsoftware.core.CoreException(exc1, -1, "External application error: " + exc1.Message);
+        ipe81dd exc = new ipe81dd(exc1, -1, "External application error: " + exc1.Message);
         if(OnError != null) {
           OftpclientErrorEventArgs e1 = new OftpclientErrorEventArgs();
-          e1._ErrorCode = exc.getCode();
-          e1._Description = exc.getDescription();
+          e1._ErrorCode = exc.a();
+          e1._Description = exc.b();
           OnError(this, e1);
         }
-        obj.Error(exc);
+        obj.ee(exc);
       }
       // The copy back happens after the try/catch, so the core uses whatever path the handler
       // left, even if the handler failed.
@@ -466,7 +466,7 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
     }
   }
 
-  void nsoftware.core.IOftpclientEvents.FireTransfer(int direction, long bytesTransferred, byte[] text) {
+  void ipe81av.a(int direction, long bytesTransferred, byte[] text) {
     if(OnTransfer != null) {
       OftpclientTransferEventArgs e = new OftpclientTransferEventArgs();
       e._Direction = direction;
@@ -478,19 +478,19 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
         if(invoker != null && invoker.InvokeRequired) lock(this) {
           IAsyncResult iar;
           iar = invoker.BeginInvoke(OnTransfer, new object[] {this, e});
-          while (!(iar.IsCompleted)) AsyncHelper.Delay(this, 10);
+          while (!(iar.IsCompleted)) ipe81id.a(this, 10);
           invoker.EndInvoke(iar);
         }
         else OnTransfer(this, e);
       }catch(Exception exc1){
-        nsoftware.core.CoreException exc = new nsoftware.core.CoreException(exc1, -1, "External application error: " + exc1.Message);
+        ipe81dd exc = new ipe81dd(exc1, -1, "External application error: " + exc1.Message);
         if(OnError != null) {
           OftpclientErrorEventArgs e1 = new OftpclientErrorEventArgs();
-          e1._ErrorCode = exc.getCode();
-          e1._Description = exc.getDescription();
+          e1._ErrorCode = exc.a();
+          e1._Description = exc.b();
           OnError(this, e1);
         }
-        obj.Error(exc);
+        obj.ee(exc);
       }
     }
   }
@@ -503,15 +503,15 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Editor(typeof(CertificateUITypeEditor), typeof(UITypeEditor))]
   public Certificate Certificate {
     get {
-      nsoftware.core.ICertificate retVal = obj.getCertificate();
+      ipe81i retVal = obj.av();
       // Each read wraps the core certificate in a new Certificate, so two reads do not return the
       // same instance. Assigning null clears the certificate in the core.
       return retVal != null ? new Certificate(retVal) : null;
     }
     set {
       try {
-        obj.setCertificate(value != null ? value.Unwrap() : null);
-      } catch(nsoftware.core.CoreException e) {
+        obj.a(value != null ? value.Unwrap() : null);
+      } catch(ipe81dd e) {
         // Core exceptions are rethrown as SynoVelOftpclientException, so callers only ever see
         // the public exception type. Every setter below follows the same rule.
         throw new SynoVelOftpclientException(e);
@@ -525,13 +525,13 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
   public Firewall Firewall {
     get {
-      nsoftware.core.IFirewall retVal = obj.getFirewall();
+      ipe81bj retVal = obj.bh();
       return retVal != null ? new Firewall(retVal) : null;
     }
     set {
       try {
-        ((nsoftware.core.IConnectionSettings) obj).setFirewall(value != null ? value.Unwrap() : null);
-      } catch(nsoftware.core.CoreException e) {
+        ((ipe81g6) obj).a(value != null ? value.Unwrap() : null);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -544,13 +544,13 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Editor(typeof(CertificateUITypeEditor), typeof(UITypeEditor))]
   public Certificate RecipientCert {
     get {
-      nsoftware.core.ICertificate retVal = obj.getRecipientCert();
+      ipe81i retVal = obj.ah();
       return retVal != null ? new Certificate(retVal) : null;
     }
     set {
       try {
-        obj.setRecipientCert(value != null ? value.Unwrap() : null);
-      } catch(nsoftware.core.CoreException e) {
+        obj.b(value != null ? value.Unwrap() : null);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -563,13 +563,13 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Editor(typeof(CertificateUITypeEditor), typeof(UITypeEditor))]
   public Certificate SSLAcceptServerCert {
     get {
-      nsoftware.core.ICertificate retVal = obj.getSSLAcceptServerCert();
+      ipe81i retVal = obj.bg();
       return retVal != null ? new Certificate(retVal) : null;
     }
     set {
       try {
-        ((nsoftware.core.IConnectionSettings) obj).setSSLAcceptServerCert(value != null ? value.Unwrap() : null);
-      } catch(nsoftware.core.CoreException e) {
+        ((ipe81g6) obj).c(value != null ? value.Unwrap() : null);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -582,13 +582,13 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Editor(typeof(CertificateUITypeEditor), typeof(UITypeEditor))]
   public Certificate SSLCert {
     get {
-      nsoftware.core.ICertificate retVal = obj.getSSLCert();
+      ipe81i retVal = obj.cu();
       return retVal != null ? new Certificate(retVal) : null;
     }
     set {
       try {
-        obj.setSSLCert(value != null ? value.Unwrap() : null);
-      } catch(nsoftware.core.CoreException e) {
+        obj.cv(value != null ? value.Unwrap() : null);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -600,12 +600,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Browsable(true)]
   public string ClientPassword {
     get {
-      return obj.getClientPassword();
+      return obj.al();
     }
     set {
       try {
-        obj.setClientPassword(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.m(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -617,12 +617,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Browsable(true)]
   public string ClientSFIDCode {
     get {
-      return obj.getClientSFIDCode();
+      return obj.z();
     }
     set {
       try {
-        obj.setClientSFIDCode(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.c(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -634,12 +634,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Browsable(true)]
   public string ClientSSIDCode {
     get {
-      return obj.getClientSSIDCode();
+      return obj.x();
     }
     set {
       try {
-        obj.setClientSSIDCode(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.j(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -652,12 +652,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
   public bool Compress {
     get {
-      return obj.getCompress();
+      return obj.ag();
     }
     set {
       try {
-        obj.setCompress(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.d(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -670,12 +670,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
   public bool Connected {
     get {
-      return obj.getConnected();
+      return obj.bf();
     }
     set {
       try {
-        ((nsoftware.core.IConnectionSettings) obj).setConnected(value);
-      } catch(nsoftware.core.CoreException e) {
+        ((ipe81g6) obj).c(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -687,12 +687,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Browsable(true)]
   public string DownloadDirectory {
     get {
-      return obj.getDownloadDirectory();
+      return obj.ak();
     }
     set {
       try {
-        obj.setDownloadDirectory(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.l(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -707,12 +707,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
     get {
       // The enum value is cast straight from and to the core's integer. Enum members must keep the
       // numbers the core expects.
-      return (OftpclientEncryptionAlgorithms) obj.getEncryptionAlgorithm();
+      return (OftpclientEncryptionAlgorithms) obj.ae();
     }
     set {
       try {
-        obj.setEncryptionAlgorithm((int)value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.h((int)value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -725,12 +725,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
   public string LocalHost {
     get {
-      return obj.getLocalHost();
+      return obj.v();
     }
     set {
       try {
-        obj.setLocalHost(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.u(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -745,12 +745,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Browsable(true)]
   public int MaxRecordSize {
     get {
-      return obj.getMaxRecordSize();
+      return obj.ad();
     }
     set {
       try {
-        obj.setMaxRecordSize(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.g(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -762,12 +762,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Browsable(true)]
   public bool Overwrite {
     get {
-      return obj.getOverwrite();
+      return obj.ap();
     }
     set {
       try {
-        obj.setOverwrite(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.f(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -779,12 +779,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Browsable(true)]
   public string RemoteHost {
     get {
-      return obj.getRemoteHost();
+      return obj.c5();
     }
     set {
       try {
-        obj.setRemoteHost(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.an(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -801,12 +801,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
   public int RemotePort {
     get {
-      return obj.getRemotePort();
+      return obj.bo();
     }
     set {
       try {
-        obj.setRemotePort(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.j(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -819,12 +819,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
   public bool SecureAuthentication {
     get {
-      return obj.getSecureAuthentication();
+      return obj.aq();
     }
     set {
       try {
-        obj.setSecureAuthentication(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.a(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -836,12 +836,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Browsable(true)]
   public string ServerPassword {
     get {
-      return obj.getServerPassword();
+      return obj.u();
     }
     set {
       try {
-        obj.setServerPassword(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.a(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -853,12 +853,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Browsable(true)]
   public string ServerSFIDCode {
     get {
-      return obj.getServerSFIDCode();
+      return obj.af();
     }
     set {
       try {
-        obj.setServerSFIDCode(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.i(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -870,12 +870,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Browsable(true)]
   public string ServerSSIDCode {
     get {
-      return obj.getServerSSIDCode();
+      return obj.a1();
     }
     set {
       try {
-        obj.setServerSSIDCode(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.k(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -888,12 +888,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
   public bool SignedReceipt {
     get {
-      return obj.getSignedReceipt();
+      return obj.ai();
     }
     set {
       try {
-        obj.setSignedReceipt(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.e(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -906,12 +906,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
   public bool UseSSL {
     get {
-      return obj.getUseSSL();
+      return obj.w();
     }
     set {
       try {
-        obj.setUseSSL(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.b(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -923,12 +923,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Browsable(true)]
   public OftpclientVersions Version {
     get {
-      return (OftpclientVersions) obj.getVersion();
+      return (OftpclientVersions) obj.ax();
     }
     set {
       try {
-        obj.setVersion((int)value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.d((int)value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -940,12 +940,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [Browsable(true)]
   public string VirtualFileDate {
     get {
-      return obj.getVirtualFileDate();
+      return obj.ab();
     }
     set {
       try {
-        obj.setVirtualFileDate(value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.e(value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -958,12 +958,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
   public OftpclientVirtualFileFormats VirtualFileFormat {
     get {
-      return (OftpclientVirtualFileFormats) obj.getVirtualFileFormat();
+      return (OftpclientVirtualFileFormats) obj.an();
     }
     set {
       try {
-        obj.setVirtualFileFormat((int)value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.f((int)value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -976,12 +976,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
   public OftpclientVirtualFileSecurityLevels VirtualFileSecurityLevel {
     get {
-      return (OftpclientVirtualFileSecurityLevels) obj.getVirtualFileSecurityLevel();
+      return (OftpclientVirtualFileSecurityLevels) obj.y();
     }
     set {
       try {
-        obj.setVirtualFileSecurityLevel((int)value);
-      } catch(nsoftware.core.CoreException e) {
+        obj.c((int)value);
+      } catch(ipe81dd e) {
         throw new SynoVelOftpclientException(e);
       }
     }
@@ -998,17 +998,17 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
     // or invalid key makes that call throw before reaching the core. Logoff, Logon, ReceiveFiles
     // and SendFile repeat this check.
     if (!rtk_pass) {
-      Runtime.validateRuntimeLicense(88, typeof(Oftpclient), rtk);
+      ipe81hr.a(88, typeof(Oftpclient), rtk);
       rtk_pass = true;
     }
-    // The "NodeID" name is answered locally from SystemInfo and never reaches the core, so it
+    // The "NodeID" name is answered locally from ipe81bc and never reaches the core, so it
     // cannot be set through Config.
-    if (configurationString == "NodeID") return SystemInfo.GetSystemID();
+    if (configurationString == "NodeID") return ipe81bc.a();
     try {
       // Any other configuration string is handed to the core unchanged. Whether it reads or sets a
       // value depends on the core's parsing.
-      return obj.config(configurationString);
-    } catch(nsoftware.core.CoreException e) {
+      return obj.bi(configurationString);
+    } catch(ipe81dd e) {
       throw new SynoVelOftpclientException(e);
     }
   }
@@ -1018,12 +1018,12 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   */
   public void Logoff() {
     if (!rtk_pass) {
-      Runtime.validateRuntimeLicense(88, typeof(Oftpclient), rtk);
+      ipe81hr.a(88, typeof(Oftpclient), rtk);
       rtk_pass = true;
     }
     try {
-      obj.logoff();
-    } catch(nsoftware.core.CoreException e) {
+      obj.au();
+    } catch(ipe81dd e) {
       throw new SynoVelOftpclientException(e);
     }
   }
@@ -1033,13 +1033,13 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   */
   public void Logon() {
     if (!rtk_pass) {
-      Runtime.validateRuntimeLicense(88, typeof(Oftpclient), rtk);
+      ipe81hr.a(88, typeof(Oftpclient), rtk);
       rtk_pass = true;
     }
     try {
       // Connecting and logging on both happen in this one call.
-      obj.logon();
-    } catch(nsoftware.core.CoreException e) {
+      obj.az();
+    } catch(ipe81dd e) {
       throw new SynoVelOftpclientException(e);
     }
   }
@@ -1052,14 +1052,14 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   */
   public void ReceiveFiles() {
     if (!rtk_pass) {
-      Runtime.validateRuntimeLicense(88, typeof(Oftpclient), rtk);
+      ipe81hr.a(88, typeof(Oftpclient), rtk);
       rtk_pass = true;
     }
     try {
       // Incoming files are reported through the transfer events while this call runs.
       // OnStartTransfer may change where each file is saved.
-      obj.receiveFiles();
-    } catch(nsoftware.core.CoreException e) {
+      obj.ac();
+    } catch(ipe81dd e) {
       throw new SynoVelOftpclientException(e);
     }
   }
@@ -1072,14 +1072,14 @@ public class Oftpclient : Component, nsoftware.core.IOftpclientEvents, System.ID
   */
   public void SendFile(String localFile, String virtualFileName) {
     if (!rtk_pass) {
-      Runtime.validateRuntimeLicense(88, typeof(Oftpclient), rtk);
+      ipe81hr.a(88, typeof(Oftpclient), rtk);
       rtk_pass = true;
     }
     try {
       // Both arguments are passed to the core unchecked. Null or missing files are left to the
       // core to report as errors.
-      obj.sendFile(localFile, virtualFileName);
-    } catch(nsoftware.core.CoreException e) {
+      obj.c(localFile, virtualFileName);
+    } catch(ipe81dd e) {
       throw new SynoVelOftpclientException(e);
     }
   }

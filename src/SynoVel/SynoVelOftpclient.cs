@@ -8,7 +8,7 @@ namespace nsoftware.SynoVel {
   internal class OftpclientExtraValues : LicenseProvider {
     public override System.ComponentModel.License GetLicense(System.ComponentModel.LicenseContext context, Type type, object instance, bool allowExceptions) {
       int _errPos = 0;
-      core.LicenseInfo runtimelic = null;
+      core.ipe81jx runtimelic = null;
       // With no context there is nothing to check, so no licence is returned.
       if (context == null)
         return null;
@@ -17,8 +17,8 @@ namespace nsoftware.SynoVel {
         String key = context.GetSavedLicenseKey(type, null);
         if (key != null) {
           // The key is NUL-terminated and encoded with the system ANSI code page before being
-          // handed to core.LicenseInfo.
-          runtimelic = new core.LicenseInfo(Encoding.Default.GetBytes(key + "\0"));
+          // handed to core.ipe81jx.
+          runtimelic = new core.ipe81jx(Encoding.Default.GetBytes(key + "\0"));
           // The instance must be an Oftpclient; any other type makes the cast throw, and the key
           // is copied onto the control.
           Oftpclient sctl = (Oftpclient)instance;
@@ -31,14 +31,14 @@ namespace nsoftware.SynoVel {
       if (runtimelic == null) {
         String key = null;
         try {
-          key=core.LicenseKeyReader.ReadDesignTimeKey(88,type,ref _errPos);
+          key=core.ipe81hr.a(88,type,ref _errPos);
         } catch (Exception) {}
         if (key != null)
           context.SetSavedLicenseKey(type, key);
       }
       // Without a runtime key this always returns a licence built from null, so the only null
       // result comes from a null context.
-      return new core.LicenseInfo(null);
+      return new core.ipe81jx(null);
     }
   }
 
@@ -46,29 +46,9 @@ namespace nsoftware.SynoVel {
   /// Provides a design-time UI for viewing the version information and licensing the Oftpclient control.
   /// </summary>
   [ComVisible(false)]
-  public class AboutOftpclientTypeEditor : core.AboutTypeEditorBase {
+  public class AboutOftpclientTypeEditor : core.ipe81dr {
     public override System.Object EditValue(ITypeDescriptorContext context, IServiceProvider provider, System.Object value) {
-      return this.ShowAbout(88,context,provider,value);
+      return this.a(88,context,provider,value);
     }
-  }
-
-  public class ProfilemgrPartnerEventArgs : EventArgs {
-    ///	<summary>This property contains the ID of the partner.</summary>
-    public string partnerIdentifier {get {return _partnerIdentifier;} }
-    internal string _partnerIdentifier = null;
-
-    ///	<summary>This property contains the URL of the partner.</summary>
-    public string partnerUrl {get {return _partnerUrl;} }
-    internal string _partnerUrl = null;
-  }
-
-  public class ProfilemgrPropertyEventArgs : EventArgs {
-    ///	<summary>This property contains the name of the property.</summary>
-    public string propName {get {return _propName;} }
-    internal string _propName = null;
-
-    ///	<summary>This property contains the value of the property to be stored.</summary>
-    public string propValue {get {return _propValue;} }
-    internal string _propValue = null;
   }
 }//namespace

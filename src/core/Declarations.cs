@@ -116,17 +116,6 @@ namespace nsoftware.core {
 		internal int	Handle;
 	}
 
-	internal interface IRecordReceiver
-	{
-		void OnRecord(string A_0, string A_1, string A_2, string A_3, string A_4, string A_5, int A_6, string A_7);
-		void OnError(int A_0, string A_1);
-		void OnSize(int A_0, long A_1);
-		void OnList(int A_0, string[] A_1, string A_2, string A_3);
-		void OnBlock(int A_0, long A_1, byte[] A_2);
-		void OnSSLStatus(string A_0);
-		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
-	}
-
 	[StructLayout(LayoutKind.Sequential)]
 	internal struct RenderContext
 	{
