@@ -97,9 +97,13 @@ namespace nsoftware.core {
       return value.ToString();
     }
 
-    // Decimal number written in bytes.
+    // Unsigned big-endian number in count bytes.
     public static int e(byte[] data, int offset, int count) {
-      return int.Parse(latin1.GetString(data, offset, count).Trim());
+      int value = 0;
+      for (int i = 0; i < count; i++) {
+        value = value << 8 | data[offset + i];
+      }
+      return value;
     }
 
     public static byte[] f(byte[] data) {

@@ -645,6 +645,7 @@ namespace nsoftware.core
 		internal void a(byte[] data, int mode, nsoftware.core.j2cs.ipe81c target) { _addbytes(data, mode, target); }
 		internal void b(String path, int mode, int filemode, bool append, nsoftware.core.j2cs.ipe81c target) { _uploadstreamtofile(path, mode, filemode, append, target); }
 		internal long cm() { return _totalsendsize(); }
+		internal void a(int direction, long bytestransferred, byte[] data, int offset, int count) { fireTransfer(direction, bytestransferred, data, offset, count); }
 
 		protected internal static byte[] pp = ipe81bl.d(" ");
 		protected internal static byte[] pq = ipe81bl.d("-");

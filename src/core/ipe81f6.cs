@@ -437,7 +437,7 @@ if (operation != 2 && !bf()) {
     break;
    case 20:
     SendCommand(14);
-    if (bf() && packetBuffer[0] != 82)
+    if (bf() && packetBuffer[0] == 82)
       waitingForFiles = false;
     break;
    case 21:
@@ -924,7 +924,7 @@ else {
     }
     else {
      if (protocolVersion == 0 || protocolVersion == 1) {
-      packet.a(fileDate.c(""));
+      packet.a(fileDate.c("yyMMddHHmmss"));
       }
     }
     packet.a(PadString("", 8, "User Data"));
@@ -1526,7 +1526,7 @@ if (outputStream == null && !overwrite && localFile[0].Length > 0) {
     }
   WriteReceivedData(packetBuffer, position, length);
     position += length;
-  if ((securityLevel == 0 && !compress) && (recordFormat == 2 || recordFormat == 3)) {
+  if ((securityLevel == 0 && !compress) && (recordFormat == 2 || recordFormat == 3) && (packetBuffer[position - length - 1] & 128) != 0) {
     if (appendLineBreaks) {
     WriteReceivedData(ipe81cg.l, 0, 2);
     }
@@ -1637,8 +1637,6 @@ else {
 
 private void WriteReceivedData(byte[] data, int offset, int length) {
  try {
-  bytesReceived += length;
-  a(1, bytesReceived, data, offset, length);
    if (outputStream == null && localFile[0].Length > 0) {
    bytesReceived = 0;
    string path = localFile[0];
@@ -1647,6 +1645,8 @@ private void WriteReceivedData(byte[] data, int offset, int length) {
     }
     outputStream = new nsoftware.core.j2cs.ipe81k(path);
      }
+  bytesReceived += length;
+  a(1, bytesReceived, data, offset, length);
      if (outputStream != null) {
    outputStream.d1(data, offset, length);
      }
