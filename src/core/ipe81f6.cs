@@ -1170,7 +1170,7 @@ credit = serverCredit;
 
  private void ProcessChallenge() {
  int length = packetBuffer[1] << 8 | packetBuffer[2];
- byte[] challenge = ipe81bl.h(packetBuffer, 3, 7 + length);
+ byte[] challenge = ipe81bl.h(packetBuffer, 3, length);
 ipe81g4 decryptor = new ipe81g4(null, ((ipe81cg)this).x);
      decryptor.h(challenge);
  decryptor.b(localAuthCert);
@@ -1550,7 +1550,6 @@ if (receivedPacketCount >= credit) {
  private void ProcessEndFile() {
  try {
   fileReceived = true;
-  waitingForFiles = false;
  if (outputStream != null) {
      outputStream.d3();
      }
@@ -1561,6 +1560,7 @@ catch (System.Exception) {
  throw new ipe81dd(679, "Error reading files specified.");
 }
 a(1, bytesReceived);
+waitingForFiles = false;
 ipe81id.a(((ipe81cg)this).x);
 }
 
