@@ -7,6 +7,8 @@ using System.Threading;
 using nsoftware.SynoVel;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.OpenSsl;
+using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
 using OftpStub;
 using Xunit;
@@ -57,6 +59,12 @@ namespace SynoVel.Tests
         static string Lines(params string[] lines) { return string.Concat(lines.Select(l => l + "\r\n")); }
 
         static SynoVelOftpclientException Refused(Action call) { return Assert.Throws<SynoVelOftpclientException>(call); }
+
+        [Fact]
+        public void PublicCallWithoutLicenceFails()
+        {
+            Assert.Throws<System.ComponentModel.LicenseException>(() => new Oftpclient().Logon());
+        }
 
         [Theory]
         [InlineData(OftpclientVersions.oftpVer13)]
@@ -213,6 +221,37 @@ namespace SynoVel.Tests
                 Assert.Equal("EERP", peer.Outbox[0].Answer);
                 Assert.Equal(signedReceipt, peer.Outbox[0].ReceiptSigned);
                 Assert.Equal(aes, peer.Log.Contains("<J"));
+            }
+        }
+
+        // Implicit TLS (the OFTP 2.0 port 6619 style) with bob's certificate, which the client accepts only when told.
+        [Fact]
+        public void UseSSL()
+        {
+            using (var dir = new TempDir())
+            using (var peer = Peer())
+            {
+                var c = Client(peer);
+                Keys(peer, c);
+                var store = new Pkcs12StoreBuilder().Build();
+                store.SetKeyEntry("bob", new AsymmetricKeyEntry(peer.Key), new[] { new X509CertificateEntry(peer.Certificate) });
+                var pfx = new MemoryStream();
+                store.Save(pfx, "test".ToCharArray(), new SecureRandom());
+                peer.TlsCertificate = new System.Security.Cryptography.X509Certificates.X509Certificate2(pfx.ToArray(), "test");
+                c.UseSSL = true;
+                Assert.Equal(6619, c.RemotePort);
+                c.RemotePort = peer.Port;
+                c.Config("SSLEnabledProtocols=3072");
+                Refused(c.Logon);
+
+                string subject = null;
+                c.OnSSLServerAuthentication += (s, e) => { subject = e.CertSubject; e.Accept = true; };
+                File.WriteAllText(dir.File("out.txt"), "over TLS");
+                c.Logon();
+                c.SendFile(dir.File("out.txt"), "TLS");
+                c.Logoff();
+                Assert.Equal("O=SynoVel Test, CN=bob", subject);
+                Assert.Equal("over TLS", Encoding.ASCII.GetString(peer.Received[0].Data));
             }
         }
 
