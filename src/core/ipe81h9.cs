@@ -17,6 +17,11 @@ namespace nsoftware.core {
       Array.Copy(bytes, 0, data, offset, count);
     }
 
+    // Fills the whole array with random data.
+    public static void b(byte[] data) {
+      a(data, 0, data.Length);
+    }
+
     public static byte[] a(int count) {
       byte[] bytes = new byte[count];
       a(bytes, 0, count);
