@@ -30,6 +30,18 @@ namespace nsoftware.core {
 			throw new ipe81dd(202, "Invalid date: " + text);
 		}
 
+		// Now, in the pattern (the unique stamp of log entries and received files).
+		public static string b(string pattern) {
+			return new ipe81c5().c(pattern);
+		}
+
+		// Now, as mail headers write dates (RFC 5322).
+		public static string a() {
+			DateTime now = DateTime.Now;
+			TimeSpan offset = TimeZoneInfo.Local.GetUtcOffset(now);
+			return now.ToString("ddd, dd MMM yyyy HH:mm:ss ", CultureInfo.InvariantCulture) + (offset < TimeSpan.Zero ? "-" : "+") + offset.ToString("hhmm");
+		}
+
 		public string c(string pattern) {
 			return time.ToString(pattern.Length == 0 ? compact : pattern, CultureInfo.InvariantCulture);
 		}
