@@ -9,30 +9,30 @@ namespace nsoftware.SynoVel
 	/// Lets property grids expand Code and Value in place.
 	/// </summary>
 	[System.ComponentModel.TypeConverter(typeof(System.ComponentModel.ExpandableObjectConverter))]
-	public class QOSSpecification : ICloneable, IDisposable, nsoftware.core.Descriptive
+	public class QOSSpecification : ICloneable, IDisposable, nsoftware.core.IDescriptiveObject
 	{
-		private QOSSpecificationInternal obj = null;
+		private ipe81jh obj = null;
 
 		public QOSSpecification()
 		{
-			this.obj = new QOSSpecificationInternal();
+			this.obj = new ipe81jh();
 		}
 
 		public QOSSpecification(string code, string value)
 		{
-			this.obj = new QOSSpecificationInternal(code, value);
+			this.obj = new ipe81jh(code, value);
 		}
 
 		/// <summary>
 		/// Shares the record rather than copying it, so edits made through this wrapper reach the
 		/// list that owns it.
 		/// </summary>
-		internal QOSSpecification(QOSSpecificationInternal obj)
+		internal QOSSpecification(ipe81jh obj)
 		{
 			this.obj = obj;
 		}
 
-		internal QOSSpecificationInternal Unwrap()
+		internal ipe81jh Unwrap()
 		{
 			return obj;
 		}
@@ -44,15 +44,15 @@ namespace nsoftware.SynoVel
 		{
 			get
 			{
-				return obj.GetCode();
+				return obj.b();
 			}
 			set
 			{
 				try
 				{
-					obj.SetCode(value);
+					obj.a(value);
 				}
-				catch(synovelException ex)
+				catch(ipe81dd ex)
 				{
 					// Converts the internal exception into the library's public exception type.
 					throw new SynoVelException(ex);
@@ -65,15 +65,15 @@ namespace nsoftware.SynoVel
 		{
 			get
 			{
-				return obj.GetValue();
+				return obj.a();
 			}
 			set
 			{
 				try
 				{
-					obj.SetValue(value);
+					obj.b(value);
 				}
-				catch(synovelException ex)
+				catch(ipe81dd ex)
 				{
 					throw new SynoVelException(ex);
 				}
@@ -97,15 +97,15 @@ namespace nsoftware.SynoVel
 		public object Clone()
 		{
 			// The clone gets its own copy of the record, so it stays separate from this object.
-			return new QOSSpecification((QOSSpecificationInternal)obj.Clone());
+			return new QOSSpecification((ipe81jh)obj.Clone());
 		}
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public string[] GetDescriptiveProps()
 		{
-			if (obj is nsoftware.core.Descriptive) 
+			if (obj is nsoftware.core.IDescriptiveObject) 
 			{
-				return ((nsoftware.core.Descriptive)obj).GetDescriptiveProps();
+				return ((nsoftware.core.IDescriptiveObject)obj).GetDescriptiveProps();
 			} 
 
 			return new string[0];
@@ -114,9 +114,9 @@ namespace nsoftware.SynoVel
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public bool GetShouldSerialize()
 		{
-			if (obj is nsoftware.core.Descriptive)
+			if (obj is nsoftware.core.IDescriptiveObject)
 			{
-				return ((nsoftware.core.Descriptive)obj).GetShouldSerialize();
+				return ((nsoftware.core.IDescriptiveObject)obj).GetShouldSerialize();
 			} 
 			
 			return false;
@@ -181,7 +181,7 @@ namespace nsoftware.SynoVel
 
 		public IEnumerator<QOSSpecification> GetEnumerator ()
 		{
-			return new QOSSpecificationEnumerator(m_List.GetEnumerator(), new Wrapper(Wrap));
+			return new QOSSpecificationEnumerator(m_List.GetEnumerator(), new WrapCallback(Wrap));
 		}
 
 		// System.Collections.IList
@@ -237,13 +237,13 @@ namespace nsoftware.SynoVel
 		private static Object Wrap(Object o)
 		{
 			if (o is QOSSpecification) return o;
-			return new QOSSpecification((QOSSpecificationInternal)o);
+			return new QOSSpecification((ipe81jh)o);
 		}
 
 		private static Object Unwrap(Object o)
 		{
 			// Other types throw InvalidCastException on the cast.
-			if (o is QOSSpecificationInternal) return o;
+			if (o is ipe81jh) return o;
 			return ((QOSSpecification)o).Unwrap();
 		}
 
@@ -337,75 +337,19 @@ namespace nsoftware.SynoVel
 
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
 		{
-			return new EnumeratorHelper(m_List.GetEnumerator(), Wrap);
+			return new ipe81jc(m_List.GetEnumerator(), new WrapCallback(Wrap));
 		}
 
 		// System.ICloneable
 
 		public Object Clone()
 		{
-			nsoftware.core.j2cs.ArrayList copy = new nsoftware.core.j2cs.ArrayList();
+			nsoftware.core.j2cs.ipe81g copy = new nsoftware.core.j2cs.ipe81g();
 			for(int i = 0; i < Count; i++)
 			{
 				copy.Add(this[i].Clone());
 			}
 			return new QOSSpecificationList(copy, readOnly);
 		}	
-	}
-
-	public class QOSSpecificationEnumerator : IEnumerator<QOSSpecification>
-	{
-		private Wrapper Wrap;
-
-		private IEnumerator m_Enumerator = null;
-
-		internal QOSSpecificationEnumerator(IEnumerator enumerator, Wrapper wrap)
-		{
-			this.m_Enumerator = enumerator;
-			this.Wrap = wrap;
-		}
-
-		protected Object WrapHelper(Object o)
-		{
-			return o == null ? null : Wrap(o);
-		}
-
-		// System.Collections.Generic.IEnumerator
-
-		public QOSSpecification Current
-		{
-			get
-			{
-				return (QOSSpecification)WrapHelper(m_Enumerator.Current);
-			}
-		}
-
-		// System.Collections.IEnumerator
-
-		Object IEnumerator.Current
-		{
-			get
-			{
-				return WrapHelper(m_Enumerator.Current);
-			}
-		}
-
-		public bool MoveNext()
-		{
-			return m_Enumerator.MoveNext();
-		}
-
-		public void Reset()
-		{
-			m_Enumerator.Reset();
-		}
-
-		// System.IDisposable
-
-		public void Dispose()
-		{
-			// Drops the inner enumerator without disposing it; later calls throw.
-			m_Enumerator = null;
-		}
 	}
 }

@@ -9,45 +9,45 @@ namespace nsoftware.SynoVel
 	/// Lets property grids expand the attachment's fields.
 	/// </summary>
 	[System.ComponentModel.TypeConverter(typeof(System.ComponentModel.ExpandableObjectConverter))]
-	public class RNIFAttachment : ICloneable, IDisposable, nsoftware.core.Descriptive
+	public class RNIFAttachment : ICloneable, IDisposable, nsoftware.core.IDescriptiveObject
 	{
-		private RNIFAttachmentInternal obj = null;
+		private ipe81i4 obj = null;
 
 		public RNIFAttachment()
 		{
-			this.obj = new RNIFAttachmentInternal();
+			this.obj = new ipe81i4();
 		}
 
 		public RNIFAttachment(string file)
 		{
-			this.obj = new RNIFAttachmentInternal(file);
+			this.obj = new ipe81i4(file);
 		}
 
 		public RNIFAttachment(string file, string id)
 		{
-			this.obj = new RNIFAttachmentInternal(file, id);
+			this.obj = new ipe81i4(file, id);
 		}
 
 		public RNIFAttachment(string file, string id, string description)
 		{
-			this.obj = new RNIFAttachmentInternal(file, id, description);
+			this.obj = new ipe81i4(file, id, description);
 		}
 
 		public RNIFAttachment(string file, string id, string description, string mimeType)
 		{
-			this.obj = new RNIFAttachmentInternal(file, id, description, mimeType);
+			this.obj = new ipe81i4(file, id, description, mimeType);
 		}
 
 		/// <summary>
 		/// Shares the given record without copying it, so changes show in the list that owns the
 		/// record.
 		/// </summary>
-		internal RNIFAttachment(RNIFAttachmentInternal obj)
+		internal RNIFAttachment(ipe81i4 obj)
 		{
 			this.obj = obj;
 		}
 
-		internal RNIFAttachmentInternal Unwrap()
+		internal ipe81i4 Unwrap()
 		{
 			return obj;
 		}
@@ -60,7 +60,7 @@ namespace nsoftware.SynoVel
 			{
 				// Returns the internal buffer as it stands, with no copy, so the caller should
 				// treat it as read-only.
-				return obj.GetData();
+				return obj.d();
 			}
 			set
 			{
@@ -68,9 +68,9 @@ namespace nsoftware.SynoVel
 				{
 					// Clones the input so that later changes to the caller's array cannot alter
 					// the stored data. A null value is passed through as null.
-					obj.SetData(value != null ? (byte[])value.Clone() : null);
+					obj.a(value != null ? (byte[])value.Clone() : null);
 				}
-				catch(synovelException ex)
+				catch(ipe81dd ex)
 				{
 					throw new SynoVelException(ex);
 				}
@@ -85,7 +85,7 @@ namespace nsoftware.SynoVel
 		{ 
 			get
 			{
-				return nsoftware.core.j2cs.StringUtilities.FromBytes(obj.GetData());
+				return nsoftware.core.j2cs.ipe81i.a(obj.d());
 			}
 			set
 			{
@@ -93,9 +93,9 @@ namespace nsoftware.SynoVel
 				{
 					// Unlike DataB, no defensive clone is made here, because ToBytes already
 					// produces a new array.
-					obj.SetData(nsoftware.core.j2cs.StringUtilities.ToBytes(value));
+					obj.a(nsoftware.core.j2cs.ipe81i.a(value));
 				}
-				catch(synovelException ex)
+				catch(ipe81dd ex)
 				{
 					throw new SynoVelException(ex);
 				}
@@ -110,9 +110,9 @@ namespace nsoftware.SynoVel
 		{
 			try
 			{
-				obj.SetData(data, offset, length);
+				obj.a(data, offset, length);
 			}
-			catch(synovelException ex)
+			catch(ipe81dd ex)
 			{
 				throw new SynoVelException(ex);
 			}
@@ -123,15 +123,15 @@ namespace nsoftware.SynoVel
 		{
 			get
 			{
-				return obj.GetDescription();
+				return obj.c();
 			}
 			set
 			{
 				try
 				{
-					obj.SetDescription(value);
+					obj.e(value);
 				}
-				catch(synovelException ex)
+				catch(ipe81dd ex)
 				{
 					throw new SynoVelException(ex);
 				}
@@ -143,15 +143,15 @@ namespace nsoftware.SynoVel
 		{
 			get
 			{
-				return obj.GetFileName();
+				return obj.e();
 			}
 			set
 			{
 				try
 				{
-					obj.SetFileName(value);
+					obj.d(value);
 				}
-				catch(synovelException ex)
+				catch(ipe81dd ex)
 				{
 					throw new SynoVelException(ex);
 				}
@@ -163,15 +163,15 @@ namespace nsoftware.SynoVel
 		{
 			get
 			{
-				return obj.GetId();
+				return obj.b();
 			}
 			set
 			{
 				try
 				{
-					obj.SetId(value);
+					obj.b(value);
 				}
-				catch(synovelException ex)
+				catch(ipe81dd ex)
 				{
 					throw new SynoVelException(ex);
 				}
@@ -183,15 +183,15 @@ namespace nsoftware.SynoVel
 		{
 			get
 			{
-				return obj.GetMIMEType();
+				return obj.a();
 			}
 			set
 			{
 				try
 				{
-					obj.SetMIMEType(value);
+					obj.c(value);
 				}
-				catch(synovelException ex)
+				catch(ipe81dd ex)
 				{
 					throw new SynoVelException(ex);
 				}
@@ -215,7 +215,7 @@ namespace nsoftware.SynoVel
 		public object Clone()
 		{
 			// The clone wraps a separate copy of the record, including its data.
-			return new RNIFAttachment((RNIFAttachmentInternal)obj.Clone());
+			return new RNIFAttachment((ipe81i4)obj.Clone());
 		}
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -223,9 +223,9 @@ namespace nsoftware.SynoVel
 		{
 			// Without a Descriptive record there is nothing to describe, so an empty array is
 			// returned.
-			if (obj is nsoftware.core.Descriptive) 
+			if (obj is nsoftware.core.IDescriptiveObject) 
 			{
-				return ((nsoftware.core.Descriptive)obj).GetDescriptiveProps();
+				return ((nsoftware.core.IDescriptiveObject)obj).GetDescriptiveProps();
 			} 
 
 			return new string[0];
@@ -234,9 +234,9 @@ namespace nsoftware.SynoVel
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public bool GetShouldSerialize()
 		{
-			if (obj is nsoftware.core.Descriptive)
+			if (obj is nsoftware.core.IDescriptiveObject)
 			{
-				return ((nsoftware.core.Descriptive)obj).GetShouldSerialize();
+				return ((nsoftware.core.IDescriptiveObject)obj).GetShouldSerialize();
 			} 
 			
 			return false;
@@ -302,7 +302,7 @@ namespace nsoftware.SynoVel
 
 		public IEnumerator<RNIFAttachment> GetEnumerator ()
 		{
-			return new RNIFAttachmentEnumerator(m_List.GetEnumerator(), new Wrapper(Wrap));
+			return new RNIFAttachmentEnumerator(m_List.GetEnumerator(), new WrapCallback(Wrap));
 		}
 
 		// System.Collections.IList
@@ -358,12 +358,12 @@ namespace nsoftware.SynoVel
 		private static Object Wrap(Object o)
 		{
 			if (o is RNIFAttachment) return o;
-			return new RNIFAttachment((RNIFAttachmentInternal)o);
+			return new RNIFAttachment((ipe81i4)o);
 		}
 
 		private static Object Unwrap(Object o)
 		{
-			if (o is RNIFAttachmentInternal) return o;
+			if (o is ipe81i4) return o;
 			return ((RNIFAttachment)o).Unwrap();
 		}
 
@@ -457,14 +457,14 @@ namespace nsoftware.SynoVel
 
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
 		{
-			return new EnumeratorHelper(m_List.GetEnumerator(), Wrap);
+			return new ipe81jc(m_List.GetEnumerator(), new WrapCallback(Wrap));
 		}
 
 		// System.ICloneable
 
 		public Object Clone()
 		{
-			nsoftware.core.j2cs.ArrayList copy = new nsoftware.core.j2cs.ArrayList();
+			nsoftware.core.j2cs.ipe81g copy = new nsoftware.core.j2cs.ipe81g();
 			for(int i = 0; i < Count; i++)
 			{
 				copy.Add(this[i].Clone());
@@ -475,11 +475,11 @@ namespace nsoftware.SynoVel
 
 	public class RNIFAttachmentEnumerator : IEnumerator<RNIFAttachment>
 	{
-		private Wrapper Wrap;
+		private WrapCallback Wrap;
 
 		private IEnumerator m_Enumerator = null;
 
-		internal RNIFAttachmentEnumerator(IEnumerator enumerator, Wrapper wrap)
+		internal RNIFAttachmentEnumerator(IEnumerator enumerator, WrapCallback wrap)
 		{
 			this.m_Enumerator = enumerator;
 			this.Wrap = wrap;

@@ -338,18 +338,6 @@ namespace nsoftware.core {
 		internal TokenTable Tokens;
 	}
 
-	internal interface ICookieReceiver
-	{
- 		void OnError(int A_0, string A_1);
-		void OnConnected(int A_0, string A_1);
-		void OnDisconnected(int A_0, string A_1);
-		void OnRedirect(string A_0, bool[] A_1);
-		void OnSetCookie(string A_0, string A_1, string A_2, string A_3, string A_4, bool A_5);
-		void OnSSLStatus(string A_0);
-	  void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);		
-	  void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);		
-	}
-
 	[StructLayout(LayoutKind.Sequential)]
 	unsafe internal struct PatternElement
 	{

@@ -59,7 +59,7 @@ namespace nsoftware.core {
 		
 		public override void ad(string A_0, string A_1, string A_2, string A_3, string A_4, bool A_5) {
 			// Only forwarded while base.u is null.
-			if (eventSink != null && base.u == null) {
+			if (eventSink != null && ((ipe81cg)this).u == null) {
 				eventSink.a(A_0, A_1, A_2, A_3, A_4, A_5);
 			}
 		}
@@ -639,7 +639,7 @@ namespace nsoftware.core {
 		/// ignored.
 		/// </summary>
 		public void bj() {
-			base.av = true; 
+			((ipe81g6)this).av = true;
 			requestMessage.a2();
 		}
 	}

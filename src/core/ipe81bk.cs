@@ -475,6 +475,9 @@ namespace nsoftware.core {
 										// be set before y() runs.
 										httpStatusCode = A_0.b();
 									}
+								} else if (A_0.a("PrependMessageWithCRLF")) {
+									// Kept by the message, which writes the reply.
+									return rnMessage.ez(A_0);
 								} else {
 									// property doesn't exist here, maybe in a base.
 									return base.ez(A_0);

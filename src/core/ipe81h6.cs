@@ -627,7 +627,7 @@ namespace nsoftware.core
                 // part to read first.
                 String contentType = payloadContainerHeaders + "\"" + startId + "\"";
                 ipe81f input = new ipe81f(payload.a());
-                ipe81d output = new ipe81d();
+                j2cs.ipe81d output = new j2cs.ipe81d();
                 security.i(contentType);
                 security.a((ipe81c)input);
                 security.b((ipe81c)output);
@@ -648,7 +648,7 @@ namespace nsoftware.core
             {
                 security.f(true);
                 ipe81f input = new ipe81f(businessMessage.a());
-                ipe81d output = new ipe81d();
+                j2cs.ipe81d output = new j2cs.ipe81d();
                 security.i(messageHeaders);
                 security.a((ipe81c)input);
                 security.b((ipe81c)output);
@@ -701,7 +701,7 @@ namespace nsoftware.core
                 }
                 security.i(httpBody.f(0).g());
                 ipe81f input = new ipe81f(httpBody.f(0).t());
-                ipe81d output = new ipe81d();
+                j2cs.ipe81d output = new j2cs.ipe81d();
                 security.a((ipe81c)input);
                 security.b((ipe81c)output);
                 httpBody.e(httpBody.f(0).g());
@@ -753,7 +753,7 @@ namespace nsoftware.core
             {
                 security.i(receivedMessage.f(index).g());
                 ipe81f input = new ipe81f(receivedMessage.f(index).t());
-                ipe81d output = new ipe81d();
+                j2cs.ipe81d output = new j2cs.ipe81d();
                 security.a((ipe81c)input);
                 security.b((ipe81c)output);
                 security.a(true, false);

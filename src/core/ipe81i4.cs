@@ -117,5 +117,15 @@ namespace nsoftware.core
         {
             directory = value;
         }
+        /// <summary>
+        /// A separate attachment with a copy of the content, file name, id, description, MIME type
+        /// and directory.
+        /// </summary>
+        public object Clone()
+        {
+            ipe81i4 copy = new ipe81i4(ipe81bl.h(d()), x(), contentId, description, a());
+            copy.a(directory);
+            return copy;
+        }
     }
 }

@@ -193,6 +193,11 @@ namespace nsoftware.core {
             return replyBody.e();
         }
 
+        // The status line of the last reply ("HTTP/1.1 200 OK"); "" before one was read.
+        public string by() {
+            return statusCode == 0 ? ipe81cg.d : ("HTTP/" + replyVersion + " " + statusCode + " " + statusText).Trim();
+        }
+
         public nsoftware.core.j2cs.ipe81g b3() {
             return cookies;
         }
