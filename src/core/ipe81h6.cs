@@ -731,6 +731,9 @@ namespace nsoftware.core
             String contentType = httpBody.k();
             if (ipe81bl.c(contentType, "multipart/signed"))
             {
+                // Both digests of the signed content are taken while verifying.
+                security.h(true);
+                security.j(true);
                 security.a(false, true);
             }
             securityDataA = security.af();
@@ -791,8 +794,8 @@ namespace nsoftware.core
             }
         }
         /// <summary>
-        /// Adds a trailing backslash unless the value already ends in a slash or backslash; null
-        /// becomes "\\".
+        /// Adds a trailing directory separator unless the value already ends in a slash or
+        /// backslash; null becomes the separator alone.
         /// </summary>
         public void s(String value)
         {
@@ -802,7 +805,7 @@ namespace nsoftware.core
             }
             else
             {
-                attachmentSubdirectory = value + "\\";
+                attachmentSubdirectory = value + Path.DirectorySeparatorChar;
             }
         }
         public string av()
@@ -817,7 +820,7 @@ namespace nsoftware.core
             }
             else
             {
-                attachmentRootDirectory = value + "\\";
+                attachmentRootDirectory = value + Path.DirectorySeparatorChar;
             }
         }
         /// <summary>
