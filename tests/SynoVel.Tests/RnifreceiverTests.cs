@@ -86,10 +86,11 @@ namespace SynoVel.Tests
         static Exchange Post(byte[] body, string contentType, Action<Rnifreceiver> handler, string version = "RosettaNet/V02.00", string responseType = "sync")
         {
             var result = new Exchange();
+            var done = new System.Threading.ManualResetEvent(false);
             using (var host = new AspNetHost(ctx =>
             {
                 result.Rnif = Licensed.Pass(new Rnifreceiver());
-                try { handler(result.Rnif); } catch (SynoVelException ex) { result.Error = ex; }
+                try { handler(result.Rnif); } catch (SynoVelException ex) { result.Error = ex; } finally { done.Set(); }
             }))
             {
                 var request = (HttpWebRequest)WebRequest.Create(host.Url + "rnif");
@@ -110,6 +111,7 @@ namespace SynoVel.Tests
                     result.ReplyB = ms.ToArray();
                     result.Reply = Encoding.GetEncoding("iso-8859-1").GetString(result.ReplyB);
                 }
+                done.WaitOne(10000);
             }
             return result;
         }
@@ -237,6 +239,134 @@ namespace SynoVel.Tests
             Assert.Equal("Pay in 30 days.", Assert.Single(x.Rnif.Attachments).Data);
             Assert.Equal(signed ? 20 : 0, Convert.FromBase64String(x.Rnif.Config("MessageDigestSHA1")).Length);
             Assert.Equal(signed ? 16 : 0, Convert.FromBase64String(x.Rnif.Config("MessageDigestMD5")).Length);
+        }
+
+        [Fact]
+        public void SendResponseRepliesWithASignalAndResetClears()
+        {
+            int attachmentsAfterReset = -1;
+            Certificate certificateAfterReset = null;
+            var x = Post(Message(), rnif =>
+            {
+                rnif.ReadRequest();
+                rnif.ParseRequest();
+                rnif.SignalMessage = true;
+                rnif.SignalCode = "Receipt Acknowledgment";
+                rnif.SignalVersion = "V02.00";
+                rnif.ReplyMessage = true;
+                rnif.OriginalActionCode = rnif.ActionCode;
+                rnif.OriginalMessageTrackingId = rnif.MessageTrackingId;
+                rnif.MessageTrackingId = "TRK-REPLY";
+                string sender = rnif.MessageSenderId;
+                rnif.MessageSenderId = rnif.MessageReceiverId;
+                rnif.MessageReceiverId = sender;
+                rnif.ServiceContent = "<ReceiptAcknowledgment/>";
+                rnif.Attachments.Clear();
+                rnif.Config("HTTPStatusCode=202");
+                rnif.SendResponse();
+                rnif.Certificate = Alice();
+                rnif.Attachments.Add(new RNIFAttachment());
+                rnif.Reset();
+                attachmentsAfterReset = rnif.Attachments.Count;
+                certificateAfterReset = rnif.Certificate;
+            });
+            Assert.True(x.Status == 202 && x.Error == null, x.Reply + x.Error);
+            Assert.StartsWith("multipart/related", x.ReplyType);
+            Assert.Equal(0, attachmentsAfterReset);
+            Assert.Null(certificateAfterReset);
+            Assert.Equal(RnifreceiverEncryptionTypes.etNoEncryption, x.Rnif.EncryptionType);
+
+            var reply = Post(x.ReplyB, x.ReplyType, rnif => { rnif.ReadRequest(); rnif.ParseRequest(); });
+            Assert.True(reply.Error == null, reply.Reply + reply.Error);
+            var seen = reply.Rnif;
+            Assert.True(seen.SignalMessage && !seen.ActionMessage && seen.ReplyMessage);
+            Assert.Equal("Receipt Acknowledgment|V02.00", seen.SignalCode + "|" + seen.SignalVersion);
+            Assert.Equal("Purchase Order Request Action|TRK-0001", seen.OriginalActionCode + "|" + seen.OriginalMessageTrackingId);
+            Assert.Equal("987654321|123456789|TRK-REPLY", seen.MessageSenderId + "|" + seen.MessageReceiverId + "|" + seen.MessageTrackingId);
+            Assert.Equal("3A4", seen.PIPCode);
+            Assert.Equal("<ReceiptAcknowledgment/>", seen.ServiceContent);
+            Assert.Empty(seen.Attachments);
+        }
+
+        [Theory]
+        [InlineData(null, "sync", null, 3003)]
+        [InlineData("RosettaNet/V03.00", "sync", null, 3004)]
+        [InlineData("RosettaNet/V01.01", "sync", null, 702)]
+        [InlineData("RosettaNet/V02.00", null, null, 3003)]
+        [InlineData("RosettaNet/V02.00", "later", null, 3004)]
+        [InlineData("RosettaNet/V02.00", "async", "</DeliveryHeader>", 3007)]
+        [InlineData("RosettaNet/V02.00", "async", "<messageTrackingID><InstanceIdentifier>TRK-0001</InstanceIdentifier></messageTrackingID>", 3003)]
+        [InlineData("RosettaNet/V02.00", "async", "<GlobalBusinessIdentifier>987654321</GlobalBusinessIdentifier>", 3003)]
+        public void ReadRequestRejectsBrokenRnifHeaders(string version, string responseType, string cut, int code)
+        {
+            var x = Post(Encoding.ASCII.GetBytes(Message(cut == null ? Delivery : Delivery.Replace(cut, ""))), BodyType, rnif => rnif.ReadRequest(), version, responseType);
+            Assert.Equal(code, x.Error?.Code);
+            Assert.IsType<SynoVelRnifreceiverException>(x.Error);
+            Assert.Equal(version == "RosettaNet/V01.01" ? RnifreceiverRNIFVersions.v1 : RnifreceiverRNIFVersions.v2, x.Rnif.RNIFVersion);
+        }
+
+        [Theory]
+        [InlineData("<CountableAmount>1</CountableAmount>", "<CountableAmount>2</CountableAmount>", 3008)]
+        [InlineData("</ActionIdentity>", "</ActionIdentity><SignalIdentity><GlobalBusinessSignalCode>Receipt Acknowledgment</GlobalBusinessSignalCode><VersionIdentifier>V02.00</VersionIdentifier></SignalIdentity>", 3008)]
+        [InlineData("<GlobalUsageCode>Test</GlobalUsageCode>", "<GlobalUsageCode>Beta</GlobalUsageCode>", 3008)]
+        [InlineData("cid:terms@buyer", "cid:other@buyer", 3006)]
+        [InlineData("<pipCode><GlobalProcessIndicatorCode>3A4</GlobalProcessIndicatorCode></pipCode>", "", 3003)]
+        [InlineData("<KnownInitiatingPartner>", "<UnknownInitiatingPartner><PartnerIdentification/></UnknownInitiatingPartner><KnownInitiatingPartner>", 3008)]
+        public void ParseRequestRejectsBrokenServiceHeaders(string from, string to, int code)
+        {
+            var x = Post(Message(service: Service.Replace(from, to)), rnif => { rnif.ReadRequest(); rnif.ParseRequest(); });
+            Assert.Equal(code, x.Error?.Code);
+        }
+
+        [Fact]
+        public void ServiceHeaderRulesForSignalsRepliesAndUnknownPartners()
+        {
+            string service = Service
+                .Replace("<ActionIdentity><GlobalBusinessActionCode>Purchase Order Request Action</GlobalBusinessActionCode>", "<SignalIdentity><GlobalBusinessSignalCode>Receipt Acknowledgment</GlobalBusinessSignalCode>")
+                .Replace("<messageStandard><FreeFormText>RosettaNet</FreeFormText></messageStandard><standardVersion><VersionIdentifier>V02.00</VersionIdentifier></standardVersion></ActionIdentity>", "<VersionIdentifier>V02.00</VersionIdentifier></SignalIdentity>")
+                .Replace("<Manifest>", "<inReplyTo><ActionControl><ActionIdentity><GlobalBusinessActionCode>Purchase Order Request Action</GlobalBusinessActionCode></ActionIdentity>" +
+                    "<messageTrackingID><InstanceIdentifier>TRK-0000</InstanceIdentifier></messageTrackingID></ActionControl></inReplyTo><Manifest>")
+                .Replace("<GlobalUsageCode>Test</GlobalUsageCode>", "<GlobalUsageCode>production</GlobalUsageCode><partnerDefinedPIPPayloadBindingId><ProprietaryReferenceIdentifier>B-1</ProprietaryReferenceIdentifier></partnerDefinedPIPPayloadBindingId>")
+                .Replace("<QualityOfServiceSpecification><QualityOfServiceElement><QualityOfServiceClassificationCode>TimeToPerform</QualityOfServiceClassificationCode><Value>P2D</Value></QualityOfServiceElement></QualityOfServiceSpecification>", "")
+                .Replace("<KnownInitiatingPartner><PartnerIdentification><GlobalBusinessIdentifier>123456789</GlobalBusinessIdentifier></PartnerIdentification></KnownInitiatingPartner>",
+                    "<UnknownInitiatingPartner><PartnerIdentification><UniformResourceLocator>http://buyer.test/rnif</UniformResourceLocator></PartnerIdentification></UnknownInitiatingPartner>");
+            var x = Post(Message(service: service), rnif => { rnif.ReadRequest(); rnif.ParseRequest(); });
+            Assert.True(x.Error == null, x.Reply + x.Error);
+            var seen = x.Rnif;
+            Assert.True(seen.SignalMessage && !seen.ActionMessage && seen.ReplyMessage);
+            Assert.Equal("Receipt Acknowledgment|V02.00", seen.SignalCode + "|" + seen.SignalVersion);
+            Assert.Equal("Purchase Order Request Action|TRK-0000|", seen.OriginalActionCode + "|" + seen.OriginalMessageTrackingId + "|" + seen.OriginalMessageStandardName);
+            Assert.Equal(RnifreceiverGlobalUsageCodes.gucProduction, seen.GlobalUsageCode);
+            Assert.Equal("B-1", seen.PartnerPIPBindingId);
+            Assert.False(seen.PartnerKnown);
+            Assert.Equal("http://buyer.test/rnif", seen.PartnerURL);
+            Assert.Empty(seen.QOSSpecifications);
+        }
+
+        [Fact]
+        public void BadSignaturesAndWrongKeysAreReported()
+        {
+            var built = Build(rnif => { Fill(rnif); rnif.Certificate = Alice(); rnif.RecipientCert = new Certificate(TestFiles.Cert("bob.cer")); rnif.EncryptionType = RnifreceiverEncryptionTypes.etEncryptPayloadContainer; });
+            Func<byte[], string, string, SynoVelException> parse = (message, signer, key) => Post(message, built.ReplyType, rnif =>
+            {
+                rnif.ReadRequest();
+                rnif.SignerCert = new Certificate(TestFiles.Cert(signer));
+                rnif.Certificate = new Certificate(CertStoreTypes.cstPFXFile, TestFiles.Cert(key), "test", "*");
+                rnif.ParseRequest();
+            }).Error;
+            byte[] tampered = Encoding.GetEncoding("iso-8859-1").GetBytes(built.Reply.Replace("TRK-0002", "TRK-0003"));
+            Assert.Equal(202, parse(tampered, "alice.cer", "bob.pfx")?.Code);
+            Assert.Equal(201, parse(built.ReplyB, "bob.cer", "bob.pfx")?.Code);
+            Assert.Equal(711, parse(built.ReplyB, "alice.cer", "alice.pfx")?.Code);
+        }
+
+        [Fact]
+        public void CallsOutsideAnAspNetRequestOrBeforeOneIsReadFail()
+        {
+            var rnif = Licensed.Pass(new Rnifreceiver());
+            Assert.Equal(3001, Assert.Throws<SynoVelRnifreceiverException>(() => rnif.ParseRequest()).Code);
+            Assert.Equal(4002, Assert.Throws<SynoVelRnifreceiverException>(() => rnif.ReadRequest()).Code);
+            Assert.Equal(721, Assert.Throws<SynoVelRnifreceiverException>(() => rnif.SendResponse()).Code);
         }
     }
 }
