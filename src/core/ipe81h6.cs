@@ -629,8 +629,8 @@ namespace nsoftware.core
                 ipe81f input = new ipe81f(payload.a());
                 j2cs.ipe81d output = new j2cs.ipe81d();
                 security.i(contentType);
-                security.a((ipe81c)input);
-                security.b((ipe81c)output);
+                security.a((j2cs.ipe81c)input);
+                security.b((j2cs.ipe81c)output);
                 security.a(false, false, true, false, false);
                 ipe81c0 encryptedPart = new ipe81c0(security.u() + description, 3, output.c());
                 businessMessage.h().a(encryptedPart);
@@ -650,8 +650,8 @@ namespace nsoftware.core
                 ipe81f input = new ipe81f(businessMessage.a());
                 j2cs.ipe81d output = new j2cs.ipe81d();
                 security.i(messageHeaders);
-                security.a((ipe81c)input);
-                security.b((ipe81c)output);
+                security.a((j2cs.ipe81c)input);
+                security.b((j2cs.ipe81c)output);
                 security.a(false, true, false, false, true);
                 // Values the signing step exposes are copied here so they can still be read after
                 // later calls to security.
@@ -702,8 +702,8 @@ namespace nsoftware.core
                 security.i(httpBody.f(0).g());
                 ipe81f input = new ipe81f(httpBody.f(0).t());
                 j2cs.ipe81d output = new j2cs.ipe81d();
-                security.a((ipe81c)input);
-                security.b((ipe81c)output);
+                security.a((j2cs.ipe81c)input);
+                security.b((j2cs.ipe81c)output);
                 httpBody.e(httpBody.f(0).g());
                 httpBody.a(httpBody.f(0).t());
                 httpBody.e();
@@ -757,8 +757,8 @@ namespace nsoftware.core
                 security.i(receivedMessage.f(index).g());
                 ipe81f input = new ipe81f(receivedMessage.f(index).t());
                 j2cs.ipe81d output = new j2cs.ipe81d();
-                security.a((ipe81c)input);
-                security.b((ipe81c)output);
+                security.a((j2cs.ipe81c)input);
+                security.b((j2cs.ipe81c)output);
                 security.a(true, false);
                 receivedPayload = new ipe81b6(((ipe81cg)this).x);
                 receivedPayload.a(security.ae());
