@@ -109,17 +109,6 @@ namespace nsoftware.core {
 		internal int	Handle;
 	}
 
-	internal interface IRecordReceiver
-	{
-		void OnRecord(string A_0, string A_1, string A_2, string A_3, string A_4, string A_5, int A_6, string A_7);
-		void OnError(int A_0, string A_1);
-		void OnSize(int A_0, long A_1);
-		void OnList(int A_0, string[] A_1, string A_2, string A_3);
-		void OnBlock(int A_0, long A_1, byte[] A_2);
-		void OnSSLStatus(string A_0);
-		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
-	}
-
 	[StructLayout(LayoutKind.Sequential)]
 	internal struct RenderContext
 	{
@@ -317,18 +306,6 @@ namespace nsoftware.core {
 	{
 		internal uint	Size;
 		internal TokenTable Tokens;
-	}
-
-	internal interface ICookieReceiver
-	{
- 		void OnError(int A_0, string A_1);
-		void OnConnected(int A_0, string A_1);
-		void OnDisconnected(int A_0, string A_1);
-		void OnRedirect(string A_0, bool[] A_1);
-		void OnSetCookie(string A_0, string A_1, string A_2, string A_3, string A_4, bool A_5);
-		void OnSSLStatus(string A_0);
-	  void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);		
-	  void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);		
 	}
 
 	[StructLayout(LayoutKind.Sequential)]

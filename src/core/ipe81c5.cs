@@ -30,15 +30,16 @@ namespace nsoftware.core {
 			throw new ipe81dd(202, "Invalid date: " + text);
 		}
 
-		// Now, as a mail Date header value (RFC 2822).
-		public static string a() {
-			string zone = DateTime.Now.ToString("zzz", CultureInfo.InvariantCulture).Replace(":", "");
-			return DateTime.Now.ToString("ddd, dd MMM yyyy HH:mm:ss ", CultureInfo.InvariantCulture) + zone;
-		}
-
-		// Now, in the given pattern.
+		// Now, in the pattern (the unique stamp of log entries and received files).
 		public static string b(string pattern) {
 			return new ipe81c5().c(pattern);
+		}
+
+		// Now, as mail headers write dates (RFC 5322).
+		public static string a() {
+			DateTime now = DateTime.Now;
+			TimeSpan offset = TimeZoneInfo.Local.GetUtcOffset(now);
+			return now.ToString("ddd, dd MMM yyyy HH:mm:ss ", CultureInfo.InvariantCulture) + (offset < TimeSpan.Zero ? "-" : "+") + offset.ToString("hhmm");
 		}
 
 		public string c(string pattern) {

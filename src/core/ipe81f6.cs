@@ -437,7 +437,7 @@ if (operation != 2 && !bf()) {
     break;
    case 20:
     SendCommand(14);
-    if (bf() && packetBuffer[0] != 82)
+    if (bf() && packetBuffer[0] == 82)
       waitingForFiles = false;
     break;
    case 21:
@@ -924,7 +924,7 @@ else {
     }
     else {
      if (protocolVersion == 0 || protocolVersion == 1) {
-      packet.a(fileDate.c(""));
+      packet.a(fileDate.c("yyMMddHHmmss"));
       }
     }
     packet.a(PadString("", 8, "User Data"));
@@ -1170,7 +1170,7 @@ credit = serverCredit;
 
  private void ProcessChallenge() {
  int length = packetBuffer[1] << 8 | packetBuffer[2];
- byte[] challenge = ipe81bl.h(packetBuffer, 3, 7 + length);
+ byte[] challenge = ipe81bl.h(packetBuffer, 3, length);
 ipe81g4 decryptor = new ipe81g4(null, ((ipe81cg)this).x);
      decryptor.h(challenge);
  decryptor.b(localAuthCert);
@@ -1526,7 +1526,7 @@ if (outputStream == null && !overwrite && localFile[0].Length > 0) {
     }
   WriteReceivedData(packetBuffer, position, length);
     position += length;
-  if ((securityLevel == 0 && !compress) && (recordFormat == 2 || recordFormat == 3)) {
+  if ((securityLevel == 0 && !compress) && (recordFormat == 2 || recordFormat == 3) && (packetBuffer[position - length - 1] & 128) != 0) {
     if (appendLineBreaks) {
     WriteReceivedData(ipe81cg.l, 0, 2);
     }
@@ -1550,7 +1550,6 @@ if (receivedPacketCount >= credit) {
  private void ProcessEndFile() {
  try {
   fileReceived = true;
-  waitingForFiles = false;
  if (outputStream != null) {
      outputStream.d3();
      }
@@ -1561,6 +1560,7 @@ catch (System.Exception) {
  throw new ipe81dd(679, "Error reading files specified.");
 }
 a(1, bytesReceived);
+waitingForFiles = false;
 ipe81id.a(((ipe81cg)this).x);
 }
 
@@ -1637,8 +1637,6 @@ else {
 
 private void WriteReceivedData(byte[] data, int offset, int length) {
  try {
-  bytesReceived += length;
-  a(1, bytesReceived, data, offset, length);
    if (outputStream == null && localFile[0].Length > 0) {
    bytesReceived = 0;
    string path = localFile[0];
@@ -1647,6 +1645,8 @@ private void WriteReceivedData(byte[] data, int offset, int length) {
     }
     outputStream = new nsoftware.core.j2cs.ipe81k(path);
      }
+  bytesReceived += length;
+  a(1, bytesReceived, data, offset, length);
      if (outputStream != null) {
    outputStream.d1(data, offset, length);
      }
