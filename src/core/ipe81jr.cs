@@ -74,6 +74,8 @@ namespace nsoftware.core {
         private long received = 0L;
 
         public ipe81jr(object owner, object context) : base(owner, context) {
+            // A transfer's events fire on the thread that runs it.
+            x(true);
             if (owner is ipe81gj) {
                 listener = (ipe81gj)owner;
             }
