@@ -112,9 +112,13 @@ namespace nsoftware.core {
       return value.ToString();
     }
 
-    // Decimal number written in bytes.
+    // Unsigned big-endian number in count bytes.
     public static int e(byte[] data, int offset, int count) {
-      return int.Parse(latin1.GetString(data, offset, count).Trim());
+      int value = 0;
+      for (int i = 0; i < count; i++) {
+        value = value << 8 | data[offset + i];
+      }
+      return value;
     }
 
     public static byte[] f(byte[] data) {
@@ -141,6 +145,36 @@ namespace nsoftware.core {
       byte[] result = new byte[count];
       Array.Copy(data, offset, result, 0, count);
       return result;
+    }
+
+    // Joins the parts with the separator.
+    public static string a(string[] parts, string separator) {
+      return a(separator, parts);
+    }
+
+    // Writes the value big-endian into count bytes at offset.
+    public static void a(long value, byte[] data, int offset, int count) {
+      for (int index = count - 1; index >= 0; index--) {
+        data[offset + index] = (byte)value;
+        value >>= 8;
+      }
+    }
+
+    // The four big-endian bytes of a value.
+    public static byte[] a(int value) {
+      byte[] data = new byte[4];
+      a((long)value, data, 0, 4);
+      return data;
+    }
+
+    // Reads a big-endian 32-bit integer.
+    public static int a(byte[] data, int offset) {
+      return (data[offset] << 24) | (data[offset + 1] << 16) | (data[offset + 2] << 8) | data[offset + 3];
+    }
+
+    // Rounds the value up to a multiple of the given size.
+    public static int a(int value, int multiple) {
+      return multiple <= 0 ? value : (value + multiple - 1) / multiple * multiple;
     }
   }
 }

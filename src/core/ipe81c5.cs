@@ -30,15 +30,20 @@ namespace nsoftware.core {
 			throw new ipe81dd(202, "Invalid date: " + text);
 		}
 
-		public string c(string pattern) {
-			return time.ToString(pattern.Length == 0 ? compact : pattern, CultureInfo.InvariantCulture);
+		// Now, in the pattern (the unique stamp of log entries and received files).
+		public static string b(string pattern) {
+			return new ipe81c5().c(pattern);
 		}
 
-		// Now as a mail Date header gives it (RFC 5322), e.g. "Sun, 13 Dec 2026 15:09:10 +0100".
+		// Now, as mail headers write dates (RFC 5322).
 		public static string a() {
 			DateTime now = DateTime.Now;
 			TimeSpan offset = TimeZoneInfo.Local.GetUtcOffset(now);
-			return now.ToString("ddd, d MMM yyyy HH:mm:ss ", CultureInfo.InvariantCulture) + (offset < TimeSpan.Zero ? "-" : "+") + offset.ToString("hhmm");
+			return now.ToString("ddd, dd MMM yyyy HH:mm:ss ", CultureInfo.InvariantCulture) + (offset < TimeSpan.Zero ? "-" : "+") + offset.ToString("hhmm");
+		}
+
+		public string c(string pattern) {
+			return time.ToString(pattern.Length == 0 ? compact : pattern, CultureInfo.InvariantCulture);
 		}
 	}
 }

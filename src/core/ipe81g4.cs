@@ -76,8 +76,9 @@ namespace nsoftware.core
         {
             this.aer = A_3;
             this.aes = A_4;
-            this.afe = la;
-            this.aff = la;
+            // A MIC not asked for stays null, so af()/y() report it as absent.
+            this.afe = null;
+            this.aff = null;
             co();
             bool micTaken = false;
             if (A_0)
@@ -107,6 +108,10 @@ namespace nsoftware.core
         // assumeSigned the outer layer is taken as that kind when the headers do not name it.
         public void a(bool A_0, bool A_1)
         {
+            // The layers replace the headers: the caller's list (the request headers) stays as it is.
+            j2cs.ipe81g headers = new j2cs.ipe81g();
+            headers.AddRange(p);
+            this.p = headers;
             co();
             this.t = "";
             this.aex = "";
@@ -141,6 +146,10 @@ namespace nsoftware.core
                     {
                         throw new ipe81h3(ex, ex.a(), ex.b());
                     }
+                    catch (Exception ex)
+                    {
+                        throw new ipe81h3(ex, 711, "Invalid encrypted data: " + ex.Message);
+                    }
                 }
                 else if (kind == CompressedData)
                 {
@@ -162,6 +171,10 @@ namespace nsoftware.core
                     catch (ipe81dd ex)
                     {
                         throw new ipe81kx(ex, ex.a(), ex.b());
+                    }
+                    catch (Exception ex)
+                    {
+                        throw new ipe81kx(ex, 202, "Invalid signed data: " + ex.Message);
                     }
                     signatureFound = true;
                     continue;
