@@ -168,7 +168,7 @@ public void aa() {
   try {
     ac();
     aqq=true;
-    ipe81d buffer= new ipe81d();
+    j2cs.ipe81d buffer= new j2cs.ipe81d();
     d(buffer);
     messageData=buffer.c();
 

@@ -18,6 +18,11 @@ namespace nsoftware.core {
     // Store types, as in the public CertStoreTypes.
     internal const int User = 0, Machine = 1, PFXFile = 2, PFXBlob = 3, PEMKeyFile = 6, PEMKeyBlob = 7,
       PublicKeyFile = 8, PublicKeyBlob = 9, SSHPublicKey = 10, P7BFile = 11, P7BBlob = 12;
+    // The store types under the names the AS1 sender gives them: a certificate file, and a PFX file
+    // holding the private key.
+    internal static class m {
+      internal const int Path = PublicKeyFile, Certificate = PFXFile;
+    }
 
     private int storeType = PublicKeyBlob;
     private byte[] store = ipe81cg.la;
