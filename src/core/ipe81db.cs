@@ -2050,6 +2050,8 @@ namespace nsoftware.core
         
         byte[] data = ipe81cg.la;
         String bodyHeaders = bk();
+        // Set when the MIC computation already took the base64 off the body (AS1).
+        bool decoded = false;
         String partContentType = "";
         String ctype = contentType.ToLower();
         nsoftware.core.j2cs.ipe81c istream = OpenDecodeStream();
@@ -2086,7 +2088,7 @@ namespace nsoftware.core
               statusNotes += "WARNING!!! This looks like an AsyncMDN, please ensure your partner is posting to the correct URL.";
             }
 
-            ComputeMic(istream);
+            decoded = ComputeMic(istream);
           }
   
           if (z(LogPayload))
@@ -2174,7 +2176,7 @@ namespace nsoftware.core
             ipe81fn decoder = new ipe81fn(null, ((ipe81cg)this).x);
             decoder.a(tempstream);
             
-            if (cte.Equals("base64"))
+            if (cte.Equals("base64") && !decoded)
             {
               decoder.e((int)1);
               decoder.c((int)1);
@@ -2331,7 +2333,7 @@ namespace nsoftware.core
   
     /* Compute MIC */
   
-    private void ComputeMic(nsoftware.core.j2cs.ipe81c output)
+    private bool ComputeMic(nsoftware.core.j2cs.ipe81c output)
     {
       String ib = this.Header("Content-Transfer-Encoding");
       
@@ -2361,6 +2363,7 @@ namespace nsoftware.core
   
       md5Mic = null;
       sha1Mic = ipe81bl.f(micStream.b());
+      return ! isMultipartRelated && amm && ib.ToLower().Equals("base64");
     }
   
     private nsoftware.core.j2cs.ipe81c OpenDecodeStream()

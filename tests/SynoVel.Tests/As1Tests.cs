@@ -1,0 +1,177 @@
+using System;
+using System.IO;
+using System.Text;
+using nsoftware.SynoVel;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace SynoVel.Tests
+{
+    public class As1Tests
+    {
+        const string Payload = "ISA*00*          *00*          *ZZ*ALICE          *ZZ*BOB            *261213*1200*U*00401*000000001*0*P*>~\r\nIEA*1*000000001~\r\n";
+        readonly ITestOutputHelper output;
+        public As1Tests(ITestOutputHelper output) { this.output = output; }
+
+        static Certificate Pfx(string name) { return new Certificate(CertStoreTypes.cstPFXFile, TestFiles.Cert(name), "test", "*"); }
+
+        As1sender Sender(MailServer mail, string layers = "signed")
+        {
+            var sender = Licensed.Pass(new As1sender());
+            sender.MailServer = "127.0.0.1";
+            sender.Config("SMTPPort=" + mail.SmtpPort);
+            sender.Config("POPPort=" + mail.PopPort);
+            sender.User = "alice";
+            sender.Password = MailServer.Password("alice");
+            sender.From = "alice@localhost";
+            sender.SendTo = "bob@localhost";
+            sender.MDNTo = "alice@localhost";
+            sender.ReceiptSignerCert = new Certificate(TestFiles.Cert("bob.cer"));
+            sender.EDIData = new EDIData { Data = Payload, ContentType = "application/edi-x12" };
+            if (layers.Contains("signed")) sender.SigningCert = Pfx("alice.pfx");
+            if (layers.Contains("encrypted")) sender.RecipientCert = new Certificate(TestFiles.Cert("bob.cer"));
+            if (layers.Contains("compressed")) sender.CompressionFormat = As1senderCompressionFormats.cfZLIB;
+            sender.OnPITrail += (s, e) => output.WriteLine("S " + e.Direction + " " + e.Message);
+            return sender;
+        }
+
+        As1receiver Receiver(MailServer mail)
+        {
+            var receiver = Licensed.Pass(new As1receiver());
+            receiver.MailServer = "127.0.0.1";
+            receiver.Config("SMTPPort=" + mail.SmtpPort);
+            receiver.Config("POPPort=" + mail.PopPort);
+            receiver.User = "bob";
+            receiver.Password = MailServer.Password("bob");
+            receiver.Certificate = Pfx("bob.pfx");
+            receiver.SignerCert = new Certificate(TestFiles.Cert("alice.cer"));
+            receiver.OnPITrail += (s, e) => output.WriteLine("R " + e.Direction + " " + e.Message);
+            return receiver;
+        }
+
+        static int Code(Action action) { return Assert.IsAssignableFrom<SynoVelException>(Record.Exception(action)).Code; }
+
+        // Jobs 1-3: the document goes out by SMTP, the receiver takes it from POP3 and mails the
+        // signed MDN back, the sender reads and checks it from its own mailbox.
+        [Theory]
+        [InlineData("plain", "application/edi-x12")]
+        [InlineData("signed", "multipart/signed")]
+        [InlineData("encrypted", "application/pkcs7-mime; smime-type=enveloped-data")]
+        [InlineData("compressed", "application/pkcs7-mime; smime-type=compressed-data")]
+        [InlineData("compressed signed encrypted", "application/pkcs7-mime; smime-type=enveloped-data")]
+        public void DocumentAndReceiptGoByMail(string layers, string contentType)
+        {
+            using (var mail = new MailServer())
+            {
+                var sender = Sender(mail, layers);
+                sender.Send();
+                string sent = Assert.Single(mail.Messages("bob"));
+                Assert.Contains("\r\nContent-Type: " + contentType, sent);
+                Assert.Contains("\r\nDisposition-Notification-To: alice@localhost\r\n", sent);
+
+                var receiver = Receiver(mail);
+                receiver.Connect();
+                Assert.Equal(1, receiver.MailMessageNumber);
+                receiver.ReadRequest();
+                receiver.ParseRequest();
+                Assert.Equal(Payload, receiver.EDIData.Data);
+                Assert.Equal("alice@localhost", receiver.From);
+                receiver.CreateMDNReceipt("", "", "");
+                receiver.SendResponse();
+                receiver.DeleteMessage();
+                receiver.Disconnect();
+                Assert.Empty(mail.Messages("bob"));
+                Assert.Contains("\r\nSubject: Message Disposition Notification for", Assert.Single(mail.Messages("alice")));
+
+                sender.Connect();
+                sender.ReadReceipt();
+                sender.VerifyReceipt();
+                Assert.Equal("application/pkcs7-signature", sender.MDNReceipt.SigningProtocol);
+                Assert.Equal(receiver.MDNReceipt.MICValue + ", sha1", sender.MDNReceipt.MICValue);
+                sender.DeleteMessage();
+                sender.Disconnect();
+                Assert.Empty(mail.Messages("alice"));
+            }
+        }
+
+        [Fact]
+        public void RequestFromBytes()
+        {
+            using (var mail = new MailServer())
+            {
+                Sender(mail, "compressed signed encrypted").Send();
+                string sent = Assert.Single(mail.Messages("bob"));
+                int split = sent.IndexOf("\r\n\r\n");
+                byte[] body = Encoding.GetEncoding(28591).GetBytes(sent.Substring(split + 4));
+
+                var receiver = Licensed.Pass(new As1receiver());
+                receiver.Certificate = Pfx("bob.pfx");
+                receiver.SignerCert = new Certificate(TestFiles.Cert("alice.cer"));
+                receiver.RequestHeadersString = sent.Substring(0, split + 2);
+                receiver.SetRequest(body, 0, body.Length);
+                receiver.ProcessRequest();
+                Assert.Equal(Payload, receiver.EDIData.Data);
+                Assert.Contains("processed", receiver.MDNReceipt.MDN);
+            }
+        }
+
+        // Job 4: both sides write their mail into a queue folder and send it later.
+        [Fact]
+        public void QueuedMailIsSentLater()
+        {
+            using (var mail = new MailServer())
+            using (var queue = new TempDir())
+            {
+                var sender = Sender(mail);
+                sender.Queue(queue.Path);
+                Assert.Single(Directory.GetFiles(queue.Path, "*.queued"));
+                Assert.Empty(mail.Messages("bob"));
+                sender.ProcessQueue(queue.Path);
+                Assert.Empty(Directory.GetFiles(queue.Path));
+
+                var receiver = Receiver(mail);
+                receiver.Connect();
+                receiver.ReadRequest();
+                receiver.ProcessRequest();
+                receiver.Queue(queue.Path);
+                Assert.Empty(mail.Messages("alice"));
+                receiver.ProcessQueue(queue.Path);
+                Assert.Empty(Directory.GetFiles(queue.Path));
+
+                sender.Connect();
+                sender.ReadReceipt();
+                sender.VerifyReceipt();
+            }
+        }
+
+        // Job 5: logins with user and password; a refused login and an unreachable server come
+        // back with the clients' errors.
+        [Fact]
+        public void LoginsAndUnreachableServers()
+        {
+            using (var mail = new MailServer())
+            {
+                var sender = Sender(mail);
+                sender.Config("SMTPUser=alice");
+                sender.Config("SMTPPassword=" + MailServer.Password("alice"));
+                sender.Send();
+                Assert.Single(mail.Messages("bob"));
+
+                sender.Config("SMTPPassword=wrong");
+                Assert.Equal(161, Code(sender.Send));
+                sender.Password = "wrong";
+                Assert.Equal(171, Code(sender.Connect));
+
+                var receiver = Receiver(mail);
+                receiver.Connect();
+                receiver.ReadRequest();
+                receiver.ProcessRequest();
+                receiver.Config("SMTPPort=1");
+                Assert.Equal(10061, Code(receiver.SendResponse));
+                receiver.Config("POPPort=1");
+                receiver.Disconnect();
+                Assert.Equal(10061, Code(receiver.Connect));
+            }
+        }
+    }
+}
