@@ -173,5 +173,60 @@ namespace SynoVel.Tests
                 Assert.Equal(10061, Code(receiver.Connect));
             }
         }
+
+        // SMTP replies: multi-line replies are read to their last line and 3xx replies go on (every
+        // send rests on that); any other reply stops the send with error 161 and the server's text.
+        [Fact]
+        public void SmtpRefusalStopsTheSend()
+        {
+            using (var mail = new MailServer())
+            {
+                var sender = Sender(mail);
+                sender.SendTo = "bob@localhost, carol@localhost";
+                var error = Assert.IsAssignableFrom<SynoVelException>(Record.Exception(sender.Send));
+                Assert.Equal(161, error.Code);
+                Assert.Contains("550 5.1.1 No such user here", error.Message);
+                Assert.Empty(mail.Messages("bob"));
+            }
+        }
+
+        // POP3 replies: a message ends at the "." line and its doubled leading dots are undone;
+        // LIST, UIDL and TOP fill the mailbox properties; -ERR is error 171 with the server's text.
+        [Fact]
+        public void PopMailboxAndDotLines()
+        {
+            using (var mail = new MailServer())
+            {
+                var sender = Sender(mail);
+                sender.Send();
+                sender.Subject = "Second";
+                sender.Send();
+
+                var receiver = Receiver(mail);
+                receiver.Connect();
+                Assert.Equal(2, receiver.MailMessageCount);
+                Assert.Equal(2, receiver.MailMessageNumber);
+                Assert.Equal("Second", receiver.MailMessageSubject);
+                receiver.MailMessageNumber = 1;
+                Assert.Equal("AS1 Message", receiver.MailMessageSubject);
+                Assert.Equal("alice@localhost", receiver.MailMessageFrom);
+                Assert.Equal(mail.Messages("bob")[0].Length, receiver.MailMessageSize);
+                Assert.NotEqual("", receiver.MailMessageUID);
+                receiver.ReadRequest();
+                receiver.ParseRequest();
+                Assert.Equal(Payload, receiver.EDIData.Data);
+                receiver.CreateMDNReceipt("", "", ".one\r\n..two\r\n.\r\nend");
+                receiver.SendResponse();
+                var error = Assert.IsAssignableFrom<SynoVelException>(Record.Exception(() => receiver.MailMessageNumber = 3));
+                Assert.Equal(171, error.Code);
+                Assert.Contains("-ERR", error.Message);
+                receiver.Disconnect();
+
+                sender.Connect();
+                sender.ReadReceipt();
+                Assert.Contains(".one\r\n..two\r\n.\r\nend", sender.MDNReceipt.Message);
+                sender.VerifyReceipt();
+            }
+        }
     }
 }
