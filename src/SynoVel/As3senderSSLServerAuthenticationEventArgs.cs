@@ -20,9 +20,16 @@ namespace nsoftware.SynoVel {
         internal bool _Accept;
   
         /// <summary>The server certificate (DER encoded).</summary>
-        public byte[] CertEncoded {
+        public byte[] CertEncodedB {
             get {
                 return _CertEncodedB;
+            } 
+        }
+      
+        /// <summary>The server certificate (DER encoded), as a string.</summary>
+        public string CertEncoded {
+            get {
+                return nsoftware.core.j2cs.ipe81i.a(CertEncodedB);
             } 
         }
       

@@ -41,9 +41,16 @@ namespace nsoftware.SynoVel {
         }
       
         /// <summary>The data transferred.</summary>
-        public byte[] Text {
+        public byte[] TextB {
             get {
                 return _TextB;
+            } 
+        }
+      
+        /// <summary>The data transferred, as a string; recomputed from TextB on every read.</summary>
+        public string Text {
+            get {
+                return nsoftware.core.j2cs.ipe81i.a(TextB);
             } 
         }
       

@@ -411,19 +411,6 @@ namespace nsoftware.core {
 		internal int	SpaceWidth;
 	}
 
-	internal interface IListingReceiver
-	{
-    void OnConnectionStatus(string A_0, int A_1, string A_2);
-    void OnDirList(string A_0, string A_1, bool A_2, long A_3, string A_4);
-		void OnStartTransfer(int A_0);
-    void OnError(int A_0, string A_1);
-    void OnConnected(int A_0, string A_1);
-		void OnEndTransfer(int A_0);
-		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
-    void OnSSLStatus(string A_0);
-		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
-	}
-
 	[StructLayout(LayoutKind.Sequential)]
 	internal struct ScaledColumns
 	{
@@ -442,17 +429,5 @@ namespace nsoftware.core {
 		internal void*	Previous;
 	}
 
-	internal interface ITransferReceiver
-	{
-    void OnConnectionStatus(string A_0, int A_1, string A_2);
-    void OnDirList(string A_0, string A_1, bool A_2, long A_3, string A_4);
-		void OnStartTransfer(int A_0);
-    void OnError(int A_0, string A_1);
-    void OnConnected(int A_0, string A_1);
-		void OnEndTransfer(int A_0);
-		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
-    void OnSSLStatus(string A_0);
-		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
-	}
 }
 	#pragma warning restore
