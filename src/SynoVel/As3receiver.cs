@@ -7,23 +7,23 @@ using nsoftware.core;
 
 namespace nsoftware.SynoVel{
     /// <summary>
-    /// Component front end over As3receiverInternal. Every public member forwards to obj, and
+    /// Component front end over ipe81ix. Every public member forwards to obj, and
     /// internal errors are rethrown as SynoVelAs3receiverException. Events raised by obj come
-    /// back through the SynoVelInternalAs3receiver Fire methods.
+    /// back through its ipe81j1 members.
     /// </summary>
     [DefaultEvent("OnTransfer")]
     [LicenseProvider(typeof(nsoftware.SynoVel.As3receiverExtraValues))]
-	public class As3receiver : System.ComponentModel.Component, SynoVelInternalAs3receiver {
+	public class As3receiver : System.ComponentModel.Component, ipe81j1 {
 		/// <summary>
 		/// Created once in the constructor and never replaced, so every member assumes it is
 		/// non-null.
 		/// </summary>
-		internal As3receiverInternal obj;
+		internal ipe81ix obj;
 		private string rtk;
 		private System.ComponentModel.License lob;
 		/// <summary>
 		/// Becomes true once any license path has passed, so later method calls skip
-		/// LicenseChecker.Check.
+		/// ipe81hr.a.
 		/// </summary>
 		private bool rtk_pass = false;
 		/// <summary>
@@ -62,31 +62,31 @@ namespace nsoftware.SynoVel{
 			// even when the license check below throws.
 			if (dbg) container.Add(this);
 			try {
-				obj = new As3receiverInternal(this, this);
+				obj = new ipe81ix(this, this);
                 // These initial values match the DefaultValue attributes on the matching
                 // properties ("1.0", true, sslNone, ""). The designer then writes nothing for
                 // untouched properties and the defaults stay consistent.
-                obj.SetAS3VersionOutgoing("1.0");
-                obj.SetLogDirectory("");
-                obj.SetMDNTo("");
-                obj.SetPassive(true);
-                obj.SetPassword("");
-                obj.SetRemoteHost("");
-                obj.SetRemotePath("");
-                obj.SetRequest(new byte[0]);
-                obj.SetRequestHeadersString("");
-                obj.SetSSLStartMode((int)As3receiverSSLStartModes.sslNone);
-                obj.SetUser("");
+                obj.a("1.0");
+                obj.ae("");
+                obj.n("");
+                obj.a(true);
+                obj.l("");
+                obj.r("");
+                obj.p("");
+                obj.a(new byte[0]);
+                obj.ad("");
+                obj.a((int)As3receiverSSLStartModes.sslNone);
+                obj.s("");
             }
-            catch (SynoVelInternalException) {}
+            catch (ipe81dd) {}
 			// License paths are tried in order: an already validated license, then an explicit
-			// runtime key, then the .NET LicenseManager. A failing LicenseChecker.Check throws out
+			// runtime key, then the .NET LicenseManager. A failing ipe81hr.a throws out
 			// of the constructor before rtk_pass is set.
-			if (ComponentBase.IsLicenseValidated()) {
+			if (ipe81cg.b()) {
 				rtk_pass = true;
 			} else if (rtk != null) {
 				this.rtk = rtk;
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			} else {
 				// GetHttpContextBase returns null here, so this is false and the plain Validate
@@ -103,7 +103,7 @@ namespace nsoftware.SynoVel{
 							// The context is replaced and then locked; the finally block undoes
 							// the two steps in reverse order, unlocking before the saved context
 							// is put back.
-							System.ComponentModel.LicenseManager.CurrentContext = new RuntimeLicenseContext();
+							System.ComponentModel.LicenseManager.CurrentContext = new ipe81dj();
 							System.ComponentModel.LicenseManager.LockContext(licenseManagerLock);
 							System.ComponentModel.LicenseManager.Validate(typeof(As3receiver), this);
 						} catch (System.Exception) {
@@ -150,7 +150,7 @@ namespace nsoftware.SynoVel{
 					int status = 0;
 					// The status out value is not used. A lookup that throws leaves rtk unchanged,
 					// and the getter then returns "" rather than null.
-					rtk = LicenseChecker.GetRuntimeLicense(94, typeof(As3receiver), ref status);
+					rtk = ipe81hr.a(94, typeof(As3receiver), ref status);
 				} catch (System.Exception) { }
 				return (rtk == null? "" : rtk);
 			}
@@ -195,7 +195,7 @@ namespace nsoftware.SynoVel{
 		private OnConnectionStatusHandler onConnectionStatus;
 		[Description("Fired to indicate changes in connection state.")]
 		public event OnConnectionStatusHandler OnConnectionStatus {
-			// Synchronized instance accessors lock on this, the same monitor the Fire methods hold
+			// Synchronized instance accessors lock on this, the same monitor the ipe81j1 members hold
 			// while waiting on a marshaled call. Subscribing from another thread therefore blocks
 			// until that event has finished.
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -326,17 +326,17 @@ namespace nsoftware.SynoVel{
 		public object SyncRoot {
 			// Stored in obj, not in this wrapper, so the object that is set and the one that is
 			// read back are the same.
-			get { return obj.GetSyncRoot(); }
-			set { obj.SetSyncRoot(value); }
+			get { return obj.d2(); }
+			set { obj.f(value); }
 		}
 
 
 		/// <summary>
-		/// The Fire methods all follow one pattern. Args are built only when a handler is attached.
+		/// The ipe81j1 members all follow one pattern. Args are built only when a handler is attached.
 		/// The handler runs directly, or through invoker when it lives on another thread. Any
 		/// exception a handler throws is reported, not passed back into obj.
 		/// </summary>
-		void SynoVelInternalAs3receiver.FireConnectionStatus(string connectionEvent, int statusCode, string description) {
+		void ipe81j1.a(string connectionEvent, int statusCode, string description) {
 			// With no subscribers nothing is built or raised, and the internal callback returns at
 			// once.
 			if (onConnectionStatus != null) {
@@ -346,29 +346,29 @@ namespace nsoftware.SynoVel{
 				e._Description = description;
 				try {
 					// The call is queued with BeginInvoke and polled every 10 ms through
-					// EventWaiter.Wait until complete. EndInvoke then rethrows a handler exception
+					// ipe81id.a until complete. EndInvoke then rethrows a handler exception
 					// into the catch below. lock(this) keeps a second marshaled event from
 					// starting while one is pending.
 					if (invoker != null && invoker.InvokeRequired)
-						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onConnectionStatus, new object[]{this, e}); while(!ar.IsCompleted) { EventWaiter.Wait(this, 10); }; invoker.EndInvoke(ar); }
+						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onConnectionStatus, new object[]{this, e}); while(!ar.IsCompleted) { ipe81id.a(this, 10); }; invoker.EndInvoke(ar); }
 					else
 						onConnectionStatus(this, e);
 				} catch (System.Exception ex) {
 					// Handler failures get error code -1 and a fixed prefix. They go first to the
 					// user's OnError, if any, and then always to obj.OnError.
-					SynoVelInternalException _iex = new SynoVelInternalException(ex, -1, "External application error: " + ex.Message);
+					ipe81dd _iex = new ipe81dd(ex, -1, "External application error: " + ex.Message);
 					if (onError != null) {
 						nsoftware.SynoVel.As3receiverErrorEventArgs _eex = new nsoftware.SynoVel.As3receiverErrorEventArgs();
-						_eex._ErrorCode = _iex.GetCode();
-						_eex._Description = _iex.GetDescription();
+						_eex._ErrorCode = _iex.a();
+						_eex._Description = _iex.b();
 						onError(this, _eex);
 					}
-					obj.OnError(_iex);
+					obj.ee(_iex);
 				}
 			}//end if
 		}
 
-		void SynoVelInternalAs3receiver.FireDirList(string dirEntry, string fileName, bool isDir, long fileSize, string fileTime) {
+		void ipe81j1.a(string dirEntry, string fileName, bool isDir, long fileSize, string fileTime) {
 			if (onDirList != null) {
 				As3receiverDirListEventArgs e = new As3receiverDirListEventArgs();
 				e._DirEntry = dirEntry;
@@ -378,84 +378,84 @@ namespace nsoftware.SynoVel{
 				e._FileTime = fileTime;
 				try {
 					if (invoker != null && invoker.InvokeRequired)
-						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onDirList, new object[]{this, e}); while(!ar.IsCompleted) { EventWaiter.Wait(this, 10); }; invoker.EndInvoke(ar); }
+						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onDirList, new object[]{this, e}); while(!ar.IsCompleted) { ipe81id.a(this, 10); }; invoker.EndInvoke(ar); }
 					else
 						onDirList(this, e);
 				} catch (System.Exception ex) {
-					SynoVelInternalException _iex = new SynoVelInternalException(ex, -1, "External application error: " + ex.Message);
+					ipe81dd _iex = new ipe81dd(ex, -1, "External application error: " + ex.Message);
 					if (onError != null) {
 						nsoftware.SynoVel.As3receiverErrorEventArgs _eex = new nsoftware.SynoVel.As3receiverErrorEventArgs();
-						_eex._ErrorCode = _iex.GetCode();
-						_eex._Description = _iex.GetDescription();
+						_eex._ErrorCode = _iex.a();
+						_eex._Description = _iex.b();
 						onError(this, _eex);
 					}
-					obj.OnError(_iex);
+					obj.ee(_iex);
 				}
 			}//end if
 		}
 
-		void SynoVelInternalAs3receiver.FireEndTransfer(int direction) {
+		void ipe81j1.a(int direction) {
 			if (onEndTransfer != null) {
 				As3receiverEndTransferEventArgs e = new As3receiverEndTransferEventArgs();
 				e._Direction = direction;
 				try {
 					if (invoker != null && invoker.InvokeRequired)
-						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onEndTransfer, new object[]{this, e}); while(!ar.IsCompleted) { EventWaiter.Wait(this, 10); }; invoker.EndInvoke(ar); }
+						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onEndTransfer, new object[]{this, e}); while(!ar.IsCompleted) { ipe81id.a(this, 10); }; invoker.EndInvoke(ar); }
 					else
 						onEndTransfer(this, e);
 				} catch (System.Exception ex) {
-					SynoVelInternalException _iex = new SynoVelInternalException(ex, -1, "External application error: " + ex.Message);
+					ipe81dd _iex = new ipe81dd(ex, -1, "External application error: " + ex.Message);
 					if (onError != null) {
 						nsoftware.SynoVel.As3receiverErrorEventArgs _eex = new nsoftware.SynoVel.As3receiverErrorEventArgs();
-						_eex._ErrorCode = _iex.GetCode();
-						_eex._Description = _iex.GetDescription();
+						_eex._ErrorCode = _iex.a();
+						_eex._Description = _iex.b();
 						onError(this, _eex);
 					}
-					obj.OnError(_iex);
+					obj.ee(_iex);
 				}
 			}//end if
 		}
 
 		/// <summary>
-		/// The only Fire method whose catch does not raise OnError. A failing error handler is
+		/// The only ipe81j1 member whose catch does not raise OnError. A failing error handler is
 		/// passed to obj.OnError, not called again with its own failure.
 		/// </summary>
-		void SynoVelInternalAs3receiver.FireError(int errorCode, string description) {
+		void ipe81j1.a(int errorCode, string description) {
 			if (onError != null) {
 				As3receiverErrorEventArgs e = new As3receiverErrorEventArgs();
 				e._ErrorCode = errorCode;
 				e._Description = description;
 				try {
 					if (invoker != null && invoker.InvokeRequired)
-						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onError, new object[]{this, e}); while(!ar.IsCompleted) { EventWaiter.Wait(this, 10); }; invoker.EndInvoke(ar); }
+						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onError, new object[]{this, e}); while(!ar.IsCompleted) { ipe81id.a(this, 10); }; invoker.EndInvoke(ar); }
 					else
 						onError(this, e);
 				} catch (System.Exception ex) {
-					SynoVelInternalException _iex = new SynoVelInternalException(ex, -1, "External application error: " + ex.Message);
-					obj.OnError(_iex);
+					ipe81dd _iex = new ipe81dd(ex, -1, "External application error: " + ex.Message);
+					obj.ee(_iex);
 				}
 			}//end if
 		}
 
-		void SynoVelInternalAs3receiver.FirePITrail(int direction, string message) {
+		void ipe81j1.b(int direction, string message) {
 			if (onPITrail != null) {
 				As3receiverPITrailEventArgs e = new As3receiverPITrailEventArgs();
 				e._Direction = direction;
 				e._Message = message;
 				try {
 					if (invoker != null && invoker.InvokeRequired)
-						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onPITrail, new object[]{this, e}); while(!ar.IsCompleted) { EventWaiter.Wait(this, 10); }; invoker.EndInvoke(ar); }
+						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onPITrail, new object[]{this, e}); while(!ar.IsCompleted) { ipe81id.a(this, 10); }; invoker.EndInvoke(ar); }
 					else
 						onPITrail(this, e);
 				} catch (System.Exception ex) {
-					SynoVelInternalException _iex = new SynoVelInternalException(ex, -1, "External application error: " + ex.Message);
+					ipe81dd _iex = new ipe81dd(ex, -1, "External application error: " + ex.Message);
 					if (onError != null) {
 						nsoftware.SynoVel.As3receiverErrorEventArgs _eex = new nsoftware.SynoVel.As3receiverErrorEventArgs();
-						_eex._ErrorCode = _iex.GetCode();
-						_eex._Description = _iex.GetDescription();
+						_eex._ErrorCode = _iex.a();
+						_eex._Description = _iex.b();
 						onError(this, _eex);
 					}
-					obj.OnError(_iex);
+					obj.ee(_iex);
 				}
 			}//end if
 		}
@@ -464,7 +464,7 @@ namespace nsoftware.SynoVel{
 		/// accept is a one-element array used as an in/out flag: element 0 holds the initial
 		/// decision and receives the handler's answer.
 		/// </summary>
-		void SynoVelInternalAs3receiver.FireSSLServerAuthentication(byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept) {
+		void ipe81j1.a(byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept) {
 			if (onSSLServerAuthentication != null) {
 				As3receiverSSLServerAuthenticationEventArgs e = new As3receiverSSLServerAuthenticationEventArgs();
 				e._CertEncodedB = certEncoded;
@@ -474,18 +474,18 @@ namespace nsoftware.SynoVel{
 				e._Accept = accept[0];
 				try {
 					if (invoker != null && invoker.InvokeRequired)
-						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onSSLServerAuthentication, new object[]{this, e}); while(!ar.IsCompleted) { EventWaiter.Wait(this, 10); }; invoker.EndInvoke(ar); }
+						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onSSLServerAuthentication, new object[]{this, e}); while(!ar.IsCompleted) { ipe81id.a(this, 10); }; invoker.EndInvoke(ar); }
 					else
 						onSSLServerAuthentication(this, e);
 				} catch (System.Exception ex) {
-					SynoVelInternalException _iex = new SynoVelInternalException(ex, -1, "External application error: " + ex.Message);
+					ipe81dd _iex = new ipe81dd(ex, -1, "External application error: " + ex.Message);
 					if (onError != null) {
 						nsoftware.SynoVel.As3receiverErrorEventArgs _eex = new nsoftware.SynoVel.As3receiverErrorEventArgs();
-						_eex._ErrorCode = _iex.GetCode();
-						_eex._Description = _iex.GetDescription();
+						_eex._ErrorCode = _iex.a();
+						_eex._Description = _iex.b();
 						onError(this, _eex);
 					}
-					obj.OnError(_iex);
+					obj.ee(_iex);
 				}
 				// Copied back after the try, so whatever the handler set on e.Accept takes effect
 				// even if it threw afterward. With no subscriber, accept[0] is left untouched.
@@ -493,46 +493,46 @@ namespace nsoftware.SynoVel{
 			}//end if
 		}
 
-		void SynoVelInternalAs3receiver.FireSSLStatus(string message) {
+		void ipe81j1.a(string message) {
 			if (onSSLStatus != null) {
 				As3receiverSSLStatusEventArgs e = new As3receiverSSLStatusEventArgs();
 				e._Message = message;
 				try {
 					if (invoker != null && invoker.InvokeRequired)
-						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onSSLStatus, new object[]{this, e}); while(!ar.IsCompleted) { EventWaiter.Wait(this, 10); }; invoker.EndInvoke(ar); }
+						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onSSLStatus, new object[]{this, e}); while(!ar.IsCompleted) { ipe81id.a(this, 10); }; invoker.EndInvoke(ar); }
 					else
 						onSSLStatus(this, e);
 				} catch (System.Exception ex) {
-					SynoVelInternalException _iex = new SynoVelInternalException(ex, -1, "External application error: " + ex.Message);
+					ipe81dd _iex = new ipe81dd(ex, -1, "External application error: " + ex.Message);
 					if (onError != null) {
 						nsoftware.SynoVel.As3receiverErrorEventArgs _eex = new nsoftware.SynoVel.As3receiverErrorEventArgs();
-						_eex._ErrorCode = _iex.GetCode();
-						_eex._Description = _iex.GetDescription();
+						_eex._ErrorCode = _iex.a();
+						_eex._Description = _iex.b();
 						onError(this, _eex);
 					}
-					obj.OnError(_iex);
+					obj.ee(_iex);
 				}
 			}//end if
 		}
 
-		void SynoVelInternalAs3receiver.FireStartTransfer(int direction) {
+		void ipe81j1.b(int direction) {
 			if (onStartTransfer != null) {
 				As3receiverStartTransferEventArgs e = new As3receiverStartTransferEventArgs();
 				e._Direction = direction;
 				try {
 					if (invoker != null && invoker.InvokeRequired)
-						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onStartTransfer, new object[]{this, e}); while(!ar.IsCompleted) { EventWaiter.Wait(this, 10); }; invoker.EndInvoke(ar); }
+						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onStartTransfer, new object[]{this, e}); while(!ar.IsCompleted) { ipe81id.a(this, 10); }; invoker.EndInvoke(ar); }
 					else
 						onStartTransfer(this, e);
 				} catch (System.Exception ex) {
-					SynoVelInternalException _iex = new SynoVelInternalException(ex, -1, "External application error: " + ex.Message);
+					ipe81dd _iex = new ipe81dd(ex, -1, "External application error: " + ex.Message);
 					if (onError != null) {
 						nsoftware.SynoVel.As3receiverErrorEventArgs _eex = new nsoftware.SynoVel.As3receiverErrorEventArgs();
-						_eex._ErrorCode = _iex.GetCode();
-						_eex._Description = _iex.GetDescription();
+						_eex._ErrorCode = _iex.a();
+						_eex._Description = _iex.b();
 						onError(this, _eex);
 					}
-					obj.OnError(_iex);
+					obj.ee(_iex);
 				}
 			}//end if
 		}
@@ -540,7 +540,7 @@ namespace nsoftware.SynoVel{
 		/// <summary>
 		/// text is passed straight into the args. A handler sees the same array obj passed in.
 		/// </summary>
-		void SynoVelInternalAs3receiver.FireTransfer(int direction, long bytesTransferred, int percentDone, byte[] text) {
+		void ipe81j1.a(int direction, long bytesTransferred, int percentDone, byte[] text) {
 			if (onTransfer != null) {
 				As3receiverTransferEventArgs e = new As3receiverTransferEventArgs();
 				e._Direction = direction;
@@ -549,18 +549,18 @@ namespace nsoftware.SynoVel{
 				e._TextB = text;
 				try {
 					if (invoker != null && invoker.InvokeRequired)
-						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onTransfer, new object[]{this, e}); while(!ar.IsCompleted) { EventWaiter.Wait(this, 10); }; invoker.EndInvoke(ar); }
+						lock(this) { System.IAsyncResult ar = invoker.BeginInvoke(onTransfer, new object[]{this, e}); while(!ar.IsCompleted) { ipe81id.a(this, 10); }; invoker.EndInvoke(ar); }
 					else
 						onTransfer(this, e);
 				} catch (System.Exception ex) {
-					SynoVelInternalException _iex = new SynoVelInternalException(ex, -1, "External application error: " + ex.Message);
+					ipe81dd _iex = new ipe81dd(ex, -1, "External application error: " + ex.Message);
 					if (onError != null) {
 						nsoftware.SynoVel.As3receiverErrorEventArgs _eex = new nsoftware.SynoVel.As3receiverErrorEventArgs();
-						_eex._ErrorCode = _iex.GetCode();
-						_eex._Description = _iex.GetDescription();
+						_eex._ErrorCode = _iex.a();
+						_eex._Description = _iex.b();
 						onError(this, _eex);
 					}
-					obj.OnError(_iex);
+					obj.ee(_iex);
 				}
 			}//end if
 		}
@@ -574,7 +574,7 @@ namespace nsoftware.SynoVel{
 		public EDIAttachmentList Attachments {
             // A new wrapper is built on every read, so two reads do not return the same list
             // object.
-            get { return new EDIAttachmentList(obj.GetAttachments(), true); }
+            get { return new EDIAttachmentList(obj.an(), true); }
 		}
 
 		/** 
@@ -587,13 +587,13 @@ namespace nsoftware.SynoVel{
 		[Description("The decryption and receipt signing certificate.")]
 		public Certificate Certificate {
 			get {
-				CertInternal ret = obj.GetCertificate();
+				ipe81i ret = obj.aw();
 				return ret==null? null : new Certificate(ret);
 			}
 			set {
 				try {
-					obj.SetCertificate(value == null? null : value.Unwrap());
-				} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+					obj.d(value == null? null : value.Unwrap());
+				} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 			}
 		}
 		/// <summary>
@@ -615,7 +615,7 @@ namespace nsoftware.SynoVel{
 		[Description("The EDI data sent in Request.")]
 		public EDIData EDIData {
 			get {
-				EDIDataInternal ret = obj.GetEDIData();
+				ipe81j ret = obj.bl();
 				return ret==null? null : new EDIData(ret);
 			}
 		}
@@ -634,13 +634,13 @@ namespace nsoftware.SynoVel{
 		[Description("A set of properties related to firewall access.")]
 		public Firewall Firewall {
 			get {
-				FirewallInternal ret = obj.GetFirewall();
+				ipe81bj ret = obj.y();
 				return ret==null? null : new Firewall(ret);
 			}
 			set {
 				try {
-					obj.SetFirewall(value == null? null : value.Unwrap());
-				} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+					obj.a(value == null? null : value.Unwrap());
+				} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 			}
 		}
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -657,13 +657,13 @@ namespace nsoftware.SynoVel{
 		[Description("The MDN-based receipt generated by the component.")]
 		public MDNReceipt MDNReceipt {
 			get {
-				MDNReceiptInternal ret = obj.GetMDNReceipt();
+				ipe81at ret = obj.br();
 				return ret==null? null : new MDNReceipt(ret);
 			}
 			set {
 				try {
-					obj.SetMDNReceipt(value == null? null : value.Unwrap());
-				} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+					obj.a(value == null? null : value.Unwrap());
+				} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 			}
 		}
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -681,7 +681,7 @@ namespace nsoftware.SynoVel{
 		public HeaderList RequestHeaders {
             // A new wrapper over obj's headers on every read. The second argument differs from
             // Attachments, which passes true.
-            get { return new HeaderList(obj.GetRequestHeaders(), false); }
+            get { return new HeaderList(obj.bq(), false); }
 		}
 
 		/** 
@@ -694,13 +694,13 @@ namespace nsoftware.SynoVel{
 		[Description("Your trading partner's certificate.")]
 		public Certificate SignerCert {
 			get {
-				CertInternal ret = obj.GetSignerCert();
+				ipe81i ret = obj.bh();
 				return ret==null? null : new Certificate(ret);
 			}
 			set {
 				try {
-					obj.SetSignerCert(value == null? null : value.Unwrap());
-				} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+					obj.c(value == null? null : value.Unwrap());
+				} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 			}
 		}
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -718,13 +718,13 @@ namespace nsoftware.SynoVel{
 		[Description("Instructs the component to unconditionally accept the server certificate that matches the supplied certificate.")]
 		public Certificate SSLAcceptServerCert {
 			get {
-				CertInternal ret = obj.GetSSLAcceptServerCert();
+				ipe81i ret = obj.x();
 				return ret==null? null : new Certificate(ret);
 			}
 			set {
 				try {
-					obj.SetSSLAcceptServerCert(value == null? null : value.Unwrap());
-				} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+					obj.a(value == null? null : value.Unwrap());
+				} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 			}
 		}
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -742,13 +742,13 @@ namespace nsoftware.SynoVel{
 		[Description("The certificate to be used during SSL negotiation.")]
 		public Certificate SSLCert {
 			get {
-				CertInternal ret = obj.GetSSLCert();
+				ipe81i ret = obj.a9();
 				return ret==null? null : new Certificate(ret);
 			}
 			set {
 				try {
-					obj.SetSSLCert(value == null? null : value.Unwrap());
-				} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+					obj.b(value == null? null : value.Unwrap());
+				} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 			}
 		}
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -766,7 +766,7 @@ namespace nsoftware.SynoVel{
 		[Description("The server certificate for the last established connection.")]
 		public Certificate SSLServerCert {
 			get {
-				CertInternal ret = obj.GetSSLServerCert();
+				ipe81i ret = obj.s();
 				return ret==null? null : new Certificate(ret);
 			}
 		}
@@ -787,7 +787,7 @@ namespace nsoftware.SynoVel{
 		[Description("The identity of the sending system.")]
 		public string AS3From {
 			get {
-				return obj.GetAS3From();
+				return obj.l();
 			}
 		}
 		/** 
@@ -801,7 +801,7 @@ namespace nsoftware.SynoVel{
 		[Description("The identity of the receiving system.")]
 		public string AS3To {
 			get {
-				return obj.GetAS3To();
+				return obj.z();
 			}
 		}
 		/** 
@@ -815,7 +815,7 @@ namespace nsoftware.SynoVel{
 		[Description("The version of AS3 being used.")]
 		public string AS3VersionIncoming {
 			get {
-				return obj.GetAS3VersionIncoming();
+				return obj.b();
 			}
 		}
 		/** 
@@ -827,12 +827,12 @@ namespace nsoftware.SynoVel{
 		[Description("The version of AS3 being used.")]
 		public string AS3VersionOutgoing {
 			get {
-				return obj.GetAS3VersionOutgoing();
+				return obj.m();
 			}
 			set {
 				try {
-					obj.SetAS3VersionOutgoing(value);
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.a(value);
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/** 
@@ -846,7 +846,7 @@ namespace nsoftware.SynoVel{
 		[Description("The compression format used on the incoming message.")]
 		public As3receiverCompressionFormats CompressionFormat {
 			get {
-				return (As3receiverCompressionFormats)obj.GetCompressionFormat();
+				return (As3receiverCompressionFormats)obj.aq();
 			}
 		}
 		/** 
@@ -859,12 +859,12 @@ namespace nsoftware.SynoVel{
 		[Description("Shows whether the component is connected.")]
 		public bool Connected {
 			get {
-				return obj.GetConnected();
+				return obj.u();
 			}
 			set {
 				try {
-					obj.SetConnected(value);
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.b(value);
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/** 
@@ -883,8 +883,8 @@ namespace nsoftware.SynoVel{
 			}
 			set {
 				try {
-					obj.SetFTPCommand(value);
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.i(value);
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/** 
@@ -898,7 +898,7 @@ namespace nsoftware.SynoVel{
 		[Description("The last reply from the FTP server.")]
 		public string FTPLastReply {
 			get {
-				return obj.GetFTPLastReply();
+				return obj.a();
 			}
 		}
 		/** 
@@ -911,12 +911,12 @@ namespace nsoftware.SynoVel{
 		[Description("The name of the local host or user-assigned IP interface through which connections are initiated or accepted.")]
 		public string LocalHost {
 			get {
-				return obj.GetLocalHost();
+				return obj.d6();
 			}
 			set {
 				try {
-					obj.SetLocalHost(value);
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.d5(value);
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/** 
@@ -928,12 +928,12 @@ namespace nsoftware.SynoVel{
 		[Description("The path to a directory for logging.")]
 		public string LogDirectory {
 			get {
-				return obj.GetLogDirectory();
+				return obj.ce();
 			}
 			set {
 				try {
-					obj.SetLogDirectory(value);
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.ae(value);
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/** 
@@ -947,7 +947,7 @@ namespace nsoftware.SynoVel{
 		[Description("The log file written.")]
 		public string LogFile {
 			get {
-				return obj.GetLogFile();
+				return obj.a2();
 			}
 		}
 		/** 
@@ -959,12 +959,12 @@ namespace nsoftware.SynoVel{
 		[Description("The URL for the Message Disposition Notification (MDN).")]
 		public string MDNTo {
 			get {
-				return obj.GetMDNTo();
+				return obj.av();
 			}
 			set {
 				try {
-					obj.SetMDNTo(value);
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.n(value);
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/** 
@@ -978,7 +978,7 @@ namespace nsoftware.SynoVel{
 		[Description("The message ID of the incoming message.")]
 		public string MessageId {
 			get {
-				return obj.GetMessageId();
+				return obj.bg();
 			}
 		}
 		/** 
@@ -990,12 +990,12 @@ namespace nsoftware.SynoVel{
 		[Description("Controls whether to direct the server into passive mode.  Recommended if behind a firewall.")]
 		public bool Passive {
 			get {
-				return obj.GetPassive();
+				return obj.g();
 			}
 			set {
 				try {
-					obj.SetPassive(value);
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.a(value);
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/** 
@@ -1007,12 +1007,12 @@ namespace nsoftware.SynoVel{
 		[Description("The password to log in.")]
 		public string Password {
 			get {
-				return obj.GetPassword();
+				return obj.h();
 			}
 			set {
 				try {
-					obj.SetPassword(value);
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.l(value);
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/** 
@@ -1024,12 +1024,12 @@ namespace nsoftware.SynoVel{
 		[Description("The domain name or IP address of the FTP server.")]
 		public string RemoteHost {
 			get {
-				return obj.GetRemoteHost();
+				return obj.i();
 			}
 			set {
 				try {
-					obj.SetRemoteHost(value);
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.r(value);
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/** 
@@ -1041,12 +1041,12 @@ namespace nsoftware.SynoVel{
 		[Description("The current path in the FTP server.")]
 		public string RemotePath {
 			get {
-				return obj.GetRemotePath();
+				return obj.d();
 			}
 			set {
 				try {
-					obj.SetRemotePath(value);
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.p(value);
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/** 
@@ -1059,12 +1059,12 @@ namespace nsoftware.SynoVel{
 		[Description("The port for the FTP service (default is 21).")]
 		public int RemotePort {
 			get {
-				return obj.GetRemotePort();
+				return obj.j();
 			}
 			set {
 				try {
-					obj.SetRemotePort(value);
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.b(value);
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/** 
@@ -1076,14 +1076,14 @@ namespace nsoftware.SynoVel{
 		[Description("The AS3 request to process.")]
 		public byte[] RequestB {
 			get {
-				return obj.GetRequest();
+				return obj.a5();
 			}
 			set {
 				try {
 					// The caller's array is cloned, so changing it after the set does not alter
 					// the stored request. null is passed on as null.
-					obj.SetRequest(value == null? null : (byte[])value.Clone());
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.a(value == null? null : (byte[])value.Clone());
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/** 
@@ -1097,12 +1097,12 @@ namespace nsoftware.SynoVel{
 			get {
 				// The text form is a byte conversion of the same buffer as RequestB. Setting
 				// either one replaces the other.
-				return nsoftware.core.j2cs.BytesConverter.GetString(obj.GetRequest());
+				return nsoftware.core.j2cs.ipe81i.a(obj.a5());
 			}
 			set {
 				try {
-					obj.SetRequest(nsoftware.core.j2cs.BytesConverter.GetBytes(value));
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.a(nsoftware.core.j2cs.ipe81i.a(value));
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/// <summary>
@@ -1111,8 +1111,8 @@ namespace nsoftware.SynoVel{
 		/// </summary>
 		public void SetRequest(byte[] value, int offset, int length) {
 			try {
-				obj.SetRequest(ByteArrays.Slice(value, offset, length));
-			} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+				obj.a(ipe81bl.h(value, offset, length));
+			} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 		}
 		/** 
 		* The headers in the AS3 request.
@@ -1123,12 +1123,12 @@ namespace nsoftware.SynoVel{
 		[Description("The headers in the AS3 request.")]
 		public string RequestHeadersString {
 			get {
-				return obj.GetRequestHeadersString();
+				return obj.bk();
 			}
 			set {
 				try {
-					obj.SetRequestHeadersString(value);
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.ad(value);
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/** 
@@ -1142,7 +1142,7 @@ namespace nsoftware.SynoVel{
 		[Description("The result of invoking ParseRequest.")]
 		public int ScanResult {
 			get {
-				return obj.GetScanResult();
+				return obj.ba();
 			}
 		}
 		/** 
@@ -1154,12 +1154,12 @@ namespace nsoftware.SynoVel{
 		[Description("Determines how the component starts the SSL negotiation. By default, SSL will not be used.")]
 		public As3receiverSSLStartModes SSLStartMode {
 			get {
-				return (As3receiverSSLStartModes)obj.GetSSLStartMode();
+				return (As3receiverSSLStartModes)obj.f();
 			}
 			set {
 				try {
-					obj.SetSSLStartMode((int)value);
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.a((int)value);
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/** 
@@ -1171,12 +1171,12 @@ namespace nsoftware.SynoVel{
 		[Description("The user identifier to use for login.")]
 		public string User {
 			get {
-				return obj.GetUser();
+				return obj.e();
 			}
 			set {
 				try {
-					obj.SetUser(value);
-				} catch(SynoVelInternalException ex) { throw new SynoVelAs3receiverException(ex); }
+					obj.s(value);
+				} catch(ipe81dd ex) { throw new SynoVelAs3receiverException(ex); }
 			}
 		}
 		/// <summary>
@@ -1186,51 +1186,51 @@ namespace nsoftware.SynoVel{
 		/// </summary>
 		public void Abort() {
 			if (!rtk_pass) {
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			}
 			try {
-				obj.Abort();
-			} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+				obj.c();
+			} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 		}
 
 		public string Config(string configurationString) {
 			if (!rtk_pass) {
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			}
-			// "NodeID" is answered here from NodeLock and never reaches obj.Config. The match is
+			// "NodeID" is answered here from ipe81bc and never reaches obj.bi. The match is
 			// exact and case-sensitive.
 			if (configurationString == "NodeID") {
-				return NodeLock.GetMachineKey();
+				return ipe81bc.a();
 			}
 			try {
-			    return obj.Config(configurationString);
-			} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+			    return obj.bi(configurationString);
+			} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 		}//Config method
 
 		/// <summary>
-		/// Any SynoVelInternalException from obj is wrapped in SynoVelAs3receiverException;
+		/// Any ipe81dd from obj is wrapped in SynoVelAs3receiverException;
 		/// other exception types pass through unchanged.
 		/// </summary>
 		public void CreateMDNReceipt(string headers, string MDN, string message) {
 			if (!rtk_pass) {
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			}
 			try {
-				obj.CreateMDNReceipt(headers, MDN, message);
-			} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+				obj.a(headers, MDN, message);
+			} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 		}
 
 		public void DeleteFile(string fileName) {
 			if (!rtk_pass) {
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			}
 			try {
-				obj.DeleteFile(fileName);
-			} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+				obj.e(fileName);
+			} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 		}
 
 		/// <summary>
@@ -1238,22 +1238,22 @@ namespace nsoftware.SynoVel{
 		/// </summary>
 		public void GetFileSize(string fileName) {
 			if (!rtk_pass) {
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			}
 			try {
-				obj.GetFileSize(fileName);
-			} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+				obj.q(fileName);
+			} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 		}
 
 		public void GetFileTime(string fileName) {
 			if (!rtk_pass) {
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			}
 			try {
-				obj.GetFileTime(fileName);
-			} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+				obj.c(fileName);
+			} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 		}
 
 		/// <summary>
@@ -1261,82 +1261,82 @@ namespace nsoftware.SynoVel{
 		/// </summary>
 		public void ListDirectory(string filesToList) {
 			if (!rtk_pass) {
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			}
 			try {
-				obj.ListDirectory(filesToList);
-			} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+				obj.o(filesToList);
+			} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 		}
 
 		public void ListDirectoryLong(string filesToList) {
 			if (!rtk_pass) {
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			}
 			try {
-				obj.ListDirectoryLong(filesToList);
-			} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+				obj.k(filesToList);
+			} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 		}
 
 		public void Logoff() {
 			if (!rtk_pass) {
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			}
 			try {
-				obj.Logoff();
-			} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+				obj.k();
+			} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 		}
 
 		public void Logon() {
 			if (!rtk_pass) {
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			}
 			try {
-				obj.Logon();
-			} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+				obj.w();
+			} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 		}
 
 		public void ParseRequest() {
 			if (!rtk_pass) {
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			}
 			try {
-				obj.ParseRequest();
-			} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+				obj.ak();
+			} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 		}
 
 		public void ProcessRequest() {
 			if (!rtk_pass) {
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			}
 			try {
-				obj.ProcessRequest();
-			} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+				obj.d7();
+			} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 		}
 
 		public void ReadRequest(string filename) {
 			if (!rtk_pass) {
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			}
 			try {
-				obj.ReadRequest(filename);
-			} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+				obj.j(filename);
+			} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 		}
 
 		public void SendResponse(string filename) {
 			if (!rtk_pass) {
-				LicenseChecker.Check(94, typeof(As3receiver), rtk);
+				ipe81hr.a(94, typeof(As3receiver), rtk);
 				rtk_pass = true;
 			}
 			try {
-				obj.SendResponse(filename);
-			} catch (SynoVelInternalException e) { throw new SynoVelAs3receiverException(e); }
+				obj.m(filename);
+			} catch (ipe81dd e) { throw new SynoVelAs3receiverException(e); }
 		}
 
 	}//class

@@ -354,6 +354,10 @@ public void b(ipe81i certificate) {
   asg.cv(certificate);
 }
 
+public ipe81i a9() {
+  return asg.cu();
+}
+
 
 public ipe81i s() {
   return asg.bp();
