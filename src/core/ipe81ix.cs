@@ -65,6 +65,7 @@ internal class ipe81ix : ipe81db, ipe81g1, ipe81cc {
   catch (System.IO.IOException) {
     throw new ipe81dd(305,"Could not read file.");
   }
+  bv=new nsoftware.core.j2cs.ipe81g();
   bf();
 }
 
