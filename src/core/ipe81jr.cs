@@ -404,13 +404,23 @@ namespace nsoftware.core {
                 ParseUrl(target);
                 ChooseRoute();
                 string endpoint = (viaProxy ? "proxy " : ipe81cg.d) + scheme + "://" + host + ":" + port;
-                if (!bf() || connectedTo != endpoint) {
+                bool reused = bf() && connectedTo == endpoint;
+                if (!reused) {
                     Disconnect();
                     Connect();
                     connectedTo = endpoint;
                 }
-                SendRequest(method, withBody);
-                ReadReply();
+                try {
+                    SendRequest(method, withBody);
+                    ReadReply();
+                } catch (ipe81dd) when (reused && statusCode == 0 && (!withBody || postData != null || postStream == null)) {
+                    // The server closed the kept connection before answering: once more on a new one.
+                    Disconnect();
+                    Connect();
+                    connectedTo = endpoint;
+                    SendRequest(method, withBody);
+                    ReadReply();
+                }
                 if (closeAfterReply) {
                     Disconnect();
                 }

@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using System.Web;
 using nsoftware.SynoVel;
 using Xunit;
 
@@ -14,6 +13,8 @@ namespace SynoVel.Tests
     public class GisbTests
     {
         const string Edi = "ISA*00*          *00*          *ZZ*SENDER         *ZZ*RECEIVER       *240101*1200*U*00401*000000001*0*T*>~IEA*0*000000001~";
+        const string Receipt = "<html>\r\nrequest-status=ok*\r\ntrans-id=T123*\r\n</html>\r\n";
+        static readonly string Provider = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PgpProvider.dll");
 
         static Gisbsender Sender(string url)
         {
@@ -22,33 +23,331 @@ namespace SynoVel.Tests
             s.DataFrom = "sender-id";
             s.DataTo = "receiver-id";
             s.EDIData = Edi;
+            s.Timeout = 20;
             return s;
         }
 
-        static Gisbreceiver Receiver()
+        static void Keys(Action<string, string> setParam, string self, string partner)
         {
-            return Licensed.Pass(new Gisbreceiver());
+            setParam("PublicKeyFile", TestFiles.Data("pgp/" + partner + ".pub.asc"));
+            setParam("SecretKeyFile", TestFiles.Data("pgp/" + self + ".sec.asc"));
+            setParam("Passphrase", self + "-pass");
+        }
+
+        static Gisbreceiver Receiver(string secretKey = null)
+        {
+            var r = Licensed.Pass(new Gisbreceiver());
+            if (secretKey != null)
+            {
+                r.PGPProvider = Provider;
+                Keys(r.SetPGPParam, secretKey, "sender");
+            }
+            return r;
+        }
+
+        static int Code(Action post)
+        {
+            return Assert.ThrowsAny<SynoVelException>(post).Code;
         }
 
         [Fact]
         public void PostReachesReceiverInAspNetHost()
         {
             var seen = new List<string>();
+            string transId = null;
             using (var host = new AspNetHost(ctx =>
             {
                 var r = Receiver();
-                r.ProcessRequest();
-                seen.Add(r.DataFrom + "|" + r.DataTo + "|" + r.GISBVersion + "|" + r.EDIType + "|" + r.EDIData);
-                r.CreateResponse();
+                if (seen.Count == 0)
+                {
+                    r.ReadRequest();
+                    r.ParseRequest();
+                    r.ParseFormData();
+                    seen.Add(r.DataFrom + "|" + r.DataTo + "|" + r.GISBVersion + "|" + r.EDIType + "|" + r.DataElements.Count);
+                    r.CreateResponse();
+                }
+                else
+                {
+                    r.ProcessRequest();
+                    seen.Add(r.DataFrom + "|" + r.DataTo + "|" + r.EDIData);
+                }
+                transId = r.TransactionId;
                 r.SendResponse();
             }))
             {
                 var s = Sender(host.Url);
                 s.Post();
+                Assert.Equal("sender-id|receiver-id|1.4|X12|3", seen[0]);
                 Assert.Equal("ok", s.RequestStatus);
-                Assert.Equal(15, s.TransactionId.Length);
-                Assert.Equal("sender-id|receiver-id|1.4|X12|" + Edi, seen[0]);
+                Assert.Equal(transId, s.TransactionId);
+                Assert.Contains("request-status=ok*", s.ResponseContent);
+
+                s.Post();
+                Assert.Equal("sender-id|receiver-id|" + Edi, seen[1]);
+                Assert.Equal(transId, s.TransactionId);
             }
+        }
+
+        [Fact]
+        public void SignedAndEncryptedPostGetsSignedReceipt()
+        {
+            string seen = null;
+            using (var host = new AspNetHost(ctx =>
+            {
+                var r = Receiver("receiver");
+                r.ProcessRequest();
+                seen = r.GISBVersion + "|" + r.SignatureType + "|" + r.EncryptionType + "|" + r.EDIData;
+                r.SendResponse();
+            }))
+            {
+                var s = Sender(host.Url);
+                s.GISBVersion = "1.6";
+                s.ReceiptTo = "mailto:edi@sender.test";
+                s.PGPProvider = Provider;
+                Keys(s.SetPGPParam, "sender", "receiver");
+                s.SignData = true;
+                s.EncryptData = true;
+                s.Post();
+                Assert.Equal("1.6|application/pgp-signature|application/pgp-encrypted|" + Edi, seen);
+                Assert.Equal("ok", s.RequestStatus);
+                Assert.Equal("application/pgp-signature", s.ReceiptSigningProtocol);
+                Assert.Contains("multipart/signed", s.ReplyHeaders);
+            }
+        }
+
+        [Fact]
+        public void WrongKeyAndTamperedMessageAreReported()
+        {
+            string status = null;
+            using (var host = new AspNetHost(ctx =>
+            {
+                var r = Receiver("stranger");
+                try { r.ProcessRequest(); } catch (SynoVelGisbreceiverException) { }
+                status = r.RequestStatus;
+                r.SendResponse();
+            }))
+            {
+                var s = Sender(host.Url);
+                s.GISBVersion = "1.6";
+                s.ReceiptTo = "mailto:edi@sender.test";
+                s.PGPProvider = Provider;
+                Keys(s.SetPGPParam, "sender", "receiver");
+                s.EncryptData = true;
+                // The receiver cannot decrypt, and its receipt is signed with a key the sender does not know.
+                Assert.Equal(732, Code(s.Post));
+                Assert.StartsWith("Error", status);
+            }
+
+            using (var host = new AspNetHost(ctx =>
+            {
+                var r = Receiver("receiver");
+                r.ReadRequest();
+                r.Request = r.Request.Replace("SENDER ", "FORGED ");
+                try { r.ProcessRequest(); } catch (SynoVelGisbreceiverException e) { status = e.Code + ":" + r.RequestStatus; }
+                r.SendResponse();
+            }))
+            {
+                var s = Sender(host.Url);
+                s.PGPProvider = Provider;
+                Keys(s.SetPGPParam, "sender", "receiver");
+                s.SignData = true;
+                Assert.Equal(662, Code(s.Post));
+                Assert.StartsWith("732:Error", status);
+                Assert.Contains("signature", s.RequestStatus);
+            }
+        }
+
+        [Fact]
+        public void ReceiverWorksFromRequestBytesWithoutHttpContext()
+        {
+            string headers = null;
+            byte[] body = null;
+            using (var host = new AspNetHost(ctx =>
+            {
+                var sb = new StringBuilder();
+                foreach (string name in ctx.Request.Headers.AllKeys) sb.Append(name + ": " + ctx.Request.Headers[name] + "\r\n");
+                headers = sb.ToString();
+                body = new BinaryReader(ctx.Request.InputStream).ReadBytes((int)ctx.Request.InputStream.Length);
+                ctx.Response.Write(Receipt);
+            }))
+            {
+                Sender(host.Url).Post();
+            }
+
+            var r = Receiver();
+            r.RequestHeaders = headers;
+            r.RequestB = body;
+            r.ProcessRequest();
+            Assert.Equal("sender-id|receiver-id|" + Edi, r.DataFrom + "|" + r.DataTo + "|" + r.EDIData);
+            Assert.Equal("", r.ResponseHeaders);
+            Assert.Contains("request-status=ok*", r.Response);
+            Assert.Contains("trans-id=" + r.TransactionId + "*", r.Response);
+            Assert.Equal(721, Assert.Throws<SynoVelGisbreceiverException>(() => r.SendResponse()).Code);
+
+            // The whole message, headers first, in Request alone.
+            var whole = Receiver();
+            whole.RequestB = Encoding.GetEncoding(28591).GetBytes(headers + "\r\n" + Encoding.GetEncoding(28591).GetString(body));
+            whole.ProcessRequest();
+            Assert.Equal(Edi, whole.EDIData);
+        }
+
+        [Fact]
+        public void ErrorStatusAndRefusedConnectionAreErrors()
+        {
+            using (var host = new AspNetHost(ctx => { ctx.Response.StatusCode = 500; ctx.Response.Write("failed"); }))
+            {
+                var s = Sender(host.Url);
+                var e = Assert.Throws<SynoVelGisbsenderException>(() => s.Post());
+                Assert.Equal(151, e.Code);
+                Assert.Contains("500", e.Message);
+            }
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var refused = Assert.Throws<SynoVelGisbsenderException>(() => Sender("http://127.0.0.1:" + port + "/").Post());
+            Assert.Contains("refused", refused.Message);
+        }
+
+        [Fact]
+        public void ChunkedAndUnsizedRepliesAreRead()
+        {
+            // Pieces cut inside the CRLF and the status fields; sizes in hex, one with an extension.
+            string chunked = "";
+            foreach (string piece in new[] { "<html>\r", "\nrequest-status=ok*\r\ntrans-id", "=T123*\r\n</html>\r\n" + new string('x', 26) })
+                chunked += piece.Length.ToString("x") + (piece.Length > 30 ? ";ext=1" : "") + "\r\n" + piece + "\r\n";
+            using (var server = new RawHttp(req => req.Path == "/chunked"
+                ? "HTTP/1.1 200 OK\r\nTransfer-Encoding: chunked\r\n\r\n" + chunked + "0\r\nX-Trailer: 1\r\n\r\n"
+                : "HTTP/1.1 200 OK\r\nConnection: close\r\n\r\n" + Receipt))
+            {
+                var s = Sender(server.Url + "chunked");
+                long received = 0;
+                s.OnTransfer += (o, e) => { if (e.Direction == 1) received = e.BytesTransferred; };
+                s.Post();
+                Assert.Equal("T123", s.TransactionId);
+                Assert.Equal(Receipt.Length + 26, received);
+                Assert.EndsWith(Receipt + new string('x', 26), s.ResponseContent);
+
+                s.URL = server.Url + "unsized";
+                s.Post();
+                Assert.EndsWith(Receipt, s.ResponseContent);
+            }
+        }
+
+        [Fact]
+        public void RequestAndReplyHeaders()
+        {
+            using (var server = new RawHttp(req => "HTTP/1.1 200 OK\r\nContent-Length: " + Receipt.Length + "\r\nX-Folded: one\r\n two\r\n\r\n" + Receipt))
+            {
+                var s = Sender(server.Url + "in?x=1");
+                s.UserAgent = "GisbTest/1";
+                var heard = new List<string>();
+                s.OnHeader += (o, e) => heard.Add(e.Field + "=" + e.Value);
+                s.Post();
+                var req = server.Requests[0];
+                Assert.Equal("POST /in?x=1 HTTP/1.1", req.Line);
+                Assert.Equal("127.0.0.1:" + server.Port, req.Header("Host"));
+                Assert.Equal("GisbTest/1", req.Header("User-Agent"));
+                Assert.Equal(req.Body.Length.ToString(), req.Header("Content-Length"));
+                Assert.StartsWith("multipart/form-data; boundary=", req.Header("Content-Type"));
+                Assert.Contains(Edi, req.Body);
+                Assert.Contains("X-Folded=one two", heard);
+                Assert.Contains("X-Folded: one\r\n two\r\n", s.ReplyHeaders);
+            }
+        }
+
+        [Fact]
+        public void RedirectsFollowTheSettingAndCarryCookies()
+        {
+            using (var server = new RawHttp(req =>
+                req.Path == "/a" ? "HTTP/1.1 307 Temporary\r\nLocation: /b\r\nSet-Cookie: session=s1; Path=/\r\nContent-Length: 0\r\n\r\n"
+                : req.Path == "/b" ? "HTTP/1.1 303 See Other\r\nLocation: " + "/c\r\nContent-Length: 0\r\n\r\n"
+                : "HTTP/1.1 200 OK\r\nContent-Length: " + Receipt.Length + "\r\n\r\n" + Receipt))
+            {
+                var s = Sender(server.Url + "a");
+                Assert.Equal(151, Code(s.Post));
+
+                s.Config("FollowRedirects=1");
+                s.Post();
+                Assert.Equal("ok", s.RequestStatus);
+                var b = server.Requests[2];
+                var c = server.Requests[3];
+                Assert.Equal("POST /b", b.Line.Substring(0, 7));
+                Assert.Contains(Edi, b.Body);
+                Assert.Equal("session=s1", b.Header("Cookie"));
+                Assert.Equal("GET /c", c.Line.Substring(0, 6));
+                Assert.Equal("", c.Body);
+                Assert.Equal("session=s1", c.Header("Cookie"));
+                Assert.Equal("s1", s.Cookies[0].Value);
+            }
+        }
+
+        // A bare HTTP server: each connection gets one request read and one scripted reply.
+        sealed class RawHttp : IDisposable
+        {
+            public sealed class Request
+            {
+                public string Line, Head, Body;
+                public string Path { get { return Line.Split(' ')[1]; } }
+                public string Header(string name)
+                {
+                    foreach (string line in Head.Split(new[] { "\r\n" }, StringSplitOptions.None))
+                        if (line.StartsWith(name + ":", StringComparison.OrdinalIgnoreCase)) return line.Substring(name.Length + 1).Trim();
+                    return null;
+                }
+            }
+
+            readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            public readonly List<Request> Requests = new List<Request>();
+            public readonly int Port;
+            public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
+
+            public RawHttp(Func<Request, string> reply)
+            {
+                listener.Start();
+                Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                new Thread(() =>
+                {
+                    var latin1 = Encoding.GetEncoding(28591);
+                    while (true)
+                    {
+                        TcpClient client;
+                        try { client = listener.AcceptTcpClient(); } catch (Exception) { return; }
+                        using (client)
+                        {
+                            var stream = client.GetStream();
+                            var data = new MemoryStream();
+                            string text = "";
+                            int end, length = 0;
+                            var buffer = new byte[8192];
+                            while ((end = text.IndexOf("\r\n\r\n")) < 0 || data.Length < end + 4 + length)
+                            {
+                                int n = stream.Read(buffer, 0, buffer.Length);
+                                if (n <= 0) break;
+                                data.Write(buffer, 0, n);
+                                text = latin1.GetString(data.ToArray());
+                                if ((end = text.IndexOf("\r\n\r\n")) >= 0)
+                                {
+                                    var head = new Request { Head = text.Substring(0, end) };
+                                    int.TryParse(head.Header("Content-Length") ?? "0", out length);
+                                }
+                            }
+                            var req = new Request { Line = text.Substring(0, text.IndexOf("\r\n")), Head = text.Substring(0, end), Body = text.Substring(end + 4) };
+                            lock (Requests) Requests.Add(req);
+                            byte[] answer = latin1.GetBytes(reply(req));
+                            // Written in two pieces so the client has to join them.
+                            stream.Write(answer, 0, answer.Length / 2);
+                            stream.Flush();
+                            Thread.Sleep(20);
+                            stream.Write(answer, answer.Length / 2, answer.Length - answer.Length / 2);
+                            client.Client.Shutdown(SocketShutdown.Send);
+                            while (stream.Read(buffer, 0, buffer.Length) > 0) { }
+                        }
+                    }
+                }) { IsBackground = true }.Start();
+            }
+
+            public void Dispose() { listener.Stop(); }
         }
     }
 }
