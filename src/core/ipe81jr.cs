@@ -5,7 +5,7 @@ namespace nsoftware.core {
     // HTTP/1.1 client over the TCP client: posts a body from bytes or a stream with the request
     // headers set here, reads the status line, the headers and the body (Content-Length, chunked
     // or up to the close of the connection), follows redirects as FollowRedirects says,
-    // authenticates (basic, digest), goes through an HTTP proxy (plain or CONNECT tunnel) and
+    // authenticates (basic, digest, NTLM), goes through an HTTP proxy (plain or CONNECT tunnel) and
     // keeps cookies. https URLs run over the TLS layer of ipe81g6. Subclasses hear the transfer
     // through the virtual members below; an owner that implements ipe81gj hears them too.
     internal class ipe81jr : ipe81g6 {
@@ -49,7 +49,7 @@ namespace nsoftware.core {
         private bool tunnel = false;
         private bool secure = false;
         private string connectedTo = null;
-        private string digestAuthorization = null;
+        private string answer = null;
 
         // The reply: status, headers, body; phase 0 status line, 1 headers, 2 body, 3 complete.
         private int phase = 3;
@@ -399,7 +399,7 @@ namespace nsoftware.core {
             bool withBody = true;
             bool authTried = false;
             int redirects = 0;
-            digestAuthorization = null;
+            answer = null;
             while (true) {
                 ParseUrl(target);
                 ChooseRoute();
@@ -445,7 +445,7 @@ namespace nsoftware.core {
                             throw new ipe81dd(154, "Cannot repeat the post to " + next + ": the data came from a stream.");
                         }
                         if (!ipe81bl.c(HostOf(next), host)) {
-                            digestAuthorization = null;
+                            answer = null;
                         }
                         authTried = false;
                         target = next;
@@ -601,8 +601,11 @@ namespace nsoftware.core {
             if (startByte > 0L) {
                 head += "Range: bytes=" + startByte + "-" + ipe81cg.g;
             }
-            if (digestAuthorization != null) {
-                head += "Authorization: " + digestAuthorization + ipe81cg.g;
+            if (answer != null) {
+                head += "Authorization: " + answer + ipe81cg.g;
+            } else if ((authScheme == 4 || authScheme == 5) && User().Length > 0) {
+                // NTLM starts with the negotiate message; the challenge is answered on this connection.
+                head += "Authorization: " + (authScheme == 4 ? "NTLM " : "Negotiate ") + ipe81bl.a(ipe81bl.f(Ntlm(null))) + ipe81cg.g;
             } else if (authScheme == 0 && User().Length > 0) {
                 head += "Authorization: Basic " + ipe81bl.a(ipe81bl.f(ipe81bl.e(User() + ":" + Password()))) + ipe81cg.g;
             }
@@ -886,8 +889,19 @@ namespace nsoftware.core {
             return user.Length > 0 ? password : urlPassword;
         }
 
-        // Answers a 401 challenge with digest when that is the scheme and a user is set.
+        // Answers a 401 challenge with digest, NTLM or negotiate (NTLM) when that is the scheme and
+        // a user is set.
         private bool AnswerChallenge(string method) {
+            if ((authScheme == 4 || authScheme == 5) && User().Length > 0) {
+                string name = authScheme == 4 ? "NTLM " : "Negotiate ";
+                int at = authenticate.IndexOf(name, StringComparison.OrdinalIgnoreCase);
+                if (at < 0) {
+                    return false;
+                }
+                string token = authenticate.Substring(at + name.Length).Split(',', ' ')[0];
+                answer = name + ipe81bl.a(ipe81bl.f(Ntlm(Convert.FromBase64String(token))));
+                return true;
+            }
             if (authScheme != 1 || User().Length == 0) {
                 return false;
             }
@@ -914,17 +928,21 @@ namespace nsoftware.core {
             } else {
                 response = Md5(ha1 + ":" + nonce + ":" + ha2);
             }
-            digestAuthorization = "Digest username=\"" + User() + "\", realm=\"" + realm + "\", nonce=\"" + nonce + "\", uri=\"" + path + "\", response=\"" + response + "\"";
+            answer = "Digest username=\"" + User() + "\", realm=\"" + realm + "\", nonce=\"" + nonce + "\", uri=\"" + path + "\", response=\"" + response + "\"";
             if (auth) {
-                digestAuthorization += ", qop=auth, nc=00000001, cnonce=\"" + cnonce + "\"";
+                answer += ", qop=auth, nc=00000001, cnonce=\"" + cnonce + "\"";
             }
             if (opaque.Length > 0) {
-                digestAuthorization += ", opaque=\"" + opaque + "\"";
+                answer += ", opaque=\"" + opaque + "\"";
             }
             if (algorithm.Length > 0) {
-                digestAuthorization += ", algorithm=" + algorithm;
+                answer += ", algorithm=" + algorithm;
             }
             return true;
+        }
+
+        private byte[] Ntlm(byte[] challenge) {
+            return new nsoftware.Sys.Internal.Private.ipe81e(false).a(ipe81cg.d, Environment.MachineName, ipe81cg.d, User(), Password(), challenge);
         }
 
         private static string Parameter(string text, string name) {

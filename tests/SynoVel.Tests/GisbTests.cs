@@ -282,6 +282,30 @@ namespace SynoVel.Tests
             }
         }
 
+        [Fact]
+        public void ProxyGetsAbsoluteUrlOrTunnel()
+        {
+            using (var proxy = new RawHttp(req => "HTTP/1.1 200 OK\r\nContent-Length: " + Receipt.Length + "\r\n\r\n" + Receipt))
+            {
+                var s = Sender("http://receiver.test/gisb");
+                s.Proxy.Server = "127.0.0.1";
+                s.Proxy.Port = proxy.Port;
+                s.Proxy.User = "pu";
+                s.Proxy.Password = "pp";
+                s.Post();
+                var req = proxy.Requests[0];
+                Assert.Equal("POST http://receiver.test/gisb HTTP/1.1", req.Line);
+                Assert.Equal("receiver.test", req.Header("Host"));
+                Assert.Equal("Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("pu:pp")), req.Header("Proxy-Authorization"));
+
+                s.Proxy = new Proxy("127.0.0.1", proxy.Port) { SSL = ProxySSLTypes.psTunnel };
+                s.Post();
+                Assert.Equal("CONNECT receiver.test:80 HTTP/1.1", proxy.Requests[1].Line);
+                Assert.Equal("POST /gisb HTTP/1.1", proxy.Requests[2].Line);
+                Assert.Null(proxy.Requests[2].Header("Proxy-Authorization"));
+            }
+        }
+
         // A bare HTTP server: each connection gets one request read and one scripted reply.
         sealed class RawHttp : IDisposable
         {
@@ -320,8 +344,18 @@ namespace SynoVel.Tests
                             string text = "";
                             int end, length = 0;
                             var buffer = new byte[8192];
-                            while ((end = text.IndexOf("\r\n\r\n")) < 0 || data.Length < end + 4 + length)
+                            while ((end = text.IndexOf("\r\n\r\n")) < 0 || data.Length < end + 4 + length || text.StartsWith("CONNECT "))
                             {
+                                if (end >= 0 && text.StartsWith("CONNECT "))
+                                {
+                                    // A proxy tunnel: the request after it comes on this connection.
+                                    lock (Requests) Requests.Add(new Request { Line = text.Substring(0, text.IndexOf("\r\n")), Head = text.Substring(0, end), Body = "" });
+                                    byte[] established = latin1.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n");
+                                    stream.Write(established, 0, established.Length);
+                                    data.SetLength(0);
+                                    text = "";
+                                    end = -1;
+                                }
                                 int n = stream.Read(buffer, 0, buffer.Length);
                                 if (n <= 0) break;
                                 data.Write(buffer, 0, n);
