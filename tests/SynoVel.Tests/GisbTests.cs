@@ -306,6 +306,71 @@ namespace SynoVel.Tests
             }
         }
 
+        [Fact]
+        public void HttpsPostGoesThroughTheTlsLayer()
+        {
+            using (var host = new AspNetHost(ctx => { var r = Receiver(); r.ProcessRequest(); r.SendResponse(); }))
+            using (var front = new TlsFront(new Uri(host.Url).Port))
+            {
+                var s = Sender("https://127.0.0.1:" + front.Port + "/");
+                s.Config("SSLEnabledProtocols=3072");
+                s.SSLAcceptServerCert = new Certificate(TestFiles.Cert("bob.cer"));
+                s.Post();
+                Assert.Equal("ok", s.RequestStatus);
+                Assert.Contains("CN=bob", s.SSLServerCert.Subject);
+
+                s.SSLAcceptServerCert = new Certificate(TestFiles.Cert("alice.cer"));
+                Assert.Contains("not accepted", Assert.Throws<SynoVelGisbsenderException>(() => s.Post()).Message);
+            }
+        }
+
+        // TLS in front of a plain port: Debian's python3 ssl module with the bob test certificate.
+        sealed class TlsFront : IDisposable
+        {
+            const string Script = @"
+import socket, ssl, sys, threading
+ctx = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
+ctx.load_cert_chain(sys.argv[1], sys.argv[2])
+srv = socket.create_server(('127.0.0.1', 0))
+print(srv.getsockname()[1], flush=True)
+def pump(a, b):
+    try:
+        while True:
+            d = a.recv(65536)
+            if not d: break
+            b.sendall(d)
+    except OSError: pass
+    for x in (a, b):
+        try: x.close()
+        except OSError: pass
+while True:
+    c, _ = srv.accept()
+    try: t = ctx.wrap_socket(c, server_side=True)
+    except (ssl.SSLError, OSError):
+        c.close()
+        continue
+    u = socket.create_connection(('127.0.0.1', int(sys.argv[3])))
+    threading.Thread(target=pump, args=(t, u), daemon=True).start()
+    threading.Thread(target=pump, args=(u, t), daemon=True).start()
+";
+            readonly System.Diagnostics.Process process;
+            public readonly int Port;
+
+            public TlsFront(int backendPort)
+            {
+                var start = new System.Diagnostics.ProcessStartInfo("python3")
+                {
+                    Arguments = "-c \"" + Script.Replace("\"", "\\\"") + "\" " + TestFiles.Cert("bob.pem") + " " + TestFiles.Cert("bob.key") + " " + backendPort,
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                };
+                process = System.Diagnostics.Process.Start(start);
+                Port = int.Parse(process.StandardOutput.ReadLine());
+            }
+
+            public void Dispose() { try { process.Kill(); } catch (InvalidOperationException) { } process.Dispose(); }
+        }
+
         // A bare HTTP server: each connection gets one request read and one scripted reply.
         sealed class RawHttp : IDisposable
         {
