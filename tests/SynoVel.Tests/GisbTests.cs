@@ -63,7 +63,9 @@ namespace SynoVel.Tests
                     r.ReadRequest();
                     r.ParseRequest();
                     r.ParseFormData();
-                    seen.Add(r.DataFrom + "|" + r.DataTo + "|" + r.GISBVersion + "|" + r.EDIType + "|" + r.DataElements.Count);
+                    var fields = new List<string>();
+                    foreach (DataElement e in r.DataElements) fields.Add(e.Name + "=" + e.Value);
+                    seen.Add(r.DataFrom + "|" + r.DataTo + "|" + r.GISBVersion + "|" + r.EDIType + "|" + string.Join(",", fields));
                     r.CreateResponse();
                 }
                 else
@@ -76,8 +78,9 @@ namespace SynoVel.Tests
             }))
             {
                 var s = Sender(host.Url);
+                s.DataElements.Add(new DataElement("comment", "first post"));
                 s.Post();
-                Assert.Equal("sender-id|receiver-id|1.4|X12|3", seen[0]);
+                Assert.Equal("sender-id|receiver-id|1.4|X12|from=sender-id,to=receiver-id,input-format=X12,comment=first post", seen[0]);
                 Assert.Equal("ok", s.RequestStatus);
                 Assert.Equal(transId, s.TransactionId);
                 Assert.Contains("request-status=ok*", s.ResponseContent);
