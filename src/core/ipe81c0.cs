@@ -5,9 +5,10 @@ using nsoftware.core.j2cs;
 namespace nsoftware.core {
   // One MIME part: its headers, its content and the transfer encoding the content gets when the
   // part is written (0 7bit, 1 quoted-printable, 2 base64, 3 8bit, 4 binary; only 1 and 2 change
-  // the bytes, the others write the content as it is, and 7bit and 8bit add no header). The content is held in memory, read from
-  // a stream, or kept in a file (pd set, the file is ov). A part read from a message holds its
-  // decoded content; r() spills it to a temporary file when a caller needs it there.
+  // the bytes, the others write the content as it is, and 7bit and 8bit add no header). The
+  // content is held in memory, read from a stream, or kept in a file (pd set, the file is ov). A
+  // part read from a message holds its decoded content; r() spills it to a file when a caller
+  // needs it there.
   internal class ipe81c0 {
     protected internal bool pd = false;
     protected internal string ov = "";
@@ -101,17 +102,20 @@ namespace nsoftware.core {
       return data;
     }
 
-    // The file that holds the content; content held in memory is first written to a temporary
-    // file.
+    // The file that holds the content; content held in memory is first written to a file of its
+    // own folder in the temporary folder, under the part's file name when it has one.
     public string r() {
       if (pd) return ov;
       if (spillFile.Length == 0 || !File.Exists(spillFile)) {
         byte[] content = t();
         try {
-          spillFile = ipe81p.a(owner != null ? owner.TempDirectory() : "").e();
+          string folder = Path.Combine(owner != null && owner.TempDirectory().Length > 0 ? owner.TempDirectory() : Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+          Directory.CreateDirectory(folder);
+          string name = Path.GetFileName(ov.Replace('\\', '/'));
+          spillFile = name.Length > 0 && name != "." && name != ".." && name.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 ? Path.Combine(folder, name) : ipe81p.a(folder).e();
           File.WriteAllBytes(spillFile, content);
         }
-        catch (IOException ex) {
+        catch (Exception ex) {
           throw new ipe81dd(ex, 751, "Cannot write temporary file: " + ex.Message);
         }
       }
