@@ -355,7 +355,7 @@ namespace nsoftware.SynoVel{
 						onConnectionStatus(this, e);
 				} catch (System.Exception ex) {
 					// Handler failures get error code -1 and a fixed prefix. They go first to the
-					// user's OnError, if any, and then always to obj.OnError.
+					// user's OnError, if any, and then always to obj.ee.
 					ipe81dd _iex = new ipe81dd(ex, -1, "External application error: " + ex.Message);
 					if (onError != null) {
 						nsoftware.SynoVel.As3receiverErrorEventArgs _eex = new nsoftware.SynoVel.As3receiverErrorEventArgs();
@@ -418,7 +418,7 @@ namespace nsoftware.SynoVel{
 
 		/// <summary>
 		/// The only ipe81j1 member whose catch does not raise OnError. A failing error handler is
-		/// passed to obj.OnError, not called again with its own failure.
+		/// passed to obj.ee, not called again with its own failure.
 		/// </summary>
 		void ipe81j1.a(int errorCode, string description) {
 			if (onError != null) {
