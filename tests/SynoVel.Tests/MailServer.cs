@@ -47,7 +47,7 @@ namespace SynoVel.Tests
                 "mail_location = maildir:" + Mail + "/%n/Maildir\nservice pop3-login {\n  inet_listener pop3 {\n    port = " + PopPort +
                 "\n  }\n  inet_listener pop3s {\n    port = 0\n  }\n}\npassdb {\n  driver = passwd-file\n  args = scheme=PLAIN username_format=%n " +
                 dir.File("users") + "\n}\nuserdb {\n  driver = passwd-file\n  args = username_format=%n " + dir.File("users") + "\n}\n");
-            dovecot = Start("dovecot", "-F -c " + dir.File("dovecot.conf"), PopPort);
+            dovecot = Start("/usr/sbin/dovecot", "-F -c " + dir.File("dovecot.conf"), PopPort);
             smtp = Start("/usr/bin/python3", TestFiles.Data("maildrop.py") + " " + Mail + " " + SmtpPort + " " + uid + " " +
                 string.Join(" ", Users.Select(u => u + ":" + Password(u))), SmtpPort);
         }
