@@ -59,7 +59,7 @@ namespace nsoftware.core {
 		internal nint	Pointer;
 	}
 
-	internal interface IMessageReceiver : IReceiver
+	internal interface IMessageReceiver : ipe81cr
 	{
 		void OnError(int A_0, string A_1);
 		void OnConnectionStatus(string A_0, int A_1, string A_2);
@@ -89,13 +89,6 @@ namespace nsoftware.core {
 		ipe81hs GetCertificate();
 	}
 
-	internal interface ICryptoObject
-	{
-	    string GetName(); 
-	    void SetName(string A_0);
-		bool Check(nsoftware.core.j2cs.ipe81j A_0, string A_1);
-	}
-
 	[StructLayout(LayoutKind.Sequential)]
 	unsafe internal struct ByteRanges
 	{
@@ -114,17 +107,6 @@ namespace nsoftware.core {
 		internal void*	Context;
 		internal int	Index;
 		internal int	Handle;
-	}
-
-	internal interface IRecordReceiver
-	{
-		void OnRecord(string A_0, string A_1, string A_2, string A_3, string A_4, string A_5, int A_6, string A_7);
-		void OnError(int A_0, string A_1);
-		void OnSize(int A_0, long A_1);
-		void OnList(int A_0, string[] A_1, string A_2, string A_3);
-		void OnBlock(int A_0, long A_1, byte[] A_2);
-		void OnSSLStatus(string A_0);
-		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
 	}
 
 	[StructLayout(LayoutKind.Sequential)]
@@ -196,13 +178,6 @@ namespace nsoftware.core {
 		internal void*	Text;
 	}
 
-	internal interface IReceiver
-	{
-		void OnRequest(string A_0, string A_1, string A_2, string[] A_3, bool A_4);
-		void OnStatus(string A_0);
-		void OnCertificate(byte[] A_0, string A_1, string A_2, bool[] A_3);
-	}
-
 	internal interface IDataReceiver
 	{
 		void OnStartTransfer(int A_0);
@@ -223,15 +198,6 @@ namespace nsoftware.core {
 	{
 		internal int	First;
 		internal int	Second;
-	}
-
-	internal interface IStatusReceiver
-	{
-		void OnError(int A_0, string A_1);
-		void OnConnected(int A_0, string A_1);
-		void OnDisconnected(int A_0, string A_1);
-		void OnHeader(string A_0, string A_1);
-		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
 	}
 
 	internal interface ITextSource
@@ -277,18 +243,6 @@ namespace nsoftware.core {
 		internal int	Open;
 		internal int	Used;
 		internal void**	Items;
-	}
-
-	internal interface IDirectoryReceiver : IReceiver
-	{
-	    void OnReply(int A_0, string A_1);
-	    void OnConnectionStatus(string A_0, int A_1, string A_2);
-	    void OnDirList(string A_0, string A_1, bool A_2, long A_3, string A_4);
-	    void OnInfo(int A_0, string A_1);
-		void OnStartTransfer(int A_0);
-		void OnNotice(int A_0, string A_1);
-		void OnEndTransfer(int A_0);
-		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
 	}
 
 	[StructLayout(LayoutKind.Sequential)]
@@ -354,18 +308,6 @@ namespace nsoftware.core {
 		internal TokenTable Tokens;
 	}
 
-	internal interface ICookieReceiver
-	{
- 		void OnError(int A_0, string A_1);
-		void OnConnected(int A_0, string A_1);
-		void OnDisconnected(int A_0, string A_1);
-		void OnRedirect(string A_0, bool[] A_1);
-		void OnSetCookie(string A_0, string A_1, string A_2, string A_3, string A_4, bool A_5);
-		void OnSSLStatus(string A_0);
-	  void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);		
-	  void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);		
-	}
-
 	[StructLayout(LayoutKind.Sequential)]
 	unsafe internal struct PatternElement
 	{
@@ -403,26 +345,6 @@ namespace nsoftware.core {
 	    void OnSetCookie(string A_0, string A_1, string A_2, string A_3, string A_4, bool A_5);
 		void OnReply(string A_0, int A_1, string A_2);
 		void OnStartTransfer(int A_0);
-		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
-	}
-
-	internal interface ISecureChannelReceiver
-	{
-	    void OnError(int A_0, string A_1);
-	    void OnSSLStatus(string A_0);
-        void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
-	}
-
-	internal interface IOptionsReceiver
-	{
-		void OnError(int A_0, string A_1);
-		void OnConnected(int A_0, string A_1);
-		void OnStartTransfer(int A_0);
-		void OnDisconnected(int A_0, string A_1);
-		void OnHeader(string A_0, string A_1);
-		void OnSSLStatus(string A_0);
-		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
-		void OnEndTransfer(int A_0);
 		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
 	}
 
@@ -489,19 +411,6 @@ namespace nsoftware.core {
 		internal int	SpaceWidth;
 	}
 
-	internal interface IListingReceiver
-	{
-    void OnConnectionStatus(string A_0, int A_1, string A_2);
-    void OnDirList(string A_0, string A_1, bool A_2, long A_3, string A_4);
-		void OnStartTransfer(int A_0);
-    void OnError(int A_0, string A_1);
-    void OnConnected(int A_0, string A_1);
-		void OnEndTransfer(int A_0);
-		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
-    void OnSSLStatus(string A_0);
-		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
-	}
-
 	[StructLayout(LayoutKind.Sequential)]
 	internal struct ScaledColumns
 	{
@@ -520,17 +429,5 @@ namespace nsoftware.core {
 		internal void*	Previous;
 	}
 
-	internal interface ITransferReceiver
-	{
-    void OnConnectionStatus(string A_0, int A_1, string A_2);
-    void OnDirList(string A_0, string A_1, bool A_2, long A_3, string A_4);
-		void OnStartTransfer(int A_0);
-    void OnError(int A_0, string A_1);
-    void OnConnected(int A_0, string A_1);
-		void OnEndTransfer(int A_0);
-		void OnTransfer(int A_0, long A_1, int A_2, byte[] A_3);
-    void OnSSLStatus(string A_0);
-		void OnServerAuthentication(byte[] A_0, string A_1, string A_2, string A_3, bool[] A_4);
-	}
 }
 	#pragma warning restore

@@ -523,7 +523,7 @@ namespace nsoftware.core
         /// </summary>
         private String MakeContentId(String partName)
         {
-            String suffix = ipe81bl.b((int)(ipe81o.a() % 100000));
+            String suffix = ipe81bl.b((int)(j2cs.ipe81o.a() % 100000));
             if (useAngleBrackets)
             {
                 return "<" + partName + ".IPWorksRNIF." + suffix + ".cid>";
@@ -627,10 +627,10 @@ namespace nsoftware.core
                 // part to read first.
                 String contentType = payloadContainerHeaders + "\"" + startId + "\"";
                 ipe81f input = new ipe81f(payload.a());
-                ipe81d output = new ipe81d();
+                j2cs.ipe81d output = new j2cs.ipe81d();
                 security.i(contentType);
-                security.a((ipe81c)input);
-                security.b((ipe81c)output);
+                security.a((j2cs.ipe81c)input);
+                security.b((j2cs.ipe81c)output);
                 security.a(false, false, true, false, false);
                 ipe81c0 encryptedPart = new ipe81c0(security.u() + description, 3, output.c());
                 businessMessage.h().a(encryptedPart);
@@ -648,10 +648,10 @@ namespace nsoftware.core
             {
                 security.f(true);
                 ipe81f input = new ipe81f(businessMessage.a());
-                ipe81d output = new ipe81d();
+                j2cs.ipe81d output = new j2cs.ipe81d();
                 security.i(messageHeaders);
-                security.a((ipe81c)input);
-                security.b((ipe81c)output);
+                security.a((j2cs.ipe81c)input);
+                security.b((j2cs.ipe81c)output);
                 security.a(false, true, false, false, true);
                 // Values the signing step exposes are copied here so they can still be read after
                 // later calls to security.
@@ -701,9 +701,9 @@ namespace nsoftware.core
                 }
                 security.i(httpBody.f(0).g());
                 ipe81f input = new ipe81f(httpBody.f(0).t());
-                ipe81d output = new ipe81d();
-                security.a((ipe81c)input);
-                security.b((ipe81c)output);
+                j2cs.ipe81d output = new j2cs.ipe81d();
+                security.a((j2cs.ipe81c)input);
+                security.b((j2cs.ipe81c)output);
                 httpBody.e(httpBody.f(0).g());
                 httpBody.a(httpBody.f(0).t());
                 httpBody.e();
@@ -731,6 +731,9 @@ namespace nsoftware.core
             String contentType = httpBody.k();
             if (ipe81bl.c(contentType, "multipart/signed"))
             {
+                // Both digests of the signed content are taken while verifying.
+                security.h(true);
+                security.j(true);
                 security.a(false, true);
             }
             securityDataA = security.af();
@@ -753,9 +756,9 @@ namespace nsoftware.core
             {
                 security.i(receivedMessage.f(index).g());
                 ipe81f input = new ipe81f(receivedMessage.f(index).t());
-                ipe81d output = new ipe81d();
-                security.a((ipe81c)input);
-                security.b((ipe81c)output);
+                j2cs.ipe81d output = new j2cs.ipe81d();
+                security.a((j2cs.ipe81c)input);
+                security.b((j2cs.ipe81c)output);
                 security.a(true, false);
                 receivedPayload = new ipe81b6(((ipe81cg)this).x);
                 receivedPayload.a(security.ae());
@@ -791,8 +794,8 @@ namespace nsoftware.core
             }
         }
         /// <summary>
-        /// Adds a trailing backslash unless the value already ends in a slash or backslash; null
-        /// becomes "\\".
+        /// Adds a trailing directory separator unless the value already ends in a slash or
+        /// backslash; null becomes the separator alone.
         /// </summary>
         public void s(String value)
         {
@@ -802,7 +805,7 @@ namespace nsoftware.core
             }
             else
             {
-                attachmentSubdirectory = value + "\\";
+                attachmentSubdirectory = value + Path.DirectorySeparatorChar;
             }
         }
         public string av()
@@ -817,7 +820,7 @@ namespace nsoftware.core
             }
             else
             {
-                attachmentRootDirectory = value + "\\";
+                attachmentRootDirectory = value + Path.DirectorySeparatorChar;
             }
         }
         /// <summary>
