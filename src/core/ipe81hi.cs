@@ -77,6 +77,9 @@ using System.Web;
 
         private bool calculatePercentDone = true;
 
+        // True while the final reply of the last command is still to be read.
+        private bool replyPending = false;
+
         public ipe81hi(object ownerObject, object context) : base(ownerObject, context)
         {
             if (ownerObject is ipe81g1)
@@ -582,6 +585,7 @@ using System.Web;
 
         private void ReadResponse(bool returnOnPreliminary)
         {
+            replyPending = true;
             char[] multiLineCode = new char[5];
             while (true)
             {
@@ -615,6 +619,7 @@ using System.Web;
                     multiLineCode[0] = '\x0000';
                 }
 
+                replyPending = ps[0] == '1' && !returnOnPreliminary;
                 switch (ps[0])
                 {
                     case '1':
@@ -1423,6 +1428,24 @@ using System.Web;
                 }
                 catch (Exception)
                 {
+                }
+
+                if (replyPending && bf() && ((ipe81cg)this).u != null && ((ipe81cg)this).u.a() != 301)
+                {
+                    // An error of the data connection ended the wait for the reply of the command;
+                    // the reply is read now, so the next command does not take it for its own.
+                    ipe81dd error = ((ipe81cg)this).u;
+                    ((ipe81cg)this).u = null;
+                    try
+                    {
+                        cp();
+                        ReadResponse(false);
+                    }
+                    catch (ipe81dd)
+                    {
+                    }
+
+                    ((ipe81cg)this).u = error;
                 }
 
                 if (((ipe81cg)this).u != null && ((ipe81cg)this).u.a() == 301)
