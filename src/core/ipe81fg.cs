@@ -1097,9 +1097,11 @@ namespace nsoftware.core
           {
             if (redirectPending)
             {
+              // Cleared first: the target may end its handshake in this call and let the owner's
+              // thread start the next receive, whose data must not come back to it.
+              redirectPending = false;
               receiveTarget.a(buffer, writePos, received);
               receiveTarget = null;
-              redirectPending = false;
               return;
             }
 

@@ -94,6 +94,8 @@ using System.Web;
         {
             eventQueue = new ipe81i3(this, ((ipe81cg)this).x);
             dataChannel = new ipe81i7(this, ((ipe81cg)this).x);
+            // The timeout the base constructor set before the data channel existed.
+            dataChannel.dv(ds());
             j(21);
             e(ipe81cg.l);
             u(true);

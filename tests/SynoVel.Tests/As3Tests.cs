@@ -22,9 +22,15 @@ namespace SynoVel.Tests
 
         const string Edi = "ISA*00*          *00*          *ZZ*ALICE          *ZZ*BOB            *260101*1200*U*00401*000000001*0*T*>~\r\nIEA*0*000000001~\r\n";
 
-        As3sender Sender(FtpServer server)
+        As3sender Sender(FtpServer server, bool tls = false)
         {
             var s = Licensed.Pass(new As3sender());
+            if (tls)
+            {
+                s.SSLStartMode = As3senderSSLStartModes.sslExplicit;
+                s.SSLAcceptServerCert = new Certificate(server.CertificateFile);
+                s.Config("SSLEnabledProtocols=10240");
+            }
             s.RemoteHost = "127.0.0.1"; s.RemotePort = server.Port; s.User = FtpServer.User; s.Password = FtpServer.Password;
             s.OnPITrail += (o, e) => { trail.Add(e.Message); output.WriteLine("S " + e.Message); };
             s.AS3From = "alice"; s.AS3To = "bob";
@@ -38,9 +44,15 @@ namespace SynoVel.Tests
             return s;
         }
 
-        As3receiver Receiver(FtpServer server)
+        As3receiver Receiver(FtpServer server, bool tls = false)
         {
             var r = Licensed.Pass(new As3receiver());
+            if (tls)
+            {
+                r.SSLStartMode = As3receiverSSLStartModes.sslExplicit;
+                r.SSLAcceptServerCert = new Certificate(server.CertificateFile);
+                r.Config("SSLEnabledProtocols=10240");
+            }
             r.RemoteHost = "127.0.0.1"; r.RemotePort = server.Port; r.User = FtpServer.User; r.Password = FtpServer.Password;
             r.OnPITrail += (o, e) => { trail.Add(e.Message); output.WriteLine("R " + e.Message); };
             r.Certificate = new Certificate(CertStoreTypes.cstPFXFile, TestFiles.Cert("bob.pfx"), "test", "*");
@@ -126,6 +138,25 @@ namespace SynoVel.Tests
                 s.VerifyReceipt();
                 Assert.Equal(s.MessageId, s.MDNReceipt.OriginalMessageId);
                 Assert.Equal(s.OriginalContentMIC.TrimEnd(), s.MDNReceipt.MICValue);
+            }
+        }
+
+        [Fact]
+        public void OverExplicitTls()
+        {
+            using (var server = new FtpServer(true))
+            {
+                var s = Sender(server, tls: true);
+                s.Send("msg.as3");
+                var r = Receiver(server, tls: true);
+                r.ReadRequest("msg.as3");
+                r.ProcessRequest();
+                Assert.Equal(Edi, r.EDIData.Data);
+                r.SendResponse("msg.mdn");
+                s.ReadReceipt("msg.mdn");
+                s.VerifyReceipt();
+                Assert.Equal(s.MessageId, s.MDNReceipt.OriginalMessageId);
+                Assert.Equal(2, trail.Count(l => l == "PROT P"));
             }
         }
 
