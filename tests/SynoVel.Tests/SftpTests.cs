@@ -217,8 +217,9 @@ namespace SynoVel.Tests
             bool disconnected = false;
             sftp.OnDisconnected += (s, e) => disconnected = true;
             server.DropSessions();
-            for (int tries = 0; tries < 500 && sftp.Connected; tries++) { sftp.DoEvents(); System.Threading.Thread.Sleep(20); }
+            for (int tries = 0; tries < 500 && !disconnected; tries++) { sftp.DoEvents(); System.Threading.Thread.Sleep(20); }
             Assert.True(disconnected);
+            Assert.False(sftp.Connected);
             Assert.Equal(1117, Assert.Throws<SynoVelSftpException>(() => sftp.ListDirectory()).Code);
         }
 
