@@ -578,10 +578,15 @@ using System.Web;
                 e9(0, line);
             }
 
+            replyPending = true;
             c(command, argument, ipe81cg.g);
             if (readResponse)
             {
                 ReadResponse(returnOnPreliminary);
+            }
+            else
+            {
+                replyPending = false;
             }
         }
 
