@@ -19,11 +19,7 @@ namespace SynoVel.Tests {
 
 		public AspNetHost(Action<HttpContext> handler) {
 			this.handler = handler;
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			Url = "http://127.0.0.1:" + port + "/";
+			Url = "http://127.0.0.1:" + TestPorts.Free() + "/";
 			listener.Prefixes.Add(Url);
 			listener.Start();
 			thread = new Thread(Serve) { IsBackground = true };

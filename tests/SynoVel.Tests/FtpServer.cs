@@ -18,7 +18,7 @@ namespace SynoVel.Tests
 
         readonly TempDir dir = new TempDir();
         readonly Process process;
-        public readonly int Port = FreePort(), ImplicitPort;
+        public readonly int Port = TestPorts.Free(), ImplicitPort;
         public string Root { get { return dir.File("root"); } }
         public string Path(string name) { return System.IO.Path.Combine(Root, name); }
 
@@ -43,7 +43,7 @@ namespace SynoVel.Tests
                 "AllowRetrieveRestart on\nUmask 022\n";
             if (tls)
             {
-                ImplicitPort = FreePort();
+                ImplicitPort = TestPorts.Free();
                 Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 2 -subj /CN=127.0.0.1 -keyout " + dir.File("key.pem") + " -out " + dir.File("cert.pem"));
                 string tlsConf = "TLSEngine on\nTLSRSACertificateFile " + dir.File("cert.pem") + "\nTLSRSACertificateKeyFile " + dir.File("key.pem") +
                     "\nTLSOptions NoSessionReuseRequired\nTLSRequired off\nTLSLog " + dir.File("tls.log") + "\n";
@@ -73,15 +73,6 @@ namespace SynoVel.Tests
         {
             File.WriteAllBytes(Path(name), data);
             Run("chmod", "666 " + Path(name));
-        }
-
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         static string Run(string file, string arguments)

@@ -204,11 +204,7 @@ namespace SynoVel.Tests
                 Assert.Equal(151, e.Code);
                 Assert.Contains("500", e.Message);
             }
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var refused = Assert.Throws<SynoVelGisbsenderException>(() => Sender("http://127.0.0.1:" + port + "/").Post());
+            var refused = Assert.Throws<SynoVelGisbsenderException>(() => Sender("http://127.0.0.1:" + TestPorts.Free() + "/").Post());
             Assert.Contains("refused", refused.Message);
         }
 

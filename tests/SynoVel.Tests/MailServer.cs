@@ -20,7 +20,7 @@ namespace SynoVel.Tests
 
         readonly TempDir dir = new TempDir();
         readonly Process smtp, dovecot;
-        public readonly int SmtpPort = FreePort(), PopPort = FreePort();
+        public readonly int SmtpPort = TestPorts.Free(), PopPort = TestPorts.Free();
         string Mail { get { return dir.File("mail"); } }
 
         public MailServer()
@@ -69,15 +69,6 @@ namespace SynoVel.Tests
                 try { using (var probe = new TcpClient("127.0.0.1", port)) return process; }
                 catch (SocketException) when (tries < 200 && !process.HasExited) { Thread.Sleep(50); }
             }
-        }
-
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         static string Run(string file, string arguments)

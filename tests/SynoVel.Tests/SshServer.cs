@@ -19,7 +19,7 @@ namespace SynoVel.Tests
 
         readonly TempDir dir = new TempDir();
         readonly Process process;
-        public readonly int Port = FreePort();
+        public readonly int Port = TestPorts.Free();
         public string Root { get { return dir.File("root"); } }
         public string Path(string name) { return System.IO.Path.Combine(Root, name); }
         public byte[] Read(string name) { return File.ReadAllBytes(Path(name)); }
@@ -76,15 +76,6 @@ namespace SynoVel.Tests
                 sessions.AddRange(parents.Where(p => p.Value == sessions[index]).Select(p => p.Key));
             foreach (int pid in sessions.Skip(1))
                 Run("kill", "-9 " + pid);
-        }
-
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         static string Run(string file, string arguments)

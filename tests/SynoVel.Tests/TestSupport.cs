@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 
 namespace SynoVel.Tests
@@ -24,6 +27,26 @@ namespace SynoVel.Tests
         public string File(string name) { return System.IO.Path.Combine(Path, name); }
 
         public void Dispose() { try { Directory.Delete(Path, true); } catch (IOException) { } }
+    }
+
+    // A free port on 127.0.0.1 for a test server; never the same one twice in a run, so servers
+    // started side by side don't get each other's port before they bind it.
+    static class TestPorts
+    {
+        static readonly HashSet<int> given = new HashSet<int>();
+
+        public static int Free()
+        {
+            lock (given)
+                while (true)
+                {
+                    var listener = new TcpListener(IPAddress.Loopback, 0);
+                    listener.Start();
+                    int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                    listener.Stop();
+                    if (given.Add(port)) return port;
+                }
+        }
     }
 }
 
