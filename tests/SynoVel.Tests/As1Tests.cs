@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using nsoftware.SynoVel;
 using Xunit;
+using static SynoVel.Tests.TestErrors;
 using Xunit.Abstractions;
 
 namespace SynoVel.Tests
@@ -13,7 +14,6 @@ namespace SynoVel.Tests
         readonly ITestOutputHelper output;
         public As1Tests(ITestOutputHelper output) { this.output = output; }
 
-        static Certificate Pfx(string name) { return new Certificate(CertStoreTypes.cstPFXFile, TestFiles.Cert(name), "test", "*"); }
 
         As1sender Sender(MailServer mail, string layers = "signed")
         {
@@ -28,7 +28,7 @@ namespace SynoVel.Tests
             sender.MDNTo = "alice@localhost";
             sender.ReceiptSignerCert = new Certificate(TestFiles.Cert("bob.cer"));
             sender.EDIData = new EDIData { Data = Payload, ContentType = "application/edi-x12" };
-            if (layers.Contains("signed")) sender.SigningCert = Pfx("alice.pfx");
+            if (layers.Contains("signed")) sender.SigningCert = TestFiles.Pfx("alice.pfx");
             if (layers.Contains("encrypted")) sender.RecipientCert = new Certificate(TestFiles.Cert("bob.cer"));
             if (layers.Contains("compressed")) sender.CompressionFormat = As1senderCompressionFormats.cfZLIB;
             sender.OnPITrail += (s, e) => output.WriteLine("S " + e.Direction + " " + e.Message);
@@ -43,13 +43,12 @@ namespace SynoVel.Tests
             receiver.Config("POPPort=" + mail.PopPort);
             receiver.User = "bob";
             receiver.Password = MailServer.Password("bob");
-            receiver.Certificate = Pfx("bob.pfx");
+            receiver.Certificate = TestFiles.Pfx("bob.pfx");
             receiver.SignerCert = new Certificate(TestFiles.Cert("alice.cer"));
             receiver.OnPITrail += (s, e) => output.WriteLine("R " + e.Direction + " " + e.Message);
             return receiver;
         }
 
-        static int Code(Action action) { return Assert.IsAssignableFrom<SynoVelException>(Record.Exception(action)).Code; }
 
         // Jobs 1-3: the document goes out by SMTP, the receiver takes it from POP3 and mails the
         // signed MDN back, the sender reads and checks it from its own mailbox.
@@ -105,7 +104,7 @@ namespace SynoVel.Tests
                 byte[] body = Encoding.GetEncoding(28591).GetBytes(sent.Substring(split + 4));
 
                 var receiver = Licensed.Pass(new As1receiver());
-                receiver.Certificate = Pfx("bob.pfx");
+                receiver.Certificate = TestFiles.Pfx("bob.pfx");
                 receiver.SignerCert = new Certificate(TestFiles.Cert("alice.cer"));
                 receiver.RequestHeadersString = sent.Substring(0, split + 2);
                 receiver.SetRequest(body, 0, body.Length);

@@ -12,7 +12,7 @@ namespace SynoVel.Tests
         static As2receiver Receiver()
         {
             var receiver = Licensed.Pass(new As2receiver());
-            receiver.Certificate = new Certificate(CertStoreTypes.cstPFXFile, TestFiles.Cert("bob.pfx"), "test", "*");
+            receiver.Certificate = TestFiles.Pfx("bob.pfx");
             receiver.SignerCert = new Certificate(TestFiles.Cert("alice.cer"));
             return receiver;
         }
@@ -223,7 +223,7 @@ namespace SynoVel.Tests
                 mgr.RequireSign = true;
                 mgr.SaveProfile("alice");
                 var receiver = Licensed.Pass(new As2receiver());
-                receiver.Certificate = new Certificate(CertStoreTypes.cstPFXFile, TestFiles.Cert("bob.pfx"), "test", "*");
+                receiver.Certificate = TestFiles.Pfx("bob.pfx");
 
                 receiver.SetTPInfo(mgr.GetTPInfo("alice"));
 

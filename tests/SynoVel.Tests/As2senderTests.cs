@@ -12,12 +12,11 @@ namespace SynoVel.Tests
     {
         const string Payload = "ISA*00*          *00*          *ZZ*ALICE          *ZZ*BOB            *261213*1200*U*00401*000000001*0*P*>~\r\nIEA*1*000000001~\r\n";
 
-        static Certificate Pfx(string name) { return new Certificate(CertStoreTypes.cstPFXFile, TestFiles.Cert(name), "test", "*"); }
 
         static As2receiver Receiver()
         {
             var receiver = Licensed.Pass(new As2receiver());
-            receiver.Certificate = Pfx("bob.pfx");
+            receiver.Certificate = TestFiles.Pfx("bob.pfx");
             receiver.SignerCert = new Certificate(TestFiles.Cert("alice.cer"));
             return receiver;
         }
@@ -80,7 +79,7 @@ namespace SynoVel.Tests
             }))
             {
                 var sender = Sender(site.Url);
-                if (layers.Contains("signed")) sender.SigningCert = Pfx("alice.pfx");
+                if (layers.Contains("signed")) sender.SigningCert = TestFiles.Pfx("alice.pfx");
                 if (layers.Contains("encrypted")) sender.RecipientCert = new Certificate(TestFiles.Cert("bob.cer"));
                 if (layers.Contains("compressed")) sender.CompressionFormat = As2senderCompressionFormats.cfZLIB;
                 if (layers.Contains("attachments"))
@@ -123,7 +122,7 @@ namespace SynoVel.Tests
             }))
             {
                 var sender = Sender(site.Url);
-                sender.SigningCert = Pfx("alice.pfx");
+                sender.SigningCert = TestFiles.Pfx("alice.pfx");
                 sender.AsyncMDNInfoDir = dir.Path;
                 sender.MDNDeliveryOption = web.Url;
 
@@ -141,7 +140,7 @@ namespace SynoVel.Tests
             using (var dir = new TempDir())
             {
                 var sender = Sender("http://127.0.0.1:1/as2");
-                sender.SigningCert = Pfx("alice.pfx");
+                sender.SigningCert = TestFiles.Pfx("alice.pfx");
                 sender.RecipientCert = new Certificate(TestFiles.Cert("bob.cer"));
                 sender.Config("PostToFile=" + dir.File("request"));
 
@@ -174,7 +173,7 @@ namespace SynoVel.Tests
                 mgr.DataDir = dir.Path;
                 mgr.Organization = "alice";
                 mgr.Email = "alice@alice.test";
-                mgr.SigningCert = Pfx("alice.pfx");
+                mgr.SigningCert = TestFiles.Pfx("alice.pfx");
                 mgr.SaveProfile("self");
                 mgr.Reset();
                 mgr.DataDir = dir.Path;
@@ -242,7 +241,7 @@ namespace SynoVel.Tests
             using (var dir = new TempDir())
             {
                 var sender = Sender("http://127.0.0.1:1/as2");
-                sender.SigningCert = Pfx("alice.pfx");
+                sender.SigningCert = TestFiles.Pfx("alice.pfx");
                 if (mdnOptions != "") sender.MDNOptions = mdnOptions;
                 sender.Config("PostToFile=" + dir.File("request"));
                 var receiver = Receiver();

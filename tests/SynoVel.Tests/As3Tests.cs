@@ -8,6 +8,7 @@ using Org.BouncyCastle.Cms;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.OpenSsl;
 using Xunit;
+using static SynoVel.Tests.TestErrors;
 using Xunit.Abstractions;
 
 namespace SynoVel.Tests
@@ -34,7 +35,7 @@ namespace SynoVel.Tests
             s.RemoteHost = "127.0.0.1"; s.RemotePort = server.Port; s.User = FtpServer.User; s.Password = FtpServer.Password;
             s.OnPITrail += (o, e) => { trail.Add(e.Message); output.WriteLine("S " + e.Message); };
             s.AS3From = "alice"; s.AS3To = "bob";
-            s.SigningCert = new Certificate(CertStoreTypes.cstPFXFile, TestFiles.Cert("alice.pfx"), "test", "*");
+            s.SigningCert = TestFiles.Pfx("alice.pfx");
             s.RecipientCert = new Certificate(TestFiles.Cert("bob.cer"));
             s.ReceiptSignerCert = new Certificate(TestFiles.Cert("bob.cer"));
             s.CompressionFormat = As3senderCompressionFormats.cfZLIB;
@@ -55,7 +56,7 @@ namespace SynoVel.Tests
             }
             r.RemoteHost = "127.0.0.1"; r.RemotePort = server.Port; r.User = FtpServer.User; r.Password = FtpServer.Password;
             r.OnPITrail += (o, e) => { trail.Add(e.Message); output.WriteLine("R " + e.Message); };
-            r.Certificate = new Certificate(CertStoreTypes.cstPFXFile, TestFiles.Cert("bob.pfx"), "test", "*");
+            r.Certificate = TestFiles.Pfx("bob.pfx");
             r.SignerCert = new Certificate(TestFiles.Cert("alice.cer"));
             r.Logon();
             return r;
@@ -63,7 +64,6 @@ namespace SynoVel.Tests
 
         static string Text(byte[] data) { return Encoding.ASCII.GetString(data); }
 
-        static int Code(Action call) { return Assert.ThrowsAny<SynoVelException>(call).Code; }
 
         [Fact]
         public void SendLeavesSignedEncryptedCompressedMessage()

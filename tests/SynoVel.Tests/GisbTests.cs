@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using nsoftware.SynoVel;
 using Xunit;
+using static SynoVel.Tests.TestErrors;
 
 namespace SynoVel.Tests
 {
@@ -45,10 +46,6 @@ namespace SynoVel.Tests
             return r;
         }
 
-        static int Code(Action post)
-        {
-            return Assert.ThrowsAny<SynoVelException>(post).Code;
-        }
 
         [Fact]
         public void PostReachesReceiverInAspNetHost()

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 
 namespace SynoVel.Tests
 {
@@ -27,16 +24,16 @@ namespace SynoVel.Tests
         {
             Directory.CreateDirectory(Mail);
             Directory.CreateDirectory(dir.File("run"));
-            int uid = int.Parse(Run("id", "-u")), gid = int.Parse(Run("id", "-g"));
+            int uid = int.Parse(TestProcesses.Run("id", "-u")), gid = int.Parse(TestProcesses.Run("id", "-g"));
             string asUser = "";
             if (uid == 0)
             {
                 uid = gid = 65534;
-                Run("chown", "65534:65534 " + Mail);
+                TestProcesses.Run("chown", "65534:65534 " + Mail);
             }
             else
             {
-                string me = Run("id", "-un");
+                string me = TestProcesses.Run("id", "-un");
                 asUser = "default_internal_user = " + me + "\ndefault_login_user = " + me + "\n";
             }
             File.WriteAllText(dir.File("users"), string.Concat(Users.Select(u =>
@@ -47,8 +44,8 @@ namespace SynoVel.Tests
                 "mail_location = maildir:" + Mail + "/%n/Maildir\nservice pop3-login {\n  inet_listener pop3 {\n    port = " + PopPort +
                 "\n  }\n  inet_listener pop3s {\n    port = 0\n  }\n}\npassdb {\n  driver = passwd-file\n  args = scheme=PLAIN username_format=%n " +
                 dir.File("users") + "\n}\nuserdb {\n  driver = passwd-file\n  args = username_format=%n " + dir.File("users") + "\n}\n");
-            dovecot = Start("/usr/sbin/dovecot", "-F -c " + dir.File("dovecot.conf"), PopPort);
-            smtp = Start("/usr/bin/python3", TestFiles.Data("maildrop.py") + " " + Mail + " " + SmtpPort + " " + uid + " " +
+            dovecot = TestProcesses.Start("/usr/sbin/dovecot", "-F -c " + dir.File("dovecot.conf"), PopPort);
+            smtp = TestProcesses.Start("/usr/bin/python3", TestFiles.Data("maildrop.py") + " " + Mail + " " + SmtpPort + " " + uid + " " +
                 string.Join(" ", Users.Select(u => u + ":" + Password(u))), SmtpPort);
         }
 
@@ -61,35 +58,10 @@ namespace SynoVel.Tests
                 .Select(f => File.ReadAllText(f, System.Text.Encoding.GetEncoding(28591)).Replace("\n", "\r\n")).ToList();
         }
 
-        static Process Start(string file, string arguments, int port)
-        {
-            var process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
-            for (int tries = 0; ; tries++)
-            {
-                try { using (var probe = new TcpClient("127.0.0.1", port)) return process; }
-                catch (SocketException) when (tries < 200 && !process.HasExited) { Thread.Sleep(50); }
-            }
-        }
-
-        static string Run(string file, string arguments)
-        {
-            var p = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
-            string output = p.StandardOutput.ReadToEnd();
-            p.StandardError.ReadToEnd();
-            p.WaitForExit();
-            return output.Trim();
-        }
-
         public void Dispose()
         {
-            foreach (var process in new[] { smtp, dovecot })
-            {
-                if (process != null && !process.HasExited)
-                {
-                    Run("kill", process.Id.ToString());
-                    process.WaitForExit(5000);
-                }
-            }
+            TestProcesses.Stop(smtp);
+            TestProcesses.Stop(dovecot);
             dir.Dispose();
         }
     }

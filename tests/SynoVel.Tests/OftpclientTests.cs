@@ -44,7 +44,7 @@ namespace SynoVel.Tests
             peer.Certificate = Bc("bob.cer");
             peer.PartnerCertificate = Bc("alice.cer");
             peer.Key = (AsymmetricKeyParameter)new PemReader(new StringReader(File.ReadAllText(TestFiles.Cert("bob.key")))).ReadObject();
-            c.Certificate = new Certificate(CertStoreTypes.cstPFXFile, TestFiles.Cert("alice.pfx"), "test", "*");
+            c.Certificate = TestFiles.Pfx("alice.pfx");
             c.RecipientCert = new Certificate(TestFiles.Cert(recipient));
         }
 

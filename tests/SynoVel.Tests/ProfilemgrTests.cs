@@ -85,7 +85,7 @@ namespace SynoVel.Tests
             using (var dir = new TempDir())
             {
                 var mgr = Manager(dir.Path);
-                mgr.SigningCert = new Certificate(CertStoreTypes.cstPFXFile, TestFiles.Cert("alice.pfx"), "test", "*");
+                mgr.SigningCert = TestFiles.Pfx("alice.pfx");
                 mgr.EncryptionCert = new Certificate(TestFiles.Cert("bob.cer"));
                 mgr.SaveProfile("self");
 

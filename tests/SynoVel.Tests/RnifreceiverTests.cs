@@ -69,8 +69,6 @@ namespace SynoVel.Tests
 
         const string BodyType = "multipart/related; boundary=\"body\"; type=\"multipart/related\"";
 
-        static Certificate Alice() { return new Certificate(CertStoreTypes.cstPFXFile, TestFiles.Cert("alice.pfx"), "test", "*"); }
-        static Certificate Bob() { return new Certificate(CertStoreTypes.cstPFXFile, TestFiles.Cert("bob.pfx"), "test", "*"); }
 
         // Posts the body with the RNIF headers to a test host that hands the request to a new
         // Rnifreceiver; returns it, the HTTP status and reply, and the component error the handler met.
@@ -217,7 +215,7 @@ namespace SynoVel.Tests
             var built = Build(rnif =>
             {
                 Fill(rnif);
-                if (signed) rnif.Certificate = Alice();
+                if (signed) rnif.Certificate = TestFiles.Pfx("alice.pfx");
                 rnif.RecipientCert = new Certificate(TestFiles.Cert("bob.cer"));
                 rnif.EncryptionType = encryption;
             });
@@ -230,7 +228,7 @@ namespace SynoVel.Tests
             {
                 rnif.ReadRequest();
                 rnif.SignerCert = new Certificate(TestFiles.Cert("alice.cer"));
-                rnif.Certificate = Bob();
+                rnif.Certificate = TestFiles.Pfx("bob.pfx");
                 rnif.ParseRequest();
             });
             Assert.True(x.Status == 200 && x.Error == null, x.Reply + x.Error);
@@ -264,7 +262,7 @@ namespace SynoVel.Tests
                 rnif.Attachments.Clear();
                 rnif.Config("HTTPStatusCode=202");
                 rnif.SendResponse();
-                rnif.Certificate = Alice();
+                rnif.Certificate = TestFiles.Pfx("alice.pfx");
                 rnif.Attachments.Add(new RNIFAttachment());
                 rnif.Reset();
                 attachmentsAfterReset = rnif.Attachments.Count;
@@ -346,12 +344,12 @@ namespace SynoVel.Tests
         [Fact]
         public void BadSignaturesAndWrongKeysAreReported()
         {
-            var built = Build(rnif => { Fill(rnif); rnif.Certificate = Alice(); rnif.RecipientCert = new Certificate(TestFiles.Cert("bob.cer")); rnif.EncryptionType = RnifreceiverEncryptionTypes.etEncryptPayloadContainer; });
+            var built = Build(rnif => { Fill(rnif); rnif.Certificate = TestFiles.Pfx("alice.pfx"); rnif.RecipientCert = new Certificate(TestFiles.Cert("bob.cer")); rnif.EncryptionType = RnifreceiverEncryptionTypes.etEncryptPayloadContainer; });
             Func<byte[], string, string, SynoVelException> parse = (message, signer, key) => Post(message, built.ReplyType, rnif =>
             {
                 rnif.ReadRequest();
                 rnif.SignerCert = new Certificate(TestFiles.Cert(signer));
-                rnif.Certificate = new Certificate(CertStoreTypes.cstPFXFile, TestFiles.Cert(key), "test", "*");
+                rnif.Certificate = TestFiles.Pfx(key);
                 rnif.ParseRequest();
             }).Error;
             byte[] tampered = Encoding.GetEncoding("iso-8859-1").GetBytes(built.Reply.Replace("TRK-0002", "TRK-0003"));

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 
 namespace SynoVel.Tests
 {
@@ -29,16 +26,16 @@ namespace SynoVel.Tests
 
         public SshServer()
         {
-            if (Run("id", "-u") != "0")
+            if (TestProcesses.Run("id", "-u") != "0")
                 throw new InvalidOperationException("The Sftp tests start sshd and create a test user, which needs root.");
-            if (Run("id", "-u " + User).Length == 0)
-                Run("useradd", "-M -d /nonexistent -s /bin/sh " + User);
-            Run("sh", "-c \"echo '" + User + ":" + Password + "' | chpasswd\"");
+            if (TestProcesses.Run("id", "-u " + User).Length == 0)
+                TestProcesses.Run("useradd", "-M -d /nonexistent -s /bin/sh " + User);
+            TestProcesses.Run("sh", "-c \"echo '" + User + ":" + Password + "' | chpasswd\"");
             Directory.CreateDirectory("/run/sshd");
             Directory.CreateDirectory(Root);
-            Run("chown", User + " " + Root);
-            Run("ssh-keygen", "-q -t rsa -b 2048 -m PEM -N \"\" -f " + dir.File("host_rsa"));
-            Run("ssh-keygen", "-q -t rsa -b 2048 -m PEM -N \"\" -f " + UserKey);
+            TestProcesses.Run("chown", User + " " + Root);
+            TestProcesses.Run("ssh-keygen", "-q -t rsa -b 2048 -m PEM -N \"\" -f " + dir.File("host_rsa"));
+            TestProcesses.Run("ssh-keygen", "-q -t rsa -b 2048 -m PEM -N \"\" -f " + UserKey);
             File.Copy(UserKey + ".pub", dir.File("authorized_keys"));
             File.WriteAllText(dir.File("sshd_config"),
                 "Port " + Port + "\nListenAddress 127.0.0.1\nHostKey " + dir.File("host_rsa") + "\nPidFile " + dir.File("sshd.pid") +
@@ -46,13 +43,7 @@ namespace SynoVel.Tests
                 dir.File("authorized_keys") + "\nKexAlgorithms +diffie-hellman-group14-sha1,diffie-hellman-group1-sha1\n" +
                 "HostKeyAlgorithms +ssh-rsa,ssh-dss\nPubkeyAcceptedAlgorithms +ssh-rsa,ssh-dss\nCiphers +aes256-cbc,aes128-cbc,3des-cbc\n" +
                 "MACs +hmac-sha1,hmac-md5\nSubsystem sftp internal-sftp -d " + Root + " -u 022\n");
-            process = Process.Start(new ProcessStartInfo("/usr/sbin/sshd", "-D -e -f " + dir.File("sshd_config")) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
-            process.BeginErrorReadLine();
-            for (int tries = 0; ; tries++)
-            {
-                try { using (var probe = new TcpClient("127.0.0.1", Port)) break; }
-                catch (SocketException) when (tries < 100 && !process.HasExited) { Thread.Sleep(50); }
-            }
+            process = TestProcesses.Start("/usr/sbin/sshd", "-D -e -f " + dir.File("sshd_config"), Port);
         }
 
         // Ends the sessions the server forked, with their children (the connections drop); the
@@ -75,26 +66,13 @@ namespace SynoVel.Tests
             for (int index = 0; index < sessions.Count; index++)
                 sessions.AddRange(parents.Where(p => p.Value == sessions[index]).Select(p => p.Key));
             foreach (int pid in sessions.Skip(1))
-                Run("kill", "-9 " + pid);
-        }
-
-        static string Run(string file, string arguments)
-        {
-            var p = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
-            string output = p.StandardOutput.ReadToEnd();
-            p.StandardError.ReadToEnd();
-            p.WaitForExit();
-            return output.Trim();
+                TestProcesses.Run("kill", "-9 " + pid);
         }
 
         public void Dispose()
         {
-            if (!process.HasExited)
-            {
-                DropSessions();
-                Run("kill", process.Id.ToString());
-                process.WaitForExit(5000);
-            }
+            if (!process.HasExited) DropSessions();
+            TestProcesses.Stop(process);
             dir.Dispose();
         }
     }

@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
+using nsoftware.SynoVel;
+using Xunit;
 
 namespace SynoVel.Tests
 {
@@ -48,6 +52,41 @@ namespace SynoVel.Tests
                 }
         }
     }
+
+    // The programs the test servers run: a command's output, a server started and waited for until
+    // it accepts on each of its ports (its output drained), and a server stopped.
+    static class TestProcesses
+    {
+        public static string Run(string file, string arguments)
+        {
+            var p = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            string output = p.StandardOutput.ReadToEnd();
+            p.StandardError.ReadToEnd();
+            p.WaitForExit();
+            return output.Trim();
+        }
+
+        public static Process Start(string file, string arguments, params int[] ports)
+        {
+            var process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            foreach (int port in ports)
+                for (int tries = 0; ; tries++)
+                {
+                    try { using (new TcpClient("127.0.0.1", port)) break; }
+                    catch (SocketException) when (tries < 200 && !process.HasExited) { Thread.Sleep(50); }
+                }
+            return process;
+        }
+
+        public static void Stop(Process process)
+        {
+            if (process == null || process.HasExited) return;
+            Run("kill", process.Id.ToString());
+            process.WaitForExit(5000);
+        }
+    }
 }
 
 namespace SynoVel.Tests
@@ -57,5 +96,14 @@ namespace SynoVel.Tests
         public static string Data(string name) { return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData", name); }
 
         public static string Cert(string name) { return Data(System.IO.Path.Combine("certs", name)); }
+
+        // A test certificate with its private key (PFX files made for the tests, password "test").
+        public static Certificate Pfx(string name) { return new Certificate(CertStoreTypes.cstPFXFile, Cert(name), "test", "*"); }
+    }
+
+    static class TestErrors
+    {
+        // The error code of the component error the call ends with.
+        public static int Code(Action call) { return Assert.ThrowsAny<SynoVelException>(call).Code; }
     }
 }
