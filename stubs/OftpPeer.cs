@@ -111,25 +111,23 @@ namespace OftpStub {
 			// ---- exchange buffers: 0x10 + 24-bit length including the 4-byte header, then the command and its fields
 			byte[] Read() {
 				byte[] h = ReadFully(4);
-				if (h == null) return null;
 				int len = h[1] << 16 | h[2] << 8 | h[3];
 				if (h[0] != 0x10 || len <= 4) Fail(2, "Protocol violation");
 				byte[] b = ReadFully(len - 4);
-				if (b == null) return null;
 				p.Note("<" + (char)b[0]);
 				return b;
 			}
 
+			// The initiator closing the connection ends the session.
 			byte[] ReadFully(int n) {
 				byte[] b = new byte[n];
 				for (int got = 0, k; got < n; got += k)
-					if ((k = s.Read(b, got, n - got)) <= 0) return null;
+					if ((k = s.Read(b, got, n - got)) <= 0) throw new End();
 				return b;
 			}
 
 			byte[] Expect(char cmd) {
 				byte[] b = Read();
-				if (b == null) throw new End();
 				if (b[0] != cmd) Fail(2, "Protocol violation");
 				return b;
 			}
@@ -152,8 +150,7 @@ namespace OftpStub {
 			void Fail(int reason, string text) {
 				p.Error = reason.ToString("00") + " " + text;
 				try {
-					if (V2) Send("F", reason.ToString("00"), Num(text.Length, 3), text, "\r");
-					else Send("F", reason.ToString("00"), "\r");
+					Send("F", reason.ToString("00"), Reason(text), "\r");
 				} catch (Exception) {
 				}
 				throw new End();
@@ -184,6 +181,9 @@ namespace OftpStub {
 
 			static string Pad(string t, int n) { return t.Length >= n ? t.Substring(0, n) : t.PadRight(n); }
 			static string Num(long v, int n) { return v.ToString().PadLeft(n, '0'); }
+
+			// The reason text OFTP 2.0 adds to a refusal, with its length.
+			string Reason(string text) { return V2 ? Num(text.Length, 3) + text : ""; }
 			static byte[] Len2(byte[] b) { return new byte[] { (byte)(b.Length >> 8), (byte)b.Length }; }
 
 			// ---- SSID both ways, then secure authentication (SECD, AUCH, AURP in both directions)
@@ -228,7 +228,6 @@ namespace OftpStub {
 			void Listen() {
 				while (true) {
 					byte[] b = Read();
-					if (b == null) return;
 					switch ((char)b[0]) {
 						case 'H': ReceiveFile(b); break;
 						case 'R': Speak(); break;
@@ -289,9 +288,7 @@ namespace OftpStub {
 				if (refuse != null) {
 					f.Answer = "SFNA " + refuse.Substring(0, 2);
 					lock (p.Received) p.Received.Add(f);
-					string text = refuse.Substring(2);
-					if (V2) Send("3", refuse.Substring(0, 2), "N", Num(text.Length, 3), text);
-					else Send("3", refuse.Substring(0, 2), "N");
+					Send("3", refuse.Substring(0, 2), "N", Reason(refuse.Substring(2)));
 					return;
 				}
 				Send("2", Num(0, V2 ? 17 : 9));
@@ -300,7 +297,6 @@ namespace OftpStub {
 				int count = 0;
 				while (true) {
 					b = Read();
-					if (b == null) throw new End();
 					if (b[0] == 'T') break;
 					if (b[0] != 'D') Fail(2, "Protocol violation");
 					if (b.Length > buf) Fail(7, "Exchange Buffer size error");
@@ -327,9 +323,7 @@ namespace OftpStub {
 				if (efna != null) {
 					f.Answer = "EFNA " + efna.Substring(0, 2);
 					lock (p.Received) p.Received.Add(f);
-					string text = efna.Substring(2);
-					if (V2) Send("5", efna.Substring(0, 2), Num(text.Length, 3), text);
-					else Send("5", efna.Substring(0, 2));
+					Send("5", efna.Substring(0, 2), Reason(efna.Substring(2)));
 					return;
 				}
 				string nerp = null;
@@ -472,7 +466,6 @@ namespace OftpStub {
 					fields += Num(size / 1024 + 1, 7) + Num(0, 9);
 				Send("H", fields);
 				byte[] b = Read();
-				if (b == null) throw new End();
 				if (b[0] == '3') { f.Answer = "SFNA " + Str(b, 1, 2); return false; }
 				if (b[0] != '2') Fail(2, "Protocol violation");
 				// DATA: subrecords of at most 63 octets, the end-of-record flag on each record's last one, buffers of the agreed size,
@@ -502,7 +495,6 @@ namespace OftpStub {
 				f.Units = f.Sent.Length;
 				Send("T", Num(f.Records, V2 ? 17 : 9), Num(f.Units, V2 ? 17 : 12));
 				b = Read();
-				if (b == null) throw new End();
 				if (b[0] == '5') { f.Answer = "EFNA " + Str(b, 1, 2); return false; }
 				if (b[0] != '4') Fail(2, "Protocol violation");
 				f.Answer = "EFPA";

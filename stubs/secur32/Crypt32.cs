@@ -159,9 +159,9 @@ namespace Secur32Stub
 		// Result of a call that asked for the output size, kept for the call that takes the output.
 		[ThreadStatic] private static byte[] pendingInput, pendingOutput;
 
-		private static CERT_CONTEXT* NewContext(Entry entry, void* store)
+		// One block holds the context and the encoded certificate; CertFreeCertificateContext frees it.
+		internal static CERT_CONTEXT* NewContext(byte[] encoded, void* store)
 		{
-			byte[] encoded = entry.certificate.GetEncoded();
 			CERT_CONTEXT* context = (CERT_CONTEXT*)Marshal.AllocHGlobal(sizeof(CERT_CONTEXT) + encoded.Length);
 			context->dwCertEncodingType = X509_ASN_ENCODING;
 			context->pbCertEncoded = (byte*)(context + 1);
@@ -169,6 +169,12 @@ namespace Secur32Stub
 			context->pCertInfo = null;
 			context->hCertStore = store;
 			Marshal.Copy(encoded, 0, (IntPtr)context->pbCertEncoded, encoded.Length);
+			return context;
+		}
+
+		private static CERT_CONTEXT* NewContext(Entry entry, void* store)
+		{
+			CERT_CONTEXT* context = NewContext(entry.certificate.GetEncoded(), store);
 			lock(sync) contexts[(long)context] = entry;
 			return context;
 		}
@@ -187,11 +193,23 @@ namespace Secur32Stub
 			lock(sync) return ++lastHandle;
 		}
 
-		private static byte[] Copy(byte* data, int length)
+		internal static byte[] Copy(byte* data, int length)
 		{
 			byte[] copy = new byte[length];
 			if(length > 0) Marshal.Copy((IntPtr)data, copy, 0, length);
 			return copy;
+		}
+
+		// The caller's parts of the content, joined.
+		private static byte[] Join(uint count, byte** parts, uint* lengths)
+		{
+			MemoryStream joined = new MemoryStream();
+			for(int i = 0; i < count; i++)
+			{
+				byte[] part = Copy(parts[i], (int)lengths[i]);
+				joined.Write(part, 0, part.Length);
+			}
+			return joined.ToArray();
 		}
 
 		private static string Text(byte* text)
@@ -436,13 +454,7 @@ namespace Secur32Stub
 		public static bool CryptSignMessage(CRYPT_SIGN_MESSAGE_PARA* pSignPara, bool fDetachedSignature, uint cToBeSigned, byte** rgpbToBeSigned,
 			uint* rgcbToBeSigned, byte* pbSignedBlob, uint* pcbSignedBlob)
 		{
-			MemoryStream joined = new MemoryStream();
-			for(int i = 0; i < cToBeSigned; i++)
-			{
-				byte[] part = Copy(rgpbToBeSigned[i], (int)rgcbToBeSigned[i]);
-				joined.Write(part, 0, part.Length);
-			}
-			byte[] content = joined.ToArray();
+			byte[] content = Join(cToBeSigned, rgpbToBeSigned, rgcbToBeSigned);
 			byte[] result = Pending(content, pbSignedBlob);
 			if(result == null)
 			{
@@ -468,14 +480,8 @@ namespace Secur32Stub
 		public static bool CryptVerifyDetachedMessageSignature(CRYPT_VERIFY_MESSAGE_PARA* pVerifyPara, uint dwSignerIndex, byte* pbDetachedSignBlob,
 			uint cbDetachedSignBlob, uint cToBeSigned, byte** rgpbToBeSigned, uint* rgcbToBeSigned, CERT_CONTEXT** ppSignerCert)
 		{
-			MemoryStream joined = new MemoryStream();
-			for(int i = 0; i < cToBeSigned; i++)
-			{
-				byte[] part = Copy(rgpbToBeSigned[i], (int)rgcbToBeSigned[i]);
-				joined.Write(part, 0, part.Length);
-			}
 			CmsSignedData message;
-			try { message = new CmsSignedData(new CmsProcessableByteArray(joined.ToArray()), Copy(pbDetachedSignBlob, (int)cbDetachedSignBlob)); }
+			try { message = new CmsSignedData(new CmsProcessableByteArray(Join(cToBeSigned, rgpbToBeSigned, rgcbToBeSigned)), Copy(pbDetachedSignBlob, (int)cbDetachedSignBlob)); }
 			catch(Exception error) { return Fail(ParseError(error)); }
 			return Verify(pVerifyPara, dwSignerIndex, message, ppSignerCert);
 		}

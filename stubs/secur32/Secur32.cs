@@ -207,22 +207,13 @@ namespace Secur32Stub
 			return null;
 		}
 
-		private static byte[] Copy(byte* data, int length)
+		// Size of the TLS record that starts at data (length bytes there), or minus the number of
+		// bytes still missing when the record is not complete.
+		private static int RecordSize(Context context, byte* data, int length)
 		{
-			byte[] copy = new byte[length];
-			if(length > 0) Marshal.Copy((IntPtr)data, copy, 0, length);
-			return copy;
-		}
-
-		// Size of the TLS record that starts at data[offset], or minus the number of bytes still
-		// missing when the record is not complete.
-		private static int RecordSize(Context context, byte[] data, int offset, int length)
-		{
-			if(length - offset < 5) return -(5 - (length - offset));
-			byte[] header = new byte[5];
-			Array.Copy(data, offset, header, 0, 5);
-			int size = context.protocol.PreviewInputRecord(header).RecordSize;
-			return length - offset < size ? -(size - (length - offset)) : size;
+			if(length < 5) return -(5 - length);
+			int size = context.protocol.PreviewInputRecord(Crypt32.Copy(data, 5)).RecordSize;
+			return length < size ? -(size - length) : size;
 		}
 
 		private static void SetSecond(SecBufferDesc* desc, uint type, int count, byte* data)
@@ -339,11 +330,11 @@ namespace Secur32Stub
 						SecBuffer* input = Find(pInput, SECBUFFER_TOKEN);
 						if(input == null) return SEC_E_INVALID_TOKEN;
 						int length = (int)input->cbBuffer;
-						byte[] data = Copy(input->pvBuffer, length);
+						byte[] data = Crypt32.Copy(input->pvBuffer, length);
 						// Only whole records are consumed; what follows the last handshake record is
 						// left to the caller as SECBUFFER_EXTRA.
 						int used = 0, size = 0;
-						while(!context.complete && (size = RecordSize(context, data, used, length)) > 0)
+						while(!context.complete && (size = RecordSize(context, input->pvBuffer + used, length - used)) > 0)
 						{
 							context.protocol.OfferInput(data, used, size);
 							used += size;
@@ -383,7 +374,7 @@ namespace Secur32Stub
 			if(header == null || data == null || trailer == null) return SEC_E_INVALID_TOKEN;
 			try
 			{
-				byte[] plain = Copy(data->pvBuffer, (int)data->cbBuffer);
+				byte[] plain = Crypt32.Copy(data->pvBuffer, (int)data->cbBuffer);
 				context.protocol.WriteApplicationData(plain, 0, plain.Length);
 				int count = context.protocol.GetAvailableOutputBytes();
 				if(count > header->cbBuffer + data->cbBuffer + trailer->cbBuffer) return SEC_E_BUFFER_TOO_SMALL;
@@ -420,14 +411,13 @@ namespace Secur32Stub
 			SecBuffer* buffers = pMessage->pBuffers;
 			try
 			{
-				int size = length < 5 ? -(5 - length) : context.protocol.PreviewInputRecord(Copy(start, 5)).RecordSize;
-				if(size > 0 && length < size) size = -(size - length);
+				int size = RecordSize(context, start, length);
 				if(size <= 0)
 				{
 					SetSecond(pMessage, SECBUFFER_MISSING, -size, null);
 					return SEC_E_INCOMPLETE_MESSAGE;
 				}
-				context.protocol.OfferInput(Copy(start, size), 0, size);
+				context.protocol.OfferInput(Crypt32.Copy(start, size), 0, size);
 				int count = context.protocol.GetAvailableInputBytes();
 				if(count > size - 5) return SEC_E_INTERNAL_ERROR;
 				byte[] plain = new byte[count];
@@ -470,15 +460,7 @@ namespace Secur32Stub
 			{
 				byte[] encoded = context.serverCertificate;
 				if(encoded == null) return SEC_E_NO_CREDENTIALS;
-				// One block holds the context and the encoded certificate; Crypt32.CertFreeCertificateContext frees it.
-				CERT_CONTEXT* cert = (CERT_CONTEXT*)Marshal.AllocHGlobal(sizeof(CERT_CONTEXT) + encoded.Length);
-				cert->dwCertEncodingType = 1; // X509_ASN_ENCODING
-				cert->pbCertEncoded = (byte*)(cert + 1);
-				cert->cbCertEncoded = (uint)encoded.Length;
-				cert->pCertInfo = null;
-				cert->hCertStore = null;
-				Marshal.Copy(encoded, 0, (IntPtr)cert->pbCertEncoded, encoded.Length);
-				*(CERT_CONTEXT**)pBuffer = cert;
+				*(CERT_CONTEXT**)pBuffer = Crypt32.NewContext(encoded, null);
 				return SEC_E_OK;
 			}
 			return SEC_E_UNSUPPORTED_FUNCTION;
