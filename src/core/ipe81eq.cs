@@ -41,13 +41,7 @@ namespace nsoftware.core {
 
     // Index of the first occurrence of the pattern, or -1.
     public int b(byte[] pattern) {
-      if (pattern == null || pattern.Length == 0) return -1;
-      for (int index = 0; index <= count - pattern.Length; index++) {
-        int matched = 0;
-        while (matched < pattern.Length && data[index + matched] == pattern[matched]) matched++;
-        if (matched == pattern.Length) return index;
-      }
-      return -1;
+      return b(pattern, 0);
     }
 
     // Index of the first occurrence of the pattern at or after the offset, or -1.

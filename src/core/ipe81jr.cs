@@ -1,5 +1,4 @@
 using System;
-using System.Security.Cryptography;
 
 namespace nsoftware.core {
     // HTTP/1.1 client over the TCP client: posts a body from bytes or a stream with the request
@@ -572,13 +571,7 @@ namespace nsoftware.core {
         private void OpenTunnel() {
             string target = (host.IndexOf(':') >= 0 ? "[" + host + "]" : host) + ":" + port;
             string request = "CONNECT " + target + " HTTP/" + httpVersion + ipe81cg.g + "Host: " + target + ipe81cg.g;
-            string authorization = proxy.k();
-            if (authorization.Length > 0) {
-                request += "Proxy-Authorization: " + authorization + ipe81cg.g;
-            }
-            if (userAgent.Length > 0) {
-                request += "User-Agent: " + userAgent + ipe81cg.g;
-            }
+            request += Line("Proxy-Authorization", proxy.k()) + Line("User-Agent", userAgent);
             StartReply(true);
             quiet = true;
             g(ipe81bl.e(request + ipe81cg.g));
@@ -610,12 +603,12 @@ namespace nsoftware.core {
                 head += "Authorization: " + answer + ipe81cg.g;
             } else if ((authScheme == 4 || authScheme == 5) && User().Length > 0) {
                 // NTLM starts with the negotiate message; the challenge is answered on this connection.
-                head += "Authorization: " + (authScheme == 4 ? "NTLM " : "Negotiate ") + ipe81bl.a(ipe81bl.f(Ntlm(null))) + ipe81cg.g;
+                head += "Authorization: " + Ntlm(null) + ipe81cg.g;
             } else if (authScheme == 0 && User().Length > 0) {
                 head += "Authorization: Basic " + ipe81bl.a(ipe81bl.f(ipe81bl.e(User() + ":" + Password()))) + ipe81cg.g;
             }
-            if (viaProxy && !tunnel && proxy.k().Length > 0) {
-                head += "Proxy-Authorization: " + proxy.k() + ipe81cg.g;
+            if (viaProxy && !tunnel) {
+                head += Line("Proxy-Authorization", proxy.k());
             }
             head += Line("Cookie", CookieHeader());
             head += Line("Content-Type", contentType);
@@ -873,7 +866,7 @@ namespace nsoftware.core {
             byte[] piece = ipe81bl.h(data, offset, count);
             replyBody.d(piece);
             received += count;
-            bd(1, received, contentLength > 0L ? Percent(received, contentLength) : 0, piece);
+            bd(1, received, Percent(received, contentLength), piece);
         }
 
         private void EndBody() {
@@ -904,7 +897,7 @@ namespace nsoftware.core {
                     return false;
                 }
                 string token = authenticate.Substring(at + name.Length).Split(',', ' ')[0];
-                answer = name + ipe81bl.a(ipe81bl.f(Ntlm(Convert.FromBase64String(token))));
+                answer = Ntlm(Convert.FromBase64String(token));
                 return true;
             }
             if (authScheme != 1 || User().Length == 0) {
@@ -914,12 +907,12 @@ namespace nsoftware.core {
             if (start < 0) {
                 return false;
             }
-            string challenge = authenticate.Substring(start + 6);
-            string realm = Parameter(challenge, "realm");
-            string nonce = Parameter(challenge, "nonce");
-            string opaque = Parameter(challenge, "opaque");
-            string qop = Parameter(challenge, "qop");
-            string algorithm = Parameter(challenge, "algorithm");
+            nsoftware.core.j2cs.ipe81g challenge = ipe81a1.a(authenticate.Substring(start + 6), ',');
+            string realm = ipe81a1.a(challenge, "realm");
+            string nonce = ipe81a1.a(challenge, "nonce");
+            string opaque = ipe81a1.a(challenge, "opaque");
+            string qop = ipe81a1.a(challenge, "qop");
+            string algorithm = ipe81a1.a(challenge, "algorithm");
             if (algorithm.Length > 0 && !ipe81bl.c(algorithm, "MD5")) {
                 throw new ipe81dd(157, "Unsupported digest algorithm: " + algorithm);
             }
@@ -946,39 +939,14 @@ namespace nsoftware.core {
             return true;
         }
 
-        private byte[] Ntlm(byte[] challenge) {
-            return new nsoftware.Sys.Internal.Private.ipe81e(false).a(ipe81cg.d, Environment.MachineName, ipe81cg.d, User(), Password(), challenge);
-        }
-
-        private static string Parameter(string text, string name) {
-            int index = 0;
-            while (index < text.Length) {
-                int equals = text.IndexOf('=', index);
-                if (equals < 0) break;
-                string key = text.Substring(index, equals - index).Trim(' ', ',');
-                int next;
-                string value;
-                if (equals + 1 < text.Length && text[equals + 1] == '"') {
-                    int close = text.IndexOf('"', equals + 2);
-                    if (close < 0) close = text.Length;
-                    value = text.Substring(equals + 2, close - equals - 2);
-                    next = close + 1;
-                } else {
-                    int comma = text.IndexOf(',', equals);
-                    if (comma < 0) comma = text.Length;
-                    value = text.Substring(equals + 1, comma - equals - 1).Trim();
-                    next = comma;
-                }
-                if (ipe81bl.c(key, name)) return value;
-                index = next + 1;
-            }
-            return ipe81cg.d;
+        // The Authorization value of an NTLM step: the negotiate message, or the answer to the challenge.
+        private string Ntlm(byte[] challenge) {
+            byte[] message = new nsoftware.Sys.Internal.Private.ipe81e(false).a(ipe81cg.d, Environment.MachineName, ipe81cg.d, User(), Password(), challenge);
+            return (authScheme == 4 ? "NTLM " : "Negotiate ") + ipe81bl.a(ipe81bl.f(message));
         }
 
         private static string Md5(string text) {
-            using (MD5 md5 = MD5.Create()) {
-                return BitConverter.ToString(md5.ComputeHash(ipe81bl.e(text))).Replace("-", ipe81cg.d).ToLower();
-            }
+            return ipe81bl.a(8, ipe81bl.a(6, text));
         }
 
         /* Cookies */
