@@ -45,11 +45,7 @@ namespace nsoftware.core {
             data = System.Convert.FromBase64String(text);
           }
           else {
-            ipe81fn codec = new ipe81fn(null, null);
-            codec.wt = 2;
-            codec.a(ipe81bl.e(text.Replace('_', ' ')));
-            codec.c(1);
-            data = codec.ai();
+            data = ipe81fn.DecodeQuotedPrintable(ipe81bl.e(text.Replace('_', ' ')));
           }
           return encoding.GetString(data);
         }

@@ -8,7 +8,6 @@ namespace nsoftware.core {
   internal class ipe81ap {
     private string suffix = "";
     private string basePath = "";
-    private bool active = false;
 
     public ipe81ap() {
     }
@@ -19,7 +18,6 @@ namespace nsoftware.core {
 
     // Starts the log of a message in the owner's directory.
     public void b(ipe81ai owner) {
-      active = false;
       basePath = "";
       string directory = Resolve(owner, owner.ce());
       owner.cf(directory);
@@ -37,17 +35,15 @@ namespace nsoftware.core {
         path = Path.Combine(directory, name + suffix + "-" + index);
       }
       basePath = path;
-      active = true;
     }
 
     // Ends logging: no log for the next message.
     public void c() {
-      active = false;
       basePath = "";
     }
 
     public bool d() {
-      return active;
+      return basePath.Length > 0;
     }
 
     // The path of the log files without their extension; "" when no log is written.
@@ -64,7 +60,7 @@ namespace nsoftware.core {
     }
 
     public void a(string extension, byte[] data) {
-      if (!active || data == null) return;
+      if (basePath.Length == 0 || data == null) return;
       try {
         using (FileStream file = new FileStream(basePath + extension, FileMode.Append, FileAccess.Write, FileShare.Read)) {
           file.Write(data, 0, data.Length);

@@ -88,7 +88,7 @@ namespace nsoftware.core {
     // The content.
     public byte[] t() {
       if (source != null) {
-        data = ReadAll(source);
+        data = source.ReadAll();
         source = null;
       }
       if (pd) {
@@ -200,10 +200,7 @@ namespace nsoftware.core {
 
     // Replaces the headers with those of the text.
     public void k(string headerText) {
-      ipe81fu.d(headers, headerText);
-      for (int index = headers.a() - 1; index >= 0; index--) {
-        if (((ipe81jy)headers.b(index)).b().Length == 0) headers.c(index);
-      }
+      ipe81fu.Named(headers, headerText);
     }
 
     // Takes the headers and the encoded body read from a message; the content is decoded by the
@@ -211,20 +208,13 @@ namespace nsoftware.core {
     internal void Read(string headerText, byte[] body) {
       k(headerText);
       string transfer = ipe81fu.a(headers, "Content-Transfer-Encoding").Trim().ToLower();
-      ipe81fn codec = new ipe81fn(null, new object());
       if (transfer.Equals("base64")) {
         encoding = 2;
-        codec.a(body);
-        codec.e(1);
-        codec.u();
-        body = codec.ai();
+        body = ipe81fn.DecodeBase64(body);
       }
       else if (transfer.Equals("quoted-printable")) {
         encoding = 1;
-        codec.a(body);
-        codec.e(2);
-        codec.u();
-        body = codec.ai();
+        body = ipe81fn.DecodeQuotedPrintable(body);
       }
       else if (transfer.Equals("8bit")) encoding = 3;
       else if (transfer.Equals("binary")) encoding = 4;
@@ -246,13 +236,7 @@ namespace nsoftware.core {
     internal byte[] EncodedBody() {
       byte[] content = t();
       if (encoding == 2) return ipe81fn.WrappedBase64(content);
-      if (encoding == 1) {
-        ipe81fn codec = new ipe81fn(null, new object());
-        codec.b(content);
-        codec.e(2);
-        codec.x();
-        return codec.w();
-      }
+      if (encoding == 1) return ipe81fn.EncodeQuotedPrintable(content);
       return content;
     }
 
@@ -295,16 +279,6 @@ namespace nsoftware.core {
       }
       if (parameter != null && parameter.Length > 0) result += "; " + name + "=\"" + parameter + "\"";
       return result;
-    }
-
-    private static byte[] ReadAll(nsoftware.core.j2cs.ipe81c stream) {
-      ipe81eq content = new ipe81eq();
-      byte[] buffer = new byte[65536];
-      int count;
-      while ((count = stream.fj(buffer, 0, buffer.Length)) > 0) {
-        content.b(buffer, 0, count);
-      }
-      return content.e();
     }
   }
 }

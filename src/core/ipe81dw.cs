@@ -11,14 +11,7 @@ namespace nsoftware.core {
 		private static Stream Open(j2cs.ipe81c input, string contentType) {
 			Stream source = input.li;
 			if (source == null) {
-				MemoryStream content = new MemoryStream();
-				byte[] buffer = new byte[8192];
-				int count;
-				while ((count = input.fj(buffer, 0, buffer.Length)) > 0) {
-					content.Write(buffer, 0, count);
-				}
-				content.Position = 0;
-				source = content;
+				source = new MemoryStream(input.ReadAll());
 			}
 			try {
 				CmsTypedStream content = new CmsCompressedDataParser(source).GetContent();

@@ -5,7 +5,7 @@ using System.IO;
 using nsoftware.core;
 
 namespace nsoftware.core{
-	internal partial class ipe81ew : ipe81jg, ipe81ai{
+	internal class ipe81ew : ipe81jg, ipe81ai{
 		private ipe81gn events;
 		private bool micSha1;
 		private bool micMd5;
@@ -719,6 +719,17 @@ namespace nsoftware.core{
 			md5Mic = smime.af();
 			sha1Mic = smime.y();
 			return;
+		}
+		internal static string a(string name, string A_1) {
+			if (A_1 == "") {
+				return "";
+			}
+			int pos = name.ToLower().IndexOf(A_1.ToLower() + ":");
+			if (pos == -1) {
+				return "";
+			}
+			var value = ipe81fu.a(name,(pos + A_1.Length) + 1);
+			return value.Trim();
 		}
 		internal static string d() {
 			string message = "";

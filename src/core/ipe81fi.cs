@@ -61,10 +61,7 @@ namespace nsoftware.core {
 
     // The headers of the message, from text.
     public void e(string headerText) {
-      ipe81fu.d(headers, headerText);
-      for (int index = headers.a() - 1; index >= 0; index--) {
-        if (((ipe81jy)headers.b(index)).b().Length == 0) headers.c(index);
-      }
+      ipe81fu.Named(headers, headerText);
       string found = ipe81c0.Parameter(j(), "boundary");
       if (found.Length > 0) boundary = found;
     }
@@ -190,18 +187,12 @@ namespace nsoftware.core {
 
     // Reads the body from the stream, then its parts.
     public void b(nsoftware.core.j2cs.ipe81c stream) {
-      ipe81eq content = new ipe81eq();
-      byte[] buffer = new byte[65536];
-      int count;
       try {
-        while ((count = stream.fj(buffer, 0, buffer.Length)) > 0) {
-          content.b(buffer, 0, count);
-        }
+        body = stream.ReadAll();
       }
       catch (System.IO.IOException ex) {
         throw new ipe81dd(ex, 703, "Cannot read MIME data: " + ex.Message);
       }
-      body = content.e();
       e();
     }
 

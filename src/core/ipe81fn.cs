@@ -53,7 +53,7 @@ namespace nsoftware.core {
 
     // Decodes the encoded side into the decoded side.
     public void u() {
-      byte[] input = encodedStream != null ? ReadAll(encodedStream) : encoded;
+      byte[] input = encodedStream != null ? encodedStream.ReadAll() : encoded;
       byte[] output;
       switch (wt) {
         case 1: output = DecodeBase64(input); break;
@@ -67,7 +67,7 @@ namespace nsoftware.core {
 
     // Encodes the decoded side into the encoded side.
     public void x() {
-      byte[] input = decodedStream != null ? ReadAll(decodedStream) : decoded;
+      byte[] input = decodedStream != null ? decodedStream.ReadAll() : decoded;
       byte[] output;
       switch (wt) {
         case 1: output = ipe81bl.f(input); break;
@@ -106,17 +106,7 @@ namespace nsoftware.core {
       return (digit >= '0' && digit <= '9') || (digit >= 'a' && digit <= 'f') || (digit >= 'A' && digit <= 'F');
     }
 
-    private static byte[] ReadAll(nsoftware.core.j2cs.ipe81c stream) {
-      MemoryStream content = new MemoryStream();
-      byte[] buffer = new byte[8192];
-      int count;
-      while ((count = stream.fj(buffer, 0, buffer.Length)) > 0) {
-        content.Write(buffer, 0, count);
-      }
-      return content.ToArray();
-    }
-
-    private static byte[] DecodeBase64(byte[] input) {
+    internal static byte[] DecodeBase64(byte[] input) {
       // Line breaks and other characters outside the alphabet are skipped.
       char[] kept = new char[input.Length];
       int count = 0;
@@ -133,7 +123,7 @@ namespace nsoftware.core {
       }
     }
 
-    private static byte[] DecodeQuotedPrintable(byte[] input) {
+    internal static byte[] DecodeQuotedPrintable(byte[] input) {
       MemoryStream output = new MemoryStream();
       for (int index = 0; index < input.Length; index++) {
         byte value = input[index];
@@ -156,7 +146,7 @@ namespace nsoftware.core {
       return output.ToArray();
     }
 
-    private static byte[] EncodeQuotedPrintable(byte[] input) {
+    internal static byte[] EncodeQuotedPrintable(byte[] input) {
       MemoryStream output = new MemoryStream();
       int lineLength = 0;
       for (int index = 0; index < input.Length; index++) {

@@ -18,9 +18,15 @@ namespace nsoftware.core {
 
     // Splits the text set with c(string).
     public void c() {
-      d(fields, text);
-      for (int index = fields.a() - 1; index >= 0; index--) {
-        if (((ipe81jy)fields.b(index)).b().Length == 0) fields.c(index);
+      Named(fields, text);
+    }
+
+    // Splits the text into the list as d() does, leaving out the lines without a name (request
+    // and status lines).
+    internal static void Named(nsoftware.core.j2cs.ipe81g headers, string headerText) {
+      d(headers, headerText);
+      for (int index = headers.a() - 1; index >= 0; index--) {
+        if (((ipe81jy)headers.b(index)).b().Length == 0) headers.c(index);
       }
     }
 

@@ -269,12 +269,13 @@ namespace nsoftware.core {
     // DER, base64 or PEM certificates, PKCS#7 bundles, and PEM private keys.
     private void ReadCertificates(byte[] data, ArrayList certificates, ArrayList keys) {
       AsymmetricKeyParameter key = null;
-      if (ipe81bl.b(data).IndexOf("-----BEGIN OPENSSH PRIVATE KEY-----") >= 0) {
-        keyOnly = OpenSshPrivateKeyUtilities.ParsePrivateKeyBlob(new Org.BouncyCastle.Utilities.IO.Pem.PemReader(new StringReader(ipe81bl.b(data))).ReadPemObject().Content);
+      string text = ipe81bl.b(data);
+      if (text.IndexOf("-----BEGIN OPENSSH PRIVATE KEY-----") >= 0) {
+        keyOnly = OpenSshPrivateKeyUtilities.ParsePrivateKeyBlob(new Org.BouncyCastle.Utilities.IO.Pem.PemReader(new StringReader(text)).ReadPemObject().Content);
         return;
       }
-      if (ipe81bl.b(data).IndexOf("-----BEGIN") >= 0) {
-        PemReader reader = new PemReader(new StringReader(ipe81bl.b(data)), new PasswordSource(password));
+      if (text.IndexOf("-----BEGIN") >= 0) {
+        PemReader reader = new PemReader(new StringReader(text), new PasswordSource(password));
         object item;
         while ((item = reader.ReadObject()) != null) {
           if (item is Org.BouncyCastle.X509.X509Certificate) certificates.Add(item);
@@ -284,7 +285,7 @@ namespace nsoftware.core {
       }
       else {
         if (!IsBinary(data)) {
-          data = Convert.FromBase64String(ipe81bl.b(data));
+          data = Convert.FromBase64String(text);
         }
         foreach (Org.BouncyCastle.X509.X509Certificate item in new X509CertificateParser().ReadCertificates(data)) {
           certificates.Add(item);

@@ -66,14 +66,7 @@ namespace nsoftware.core {
       if (stream.li != null) {
         return new StreamReader(stream.li, System.Text.Encoding.GetEncoding(28591));
       }
-      MemoryStream content = new MemoryStream();
-      byte[] buffer = new byte[8192];
-      int count;
-      while ((count = stream.fj(buffer, 0, buffer.Length)) > 0) {
-        content.Write(buffer, 0, count);
-      }
-      content.Position = 0;
-      return new StreamReader(content, System.Text.Encoding.GetEncoding(28591));
+      return new StreamReader(new MemoryStream(stream.ReadAll()), System.Text.Encoding.GetEncoding(28591));
     }
   }
 }

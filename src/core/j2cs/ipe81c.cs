@@ -47,6 +47,19 @@ namespace nsoftware.core.j2cs
             return count == 0 ? -1 : count;
         }
 
+        // The rest of the stream.
+        internal byte[] ReadAll()
+        {
+            MemoryStream content = new MemoryStream();
+            byte[] buffer = new byte[65536];
+            int count;
+            while ((count = fj(buffer, 0, buffer.Length)) > 0)
+            {
+                content.Write(buffer, 0, count);
+            }
+            return content.ToArray();
+        }
+
         public virtual int dx(byte[] buffer)
         {
             return fj(buffer, 0, buffer.Length);
