@@ -173,7 +173,7 @@ internal class ipe81ek : ipe81gk {
           break;
         case ActionMakeDir:
           ipe81jb mkdir = Start(FxpMkdir).Path(Resolve(argument));
-          new ipe81kj().a(mkdir, false);
+          new ipe81kj().a(mkdir);
           Expect(Call(mkdir), FxpStatus);
           break;
         case ActionRemoveDir:
@@ -189,7 +189,7 @@ internal class ipe81ek : ipe81gk {
             throw new ipe81dd(1151, "No FileAttributes to update.");
           }
           ipe81jb setstat = Start(FxpSetstat).Path(Resolve(remoteFile));
-          attributes.a(setstat, false);
+          attributes.a(setstat);
           Expect(Call(setstat), FxpStatus);
           break;
         case ActionChangeDir:
@@ -295,14 +295,12 @@ internal class ipe81ek : ipe81gk {
     }
     ipe81jb open = Start(FxpOpen).Path(Resolve(remoteFile));
     open.e(OpenRead);
-    new ipe81kj().a(open, false);
+    new ipe81kj().a(open);
     byte[] handle = Expect(Call(open), FxpHandle).g();
     nsoftware.core.j2cs.ipe81c target = downloadStream;
     bool closeTarget = df();
     try {
-      ipe81jb fstat = Start(FxpFstat);
-      fstat.a(handle);
-      long size = new ipe81kj(Expect(Call(fstat), FxpAttrs)).k();
+      long size = Size(handle);
       if (target == null && localFile.Length > 0) {
         target = new ipe81k(localFile, startByte > 0);
         closeTarget = true;
@@ -363,13 +361,11 @@ internal class ipe81ek : ipe81gk {
       }
       ipe81jb open = Start(FxpOpen).Path(path);
       open.e(flags);
-      new ipe81kj().a(open, false);
+      new ipe81kj().a(open);
       byte[] handle = Expect(Call(open), FxpHandle).g();
       try {
         if (append) {
-          ipe81jb fstat = Start(FxpFstat);
-          fstat.a(handle);
-          offset = new ipe81kj(Expect(Call(fstat), FxpAttrs)).k();
+          offset = Size(handle);
         }
         long first = offset;
         Transfer(0, true);
@@ -405,6 +401,13 @@ internal class ipe81ek : ipe81gk {
     }
     Expect(reply, FxpAttrs);
     return true;
+  }
+
+  // The size of an open file (FSTAT).
+  private long Size(byte[] handle) {
+    ipe81jb fstat = Start(FxpFstat);
+    fstat.a(handle);
+    return new ipe81kj(Expect(Call(fstat), FxpAttrs)).k();
   }
 
   private void Close(byte[] handle) {

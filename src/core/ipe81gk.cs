@@ -1,6 +1,4 @@
 using System;
-using System.Text;
-using System.Security.Cryptography;
 using nsoftware.core.j2cs;
 
 namespace nsoftware.core {
@@ -238,16 +236,7 @@ internal class ipe81gk : ipe81g3 {
 
   // MD5 fingerprint of a host key as colon-separated hex pairs.
   public static string a(byte[] hostKey) {
-    byte[] hash;
-    using (MD5 md5 = MD5.Create()) {
-      hash = md5.ComputeHash(hostKey);
-    }
-    StringBuilder text = new StringBuilder();
-    foreach (byte value in hash) {
-      if (text.Length > 0) text.Append(':');
-      text.Append(value.ToString("x2"));
-    }
-    return text.ToString();
+    return BitConverter.ToString(ipe81ke.b(hostKey)).Replace('-', ':').ToLowerInvariant();
   }
 
   // User authentication

@@ -10,11 +10,9 @@ namespace nsoftware.core {
     // Fills count bytes at offset with random data.
     public static void a(byte[] data, int offset, int count) {
       if (count <= 0) return;
-      byte[] bytes = new byte[count];
       lock (random) {
-        random.GetBytes(bytes);
+        random.GetBytes(data, offset, count);
       }
-      Array.Copy(bytes, 0, data, offset, count);
     }
 
     // Fills the whole array with random data.

@@ -37,13 +37,5 @@ namespace nsoftware.core {
     public ipe81hs b(ipe81hs exponent, ipe81hs modulus) {
       return new ipe81hs(v.ModPow(exponent.v, modulus.v));
     }
-
-    public override bool Equals(object other) {
-      return other is ipe81hs && v.Equals(((ipe81hs)other).v);
-    }
-
-    public override int GetHashCode() {
-      return v.GetHashCode();
-    }
   }
 }

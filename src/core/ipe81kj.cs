@@ -54,10 +54,9 @@ namespace nsoftware.core {
       }
     }
 
-    // Writes the fields that were set since the record was read; all of them with all set.
-    public void a(ipe81jb message, bool all) {
-      int fields = all ? valid | changed : changed;
-      int sent = fields & (AttrSize | AttrUidGid | AttrPermissions | AttrTimes);
+    // Writes the fields that were set since the record was read.
+    public void a(ipe81jb message) {
+      int sent = changed & (AttrSize | AttrUidGid | AttrPermissions | AttrTimes);
       message.e(sent);
       if ((sent & AttrSize) != 0) {
         message.a(size);

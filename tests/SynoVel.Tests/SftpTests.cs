@@ -284,15 +284,15 @@ namespace SynoVel.Tests
             // Only the fields set since reading go out; permissions without the type bits.
             wrapped.Permissions = Convert.ToInt32("640", 8);
             var output = New("ipe81jb");
-            Call(attributes, "a", new[] { output.GetType(), typeof(bool) }, output, false);
+            Call(attributes, "a", new[] { output.GetType() }, output);
             Assert.Equal("00000004" + "000001A0", Hex(output));
             wrapped.AccessTime = 1;
             output = New("ipe81jb");
-            Call(attributes, "a", new[] { output.GetType(), typeof(bool) }, output, false);
+            Call(attributes, "a", new[] { output.GetType() }, output);
             Assert.Equal("0000000C" + "000001A0" + "00000001" + "5F000001", Hex(output));
 
             wrapped.OwnerId = "alice";
-            Assert.Throws<TargetInvocationException>(() => Call(attributes, "a", new[] { output.GetType(), typeof(bool) }, New("ipe81jb"), false));
+            Assert.Throws<TargetInvocationException>(() => Call(attributes, "a", new[] { output.GetType() }, New("ipe81jb")));
             Assert.Equal((int)SFTPFileTypes.sftUnknown, Call(New("ipe81kj"), "b", Type.EmptyTypes));
         }
 

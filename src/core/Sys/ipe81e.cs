@@ -1,5 +1,4 @@
 using System;
-using System.Security.Cryptography;
 using System.Text;
 using Org.BouncyCastle.Crypto.Digests;
 
@@ -79,10 +78,9 @@ namespace nsoftware.Sys.Internal.Private
 			byte[] ntHash = new byte[16];
 			md4.BlockUpdate(passwordBytes, 0, passwordBytes.Length);
 			md4.DoFinal(ntHash, 0);
-			byte[] v2Hash = new HMACMD5(ntHash).ComputeHash(Encoding.Unicode.GetBytes(user.ToUpperInvariant() + domain));
+			byte[] v2Hash = new nsoftware.core.ipe81ee(ntHash).a(Encoding.Unicode.GetBytes(user.ToUpperInvariant() + domain));
 
-			byte[] clientChallenge = new byte[8];
-			using (RandomNumberGenerator random = RandomNumberGenerator.Create()) random.GetBytes(clientChallenge);
+			byte[] clientChallenge = nsoftware.core.ipe81h9.a(8);
 			byte[] blob = new byte[28 + targetInfo.Length + 4];
 			blob[0] = 1;
 			blob[1] = 1;
@@ -116,7 +114,7 @@ namespace nsoftware.Sys.Internal.Private
 			byte[] input = new byte[8 + data.Length];
 			Array.Copy(serverChallenge, input, 8);
 			Array.Copy(data, 0, input, 8, data.Length);
-			byte[] proof = new HMACMD5(key).ComputeHash(input);
+			byte[] proof = new nsoftware.core.ipe81ee(key).a(input);
 			byte[] response = new byte[16 + data.Length];
 			Array.Copy(proof, response, 16);
 			Array.Copy(data, 0, response, 16, data.Length);
