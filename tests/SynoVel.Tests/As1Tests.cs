@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text;
 using nsoftware.SynoVel;
 using Xunit;
 using static SynoVel.Tests.TestErrors;
@@ -10,7 +9,7 @@ namespace SynoVel.Tests
 {
     public class As1Tests
     {
-        const string Payload = "ISA*00*          *00*          *ZZ*ALICE          *ZZ*BOB            *261213*1200*U*00401*000000001*0*P*>~\r\nIEA*1*000000001~\r\n";
+        const string Payload = As2Message.Payload;
         readonly ITestOutputHelper output;
         public As1Tests(ITestOutputHelper output) { this.output = output; }
 
@@ -100,13 +99,14 @@ namespace SynoVel.Tests
             {
                 Sender(mail, "compressed signed encrypted").Send();
                 string sent = Assert.Single(mail.Messages("bob"));
-                int split = sent.IndexOf("\r\n\r\n");
-                byte[] body = Encoding.GetEncoding(28591).GetBytes(sent.Substring(split + 4));
+                string headers;
+                byte[] body;
+                As2Message.Split(As2Message.Bytes(sent), out headers, out body);
 
                 var receiver = Licensed.Pass(new As1receiver());
                 receiver.Certificate = TestFiles.Pfx("bob.pfx");
                 receiver.SignerCert = new Certificate(TestFiles.Cert("alice.cer"));
-                receiver.RequestHeadersString = sent.Substring(0, split + 2);
+                receiver.RequestHeadersString = headers;
                 receiver.SetRequest(body, 0, body.Length);
                 receiver.ProcessRequest();
                 Assert.Equal(Payload, receiver.EDIData.Data);

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Text;
+using nsoftware.SynoVel;
 using Org.BouncyCastle.Cms;
 
 namespace SynoVel.Tests
@@ -16,6 +17,15 @@ namespace SynoVel.Tests
         public static byte[] Bytes(string text) { return Encoding.GetEncoding(28591).GetBytes(text); }
 
         public static string Text(byte[] data) { return Encoding.GetEncoding(28591).GetString(data); }
+
+        // The AS2 receiver of the tests: bob, whose partner alice signs.
+        public static As2receiver Receiver()
+        {
+            var receiver = Licensed.Pass(new As2receiver());
+            receiver.Certificate = TestFiles.Pfx("bob.pfx");
+            receiver.SignerCert = new Certificate(TestFiles.Cert("alice.cer"));
+            return receiver;
+        }
 
         public static byte[] Entity(string data = Payload)
         {
@@ -65,8 +75,9 @@ namespace SynoVel.Tests
         // Splits a MIME message at its first empty line.
         public static void Split(byte[] message, out string headers, out byte[] body)
         {
-            int end = Text(message).IndexOf("\r\n\r\n");
-            headers = Text(message).Substring(0, end + 2);
+            string text = Text(message);
+            int end = text.IndexOf("\r\n\r\n");
+            headers = text.Substring(0, end + 2);
             body = new byte[message.Length - end - 4];
             Array.Copy(message, end + 4, body, 0, body.Length);
         }

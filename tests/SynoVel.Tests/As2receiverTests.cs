@@ -9,14 +9,6 @@ namespace SynoVel.Tests
     {
         const string Signed = "signed-receipt-protocol=optional, pkcs7-signature; signed-receipt-micalg=optional, sha1";
 
-        static As2receiver Receiver()
-        {
-            var receiver = Licensed.Pass(new As2receiver());
-            receiver.Certificate = TestFiles.Pfx("bob.pfx");
-            receiver.SignerCert = new Certificate(TestFiles.Cert("alice.cer"));
-            return receiver;
-        }
-
         static void Give(As2receiver receiver, byte[] message, string options = Signed)
         {
             string headers;
@@ -44,7 +36,7 @@ namespace SynoVel.Tests
             if (layers.Contains("compressed")) message = signedContent = As2Message.Compress(message);
             if (layers.Contains("signed")) message = As2Message.Sign(message);
             if (layers.Contains("encrypted")) message = As2Message.Encrypt(message);
-            var receiver = Receiver();
+            var receiver = As2Message.Receiver();
             receiver.SignerCert = null;
             receiver.Config("AcceptAnySignerCert=true");
             if (layers.Contains("CryptoAPI")) receiver.Config("UseCryptoAPI=true");
@@ -81,7 +73,7 @@ namespace SynoVel.Tests
             if (source == "asp.net")
             {
                 using (var host = new AspNetHost(context => {
-                    var receiver = Receiver();
+                    var receiver = As2Message.Receiver();
                     receiver.ReadRequest();
                     receiver.ParseRequest();
                     data = receiver.EDIData.Data;
@@ -97,7 +89,7 @@ namespace SynoVel.Tests
             {
                 using (var dir = new TempDir())
                 {
-                    var receiver = Receiver();
+                    var receiver = As2Message.Receiver();
                     if (source == "stream") receiver.SetRequestStream(new MemoryStream(whole));
                     else
                     {
@@ -121,7 +113,7 @@ namespace SynoVel.Tests
                 Convert.ToBase64String(As2Message.Bytes("Ship on Monday.")) + "\r\n--part--\r\n";
             using (var dir = new TempDir())
             {
-                var receiver = Receiver();
+                var receiver = As2Message.Receiver();
                 receiver.IncomingDir = dir.Path;
                 Give(receiver, As2Message.Sign(As2Message.Bytes(related)));
 
@@ -141,7 +133,7 @@ namespace SynoVel.Tests
         [InlineData(true)]
         public void CreateMDNReceiptSignsWhenAskedAndReportsTheDisposition(bool cryptoApi)
         {
-            var receiver = Receiver();
+            var receiver = As2Message.Receiver();
             receiver.Config("UseCryptoAPI=" + cryptoApi);
             Give(receiver, As2Message.Sign(As2Message.Entity()));
             receiver.ParseRequest();
@@ -154,7 +146,7 @@ namespace SynoVel.Tests
             Assert.Contains("Original-Message-ID: <order-20261213.1@alice.test>", verified);
             Assert.Contains("Received-Content-MIC: " + As2Message.Sha1(As2Message.Entity()) + ", sha1", verified);
 
-            var unsigned = Receiver();
+            var unsigned = As2Message.Receiver();
             Give(unsigned, As2Message.Entity(), null);
             unsigned.ParseRequest();
             unsigned.Config("ProcessingError=true");
@@ -168,7 +160,7 @@ namespace SynoVel.Tests
         public void ProcessRequestAndSendResponseAnswerThePost()
         {
             using (var host = new AspNetHost(context => {
-                var receiver = Receiver();
+                var receiver = As2Message.Receiver();
                 receiver.ReadRequest();
                 receiver.ProcessRequest();
                 receiver.SendResponse();
@@ -199,7 +191,7 @@ namespace SynoVel.Tests
                 context.Response.Write("received");
             }))
             {
-                var receiver = Receiver();
+                var receiver = As2Message.Receiver();
                 Give(receiver, As2Message.Sign(As2Message.Entity()));
                 receiver.ParseRequest();
                 receiver.CreateMDNReceipt("", "", "");
@@ -245,7 +237,7 @@ namespace SynoVel.Tests
         [InlineData("truncated encryption", 712, 1, "processed/Error: decryption-failed")]
         public void BadMessagesAreReportedWithTheirErrors(string fault, int code, int scanResult, string disposition)
         {
-            var receiver = Receiver();
+            var receiver = As2Message.Receiver();
             byte[] message = As2Message.Sign(As2Message.Entity());
             string options = Signed;
             if (fault == "tampered") message = As2Message.Bytes(As2Message.Text(message).Replace("ISA*00", "ISA*01"));
@@ -278,7 +270,7 @@ namespace SynoVel.Tests
                 As2Message.Payload + "--partial line" + eol + eol + "--part" + eol + "Content-Type: text/plain" + eol + "Content-Transfer-Encoding: " + encoding + eol + eol +
                 (encoding == "base64" ? Convert.ToBase64String(As2Message.Bytes(notes)) : "Ship =3D Mon=" + eol + "day.") + eol + "--part--" + eol + "epilogue" + eol;
             string contentType = "Content-Type: multipart/related; type=\"application/edi-x12\";" + (folded ? "\r\n\t" : " ") + "boundary=\"part\"\r\n";
-            var receiver = Receiver();
+            var receiver = As2Message.Receiver();
             Give(receiver, As2Message.Bytes(contentType + "\r\n" + body), null);
 
             receiver.ParseRequest();
@@ -293,7 +285,7 @@ namespace SynoVel.Tests
         public void LayersAreOpenedInTheOrderTheyCome()
         {
             byte[] encrypted = As2Message.Encrypt(As2Message.Entity());
-            var receiver = Receiver();
+            var receiver = As2Message.Receiver();
             Give(receiver, As2Message.Sign(encrypted));
 
             receiver.ParseRequest();

@@ -10,16 +10,8 @@ namespace SynoVel.Tests
 {
     public class As2senderTests
     {
-        const string Payload = "ISA*00*          *00*          *ZZ*ALICE          *ZZ*BOB            *261213*1200*U*00401*000000001*0*P*>~\r\nIEA*1*000000001~\r\n";
+        const string Payload = As2Message.Payload;
 
-
-        static As2receiver Receiver()
-        {
-            var receiver = Licensed.Pass(new As2receiver());
-            receiver.Certificate = TestFiles.Pfx("bob.pfx");
-            receiver.SignerCert = new Certificate(TestFiles.Cert("alice.cer"));
-            return receiver;
-        }
 
         static As2sender Sender(string url)
         {
@@ -68,7 +60,7 @@ namespace SynoVel.Tests
             string data = null, attachment = null, signature = null, mic = null;
             using (var dir = new TempDir())
             using (var site = new Site(context => {
-                var receiver = Receiver();
+                var receiver = As2Message.Receiver();
                 receiver.ReadRequest();
                 receiver.ProcessRequest();
                 data = receiver.EDIData.Data;
@@ -114,7 +106,7 @@ namespace SynoVel.Tests
                 verified = sender.MessageId + " " + sender.AS2From + " " + sender.AS2To;
             }))
             using (var site = new Site(context => {
-                var receiver = Receiver();
+                var receiver = As2Message.Receiver();
                 receiver.ReadRequest();
                 receiver.ProcessRequest();
                 receiver.AckRequest();
@@ -144,7 +136,7 @@ namespace SynoVel.Tests
                 sender.RecipientCert = new Certificate(TestFiles.Cert("bob.cer"));
                 sender.Config("PostToFile=" + dir.File("request"));
 
-                var receiver = Receiver();
+                var receiver = As2Message.Receiver();
                 receiver.Config("RequestFile=" + dir.File("request"));
                 receiver.ParseRequest();
                 Assert.Equal(Payload, receiver.EDIData.Data);
@@ -161,7 +153,7 @@ namespace SynoVel.Tests
             string headers = null, data = null;
             using (var dir = new TempDir())
             using (var site = new Site(context => {
-                var receiver = Receiver();
+                var receiver = As2Message.Receiver();
                 receiver.ReadRequest();
                 headers = receiver.RequestHeadersString;
                 receiver.ProcessRequest();
@@ -215,7 +207,7 @@ namespace SynoVel.Tests
         public void FailuresAreReportedWithTheirCode(string failure, int code, string text)
         {
             using (var site = new Site(context => {
-                var receiver = Receiver();
+                var receiver = As2Message.Receiver();
                 receiver.ReadRequest();
                 try { receiver.ProcessRequest(); } catch (SynoVelAs2receiverException) { }
                 if (failure == "receipt for another message")
@@ -244,7 +236,7 @@ namespace SynoVel.Tests
                 sender.SigningCert = TestFiles.Pfx("alice.pfx");
                 if (mdnOptions != "") sender.MDNOptions = mdnOptions;
                 sender.Config("PostToFile=" + dir.File("request"));
-                var receiver = Receiver();
+                var receiver = As2Message.Receiver();
                 receiver.Config("RequestFile=" + dir.File("request"));
                 receiver.ParseRequest();
                 if (fields == null) receiver.CreateMDNReceipt("", "", "");

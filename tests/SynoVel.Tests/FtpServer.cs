@@ -22,14 +22,8 @@ namespace SynoVel.Tests
         public FtpServer(bool tls = false)
         {
             Directory.CreateDirectory(Root);
-            int uid = int.Parse(TestProcesses.Run("id", "-u")), gid = int.Parse(TestProcesses.Run("id", "-g"));
-            string runAs = "";
-            if (uid == 0)
-            {
-                uid = gid = 65534;
-                runAs = "User nobody\nGroup nogroup\n";
-                TestProcesses.Run("chown", "65534:65534 " + Root);
-            }
+            int uid, gid;
+            string runAs = TestProcesses.Owner(Root, out uid, out gid) ? "User nobody\nGroup nogroup\n" : "";
             File.WriteAllText(dir.File("passwd"), User + ":" + PasswordHash + ":" + uid + ":" + gid + "::" + Root + ":/bin/false\n");
             File.WriteAllText(dir.File("group"), "ftp:x:" + gid + ":\n");
             TestProcesses.Run("chmod", "600 " + dir.File("passwd") + " " + dir.File("group"));

@@ -30,14 +30,17 @@ namespace SynoVel.Tests
             return data;
         }
 
-        Ftps Client()
+        Ftps Client() { return Client(server.Port, FtpsSSLStartModes.sslNone, trail); }
+
+        // A client of the test server on the port, its PI trail kept in trail.
+        internal static Ftps Client(int port, FtpsSSLStartModes mode, List<string> trail)
         {
             var ftp = Licensed.Pass(new Ftps());
             ftp.RemoteHost = "127.0.0.1";
-            ftp.RemotePort = server.Port;
+            ftp.RemotePort = port;
             ftp.User = FtpServer.User;
             ftp.Password = FtpServer.Password;
-            ftp.SSLStartMode = FtpsSSLStartModes.sslNone;
+            ftp.SSLStartMode = mode;
             ftp.Timeout = 20;
             ftp.TransferMode = FtpsTransferModes.tmBinary;
             ftp.OnPITrail += (s, e) => { lock (trail) trail.Add(e.Direction + " " + e.Message); };

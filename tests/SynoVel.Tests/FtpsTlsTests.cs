@@ -27,17 +27,9 @@ namespace SynoVel.Tests
 
         Ftps Client(FtpsSSLStartModes mode, int port)
         {
-            var ftp = Licensed.Pass(new Ftps());
-            ftp.RemoteHost = "127.0.0.1";
-            ftp.RemotePort = port;
-            ftp.User = FtpServer.User;
-            ftp.Password = FtpServer.Password;
-            ftp.SSLStartMode = mode;
-            ftp.Timeout = 20;
-            ftp.TransferMode = FtpsTransferModes.tmBinary;
+            var ftp = FtpsTests.Client(port, mode, trail);
             // TLS 1.2 and 1.3, client side: proftpd refuses the older protocols of the default.
             ftp.Config("SSLEnabledProtocols=" + (0x800 | 0x2000));
-            ftp.OnPITrail += (s, e) => { lock (trail) trail.Add(e.Direction + " " + e.Message); };
             ftp.OnSSLStatus += (s, e) => { lock (sslStatus) sslStatus.Add(e.Message); };
             return ftp;
         }
@@ -107,7 +99,7 @@ namespace SynoVel.Tests
 
             // A certificate other than the server's is no reason to accept it.
             ftp = Client(FtpsSSLStartModes.sslExplicit, server.Port);
-            ftp.SSLAcceptServerCert = new Certificate(Path.Combine("TestData", "ftps-other.pem"));
+            ftp.SSLAcceptServerCert = new Certificate(TestFiles.Data("ftps-other.pem"));
             Assert.Equal(274, Assert.Throws<SynoVelFtpsException>(() => ftp.Logon()).Code);
             ftp.SSLAcceptServerCert = new Certificate(Encoding.ASCII.GetBytes("*"));
             ftp.Logon();

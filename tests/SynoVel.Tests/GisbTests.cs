@@ -186,7 +186,7 @@ namespace SynoVel.Tests
 
             // The whole message, headers first, in Request alone.
             var whole = Receiver();
-            whole.RequestB = Encoding.GetEncoding(28591).GetBytes(headers + "\r\n" + Encoding.GetEncoding(28591).GetString(body));
+            whole.RequestB = As2Message.Bytes(headers + "\r\n").Concat(body);
             whole.ProcessRequest();
             Assert.Equal(Edi, whole.EDIData);
         }
@@ -327,8 +327,7 @@ namespace SynoVel.Tests
 import socket, ssl, sys, threading
 ctx = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
 ctx.load_cert_chain(sys.argv[1], sys.argv[2])
-srv = socket.create_server(('127.0.0.1', 0))
-print(srv.getsockname()[1], flush=True)
+srv = socket.create_server(('127.0.0.1', int(sys.argv[4])))
 def pump(a, b):
     try:
         while True:
@@ -350,21 +349,15 @@ while True:
     threading.Thread(target=pump, args=(u, t), daemon=True).start()
 ";
             readonly System.Diagnostics.Process process;
-            public readonly int Port;
+            public readonly int Port = TestPorts.Free();
 
             public TlsFront(int backendPort)
             {
-                var start = new System.Diagnostics.ProcessStartInfo("python3")
-                {
-                    Arguments = "-c \"" + Script.Replace("\"", "\\\"") + "\" " + TestFiles.Cert("bob.pem") + " " + TestFiles.Cert("bob.key") + " " + backendPort,
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                };
-                process = System.Diagnostics.Process.Start(start);
-                Port = int.Parse(process.StandardOutput.ReadLine());
+                process = TestProcesses.Start("python3", "-c \"" + Script.Replace("\"", "\\\"") + "\" " + TestFiles.Cert("bob.pem") + " " +
+                    TestFiles.Cert("bob.key") + " " + backendPort + " " + Port, Port);
             }
 
-            public void Dispose() { try { process.Kill(); } catch (InvalidOperationException) { } process.Dispose(); }
+            public void Dispose() { TestProcesses.Stop(process); }
         }
 
         // A bare HTTP server: each connection gets one request read and one scripted reply.

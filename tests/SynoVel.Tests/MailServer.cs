@@ -24,14 +24,9 @@ namespace SynoVel.Tests
         {
             Directory.CreateDirectory(Mail);
             Directory.CreateDirectory(dir.File("run"));
-            int uid = int.Parse(TestProcesses.Run("id", "-u")), gid = int.Parse(TestProcesses.Run("id", "-g"));
+            int uid, gid;
             string asUser = "";
-            if (uid == 0)
-            {
-                uid = gid = 65534;
-                TestProcesses.Run("chown", "65534:65534 " + Mail);
-            }
-            else
+            if (!TestProcesses.Owner(Mail, out uid, out gid))
             {
                 string me = TestProcesses.Run("id", "-un");
                 asUser = "default_internal_user = " + me + "\ndefault_login_user = " + me + "\n";

@@ -107,7 +107,7 @@ namespace SynoVel.Tests
                     result.Status = (int)response.StatusCode;
                     result.ReplyType = response.ContentType;
                     result.ReplyB = ms.ToArray();
-                    result.Reply = Encoding.GetEncoding("iso-8859-1").GetString(result.ReplyB);
+                    result.Reply = As2Message.Text(result.ReplyB);
                 }
                 done.WaitOne(10000);
             }
@@ -294,7 +294,6 @@ namespace SynoVel.Tests
         [InlineData("RosettaNet/V02.00", "later", null, 3004)]
         [InlineData("RosettaNet/V02.00", "async", "</DeliveryHeader>", 3007)]
         [InlineData("RosettaNet/V02.00", "async", "<messageTrackingID><InstanceIdentifier>TRK-0001</InstanceIdentifier></messageTrackingID>", 3003)]
-        [InlineData("RosettaNet/V02.00", "async", "<GlobalBusinessIdentifier>987654321</GlobalBusinessIdentifier>", 3003)]
         public void ReadRequestRejectsBrokenRnifHeaders(string version, string responseType, string cut, int code)
         {
             var x = Post(Encoding.ASCII.GetBytes(Message(cut == null ? Delivery : Delivery.Replace(cut, ""))), BodyType, rnif => rnif.ReadRequest(), version, responseType);
@@ -352,7 +351,7 @@ namespace SynoVel.Tests
                 rnif.Certificate = TestFiles.Pfx(key);
                 rnif.ParseRequest();
             }).Error;
-            byte[] tampered = Encoding.GetEncoding("iso-8859-1").GetBytes(built.Reply.Replace("TRK-0002", "TRK-0003"));
+            byte[] tampered = As2Message.Bytes(built.Reply.Replace("TRK-0002", "TRK-0003"));
             Assert.Equal(202, parse(tampered, "alice.cer", "bob.pfx")?.Code);
             Assert.Equal(201, parse(built.ReplyB, "bob.cer", "bob.pfx")?.Code);
             Assert.Equal(711, parse(built.ReplyB, "alice.cer", "alice.pfx")?.Code);

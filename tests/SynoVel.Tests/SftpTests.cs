@@ -121,8 +121,7 @@ namespace SynoVel.Tests
         {
             using (var local = new TempDir())
             {
-                byte[] data = new byte[300000];
-                new Random(7).NextBytes(data);
+                byte[] data = FtpsTests.Data(300000);
                 File.WriteAllBytes(local.File("up.bin"), data);
                 var sftp = LoggedOn();
                 var directions = new List<string>();

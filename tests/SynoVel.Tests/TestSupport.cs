@@ -66,6 +66,18 @@ namespace SynoVel.Tests
             return output.Trim();
         }
 
+        // The ids a server's files get: the caller's, or nobody's (65534) when run as root, the folder
+        // then handed to nobody. True when run as root.
+        public static bool Owner(string folder, out int uid, out int gid)
+        {
+            uid = int.Parse(Run("id", "-u"));
+            gid = int.Parse(Run("id", "-g"));
+            if (uid != 0) return false;
+            uid = gid = 65534;
+            Run("chown", "65534:65534 " + folder);
+            return true;
+        }
+
         public static Process Start(string file, string arguments, params int[] ports)
         {
             var process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
