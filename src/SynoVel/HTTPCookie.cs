@@ -120,9 +120,10 @@ namespace nsoftware.SynoVel
 		public bool Remove(HTTPCookie item)
 		{
 			CheckWritable();
-			bool contains = m_List.Contains(Unwrap(item));
-			m_List.Remove(Unwrap(item));
-			return contains;
+			int index = m_List.IndexOf(Unwrap(item));
+			if (index < 0) return false;
+			m_List.RemoveAt(index);
+			return true;
 		}
 
 		public void CopyTo(HTTPCookie[] array, int index)

@@ -3,7 +3,7 @@ using System;
 namespace nsoftware.core {
   // One cookie of the HTTP client (public wrapper: HTTPCookie): sent with each request, and
   // received ones are stored by name.
-  internal class HTTPCookieInternal : ICloneable {
+  internal class HTTPCookieInternal : ipe81a {
     internal string name = "";
     internal string value = "";
     internal string expires = "";
@@ -17,10 +17,6 @@ namespace nsoftware.core {
     public HTTPCookieInternal(string name, string value) {
       this.name = ipe81bl.g(name);
       this.value = ipe81bl.g(value);
-    }
-
-    public object Clone() {
-      return MemberwiseClone();
     }
   }
 }

@@ -98,9 +98,7 @@ namespace nsoftware.core {
     public static string a(int kind, string text) {
       byte[] data = e(text);
       if (kind == 6) {
-        using (System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create()) {
-          return b(md5.ComputeHash(data));
-        }
+        return b(ipe81ke.b(data));
       }
       if (kind == 8) {
         return BitConverter.ToString(data).Replace("-", "").ToLowerInvariant();

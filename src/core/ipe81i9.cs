@@ -3,7 +3,7 @@ using System;
 namespace nsoftware.core {
   // One entry of a directory listing (FTP or SFTP): the line as listed, the file name, whether it
   // is a directory, the size and the time as listed.
-  internal class ipe81i9 : ICloneable {
+  internal class ipe81i9 : ipe81a {
     private string dirEntry = ipe81cg.d;
     private string fileName = ipe81cg.d;
     private bool isDir = false;
@@ -39,10 +39,6 @@ namespace nsoftware.core {
 
     public string f() {
       return fileTime;
-    }
-
-    public object Clone() {
-      return MemberwiseClone();
     }
   }
 }
