@@ -110,23 +110,6 @@ namespace nsoftware.core {
 	}
 
 	[StructLayout(LayoutKind.Sequential)]
-	internal struct RenderContext
-	{
-		internal uint	Width;
-		internal NativeBlock Bounds;
-		internal NamedReference Name;
-		internal NativeBlock Mask;
-		internal nsoftware.Sys.Internal.Private.UIntPair	Origin;
-		internal nsoftware.Sys.Internal.Private.UIntPair	Viewport;
-		internal NativeBlock Node;
-		internal ipe81kg Mode;
-		internal ByteRanges RangeRefs;
-		internal ByteRanges Ranges;
-		internal uint	Index;
-		internal unsafe PageContent*	Contents;
-	}
-
-	[StructLayout(LayoutKind.Sequential)]
 	unsafe internal struct PacketData
 	{
 		internal int	Id;
@@ -168,29 +151,10 @@ namespace nsoftware.core {
 	}
 
 
-	[StructLayout(LayoutKind.Sequential)]
-	unsafe internal struct EncodedText
-	{
-		internal int	Length;
-		internal NativeBlock Bits;
-		internal ipe81kg Encoding;
-		internal int	Flags;
-		internal void*	Text;
-	}
-
 	internal interface IDataReceiver
 	{
 		void OnStartTransfer(int A_0);
 		void OnData(int A_0, string A_1, byte[] A_2);
-	}
-
-	[StructLayout(LayoutKind.Sequential)]
-	unsafe internal struct ColorMap
-	{
-		internal int	Columns;
-		internal IntPair Bounds;
-		internal int	Count;
-		internal PatternElement** Colors;
 	}
 
 	[StructLayout(LayoutKind.Sequential)]
@@ -203,11 +167,6 @@ namespace nsoftware.core {
 	internal interface ITextSource
 	{
 		string GetText();
-	}
-
-	internal interface ISignedObject : ipe81ca, IDigestSource
-	{
-		ipe81hs GetSignature();
 	}
 
 	[StructLayout(LayoutKind.Sequential)]
@@ -246,26 +205,6 @@ namespace nsoftware.core {
 	}
 
 	[StructLayout(LayoutKind.Sequential)]
-	unsafe internal struct LayoutState
-	{
-		internal int	Count;
-		internal int	Start;
-		internal GlyphBytes*	Current;
-		internal NamedReference Name;
-		internal void*	Decoder;
-		internal int	Color;
-		internal GlyphBytes**	Hooks;
-		internal int	HookLevel;
-		internal void**	Levels;
-		internal int	WidthCount;
-		internal void*	Widths;
-		internal int	OffsetCount;
-		internal void*	Offsets;
-		internal int	WordIndex;
-		internal int	Reserved;
-	}
-
-	[StructLayout(LayoutKind.Sequential)]
 	unsafe internal struct LineMetrics
 	{
 		internal int	Spacing;
@@ -275,11 +214,6 @@ namespace nsoftware.core {
 	internal interface IDigestSource
 	{
 		ipe81hs GetDigest();
-	}
-
-	internal interface IContentDigestSource : ipe81j6, IDigestSource
-	{
-		ipe81hs GetContentDigest();
 	}
 
 	[StructLayout(LayoutKind.Sequential)]
@@ -306,21 +240,6 @@ namespace nsoftware.core {
 	{
 		internal uint	Size;
 		internal TokenTable Tokens;
-	}
-
-	[StructLayout(LayoutKind.Sequential)]
-	unsafe internal struct PatternElement
-	{
-		internal int	ComponentCount;
-		internal IntPair Depth;
-		internal int	Reserved;
-		internal ipe81k0**	Colors;
-		internal void*	Scene;
-	}
-
-	internal interface ICertificateObject : IKeySource, ipe81j6
-	{
-    ipe81hs GetEncoded();
 	}
 
 
@@ -364,11 +283,6 @@ namespace nsoftware.core {
 		byte[] GetBytes();
 	}
 
-	internal interface ISignedDocument : IKeySource, ipe81ca
-	{
-		ipe81hs GetSignedInfo();
-	}
-
 	[StructLayout(LayoutKind.Sequential)]
 	unsafe internal struct GlyphMap
 	{
@@ -384,16 +298,6 @@ namespace nsoftware.core {
 	internal interface IWritable
 	{
 		void Write(byte[] A_0, int A_1, int A_2);
-	}
-
-	internal interface ISecureContainer : IContentDigestSource
-	{
-		ipe81hs GetFirst();
-		ipe81hs GetSecond();
-		ipe81hs GetThird();
-		ipe81hs GetFourth();
-		ipe81hs GetFifth();
-		ipe81hs GetSixth();
 	}
 
 	internal interface IKeySource
@@ -418,16 +322,6 @@ namespace nsoftware.core {
 		internal MemoryContext Context;
 	}
 
-
-	[StructLayout(LayoutKind.Sequential)]
-	unsafe internal struct GlyphBytes
-	{
-		internal int	Length;
-		internal byte*	Bytes;
-		internal uint	Id;
-		internal RenderContext*	Context;
-		internal void*	Previous;
-	}
 
 }
 	#pragma warning restore
