@@ -331,7 +331,7 @@ namespace nsoftware.SynoVel {
 
 		public void ParseRequest() {       
 			if (!rtk_pass) { ipe81hr.a(98, typeof(Gisbreceiver), rtk); rtk_pass = true; }
-			try { obj.ai(); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); }
+			try { obj.m(); } catch(ipe81dd ex){ throw new SynoVelGisbreceiverException(ex); }
 		}
 
 		public void ProcessRequest() {       

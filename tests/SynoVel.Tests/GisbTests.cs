@@ -59,10 +59,9 @@ namespace SynoVel.Tests
                 {
                     r.ReadRequest();
                     r.ParseRequest();
-                    r.ParseFormData();
                     var fields = new List<string>();
                     foreach (DataElement e in r.DataElements) fields.Add(e.Name + "=" + e.Value);
-                    seen.Add(r.DataFrom + "|" + r.DataTo + "|" + r.GISBVersion + "|" + r.EDIType + "|" + string.Join(",", fields));
+                    seen.Add(r.DataFrom + "|" + r.DataTo + "|" + r.GISBVersion + "|" + r.EDIType + "|" + string.Join(",", fields) + "|" + r.EDIData);
                     r.CreateResponse();
                 }
                 else
@@ -77,7 +76,7 @@ namespace SynoVel.Tests
                 var s = Sender(host.Url);
                 s.DataElements.Add(new DataElement("comment", "first post"));
                 s.Post();
-                Assert.Equal("sender-id|receiver-id|1.4|X12|from=sender-id,to=receiver-id,input-format=X12,comment=first post", seen[0]);
+                Assert.Equal("sender-id|receiver-id|1.4|X12|from=sender-id,to=receiver-id,input-format=X12,comment=first post|" + Edi, seen[0]);
                 Assert.Equal("ok", s.RequestStatus);
                 Assert.Equal(transId, s.TransactionId);
                 Assert.Contains("request-status=ok*", s.ResponseContent);
@@ -95,7 +94,9 @@ namespace SynoVel.Tests
             using (var host = new AspNetHost(ctx =>
             {
                 var r = Receiver("receiver");
-                r.ProcessRequest();
+                r.ReadRequest();
+                r.ParseRequest();
+                r.CreateResponse();
                 seen = r.GISBVersion + "|" + r.SignatureType + "|" + r.EncryptionType + "|" + r.EDIData;
                 r.SendResponse();
             }))
@@ -143,7 +144,8 @@ namespace SynoVel.Tests
                 var r = Receiver("receiver");
                 r.ReadRequest();
                 r.Request = r.Request.Replace("SENDER ", "FORGED ");
-                try { r.ProcessRequest(); } catch (SynoVelGisbreceiverException e) { status = e.Code + ":" + r.RequestStatus; }
+                try { r.ParseRequest(); } catch (SynoVelGisbreceiverException e) { status = e.Code + ":" + r.RequestStatus; }
+                r.CreateResponse();
                 r.SendResponse();
             }))
             {
