@@ -1299,6 +1299,7 @@ namespace nsoftware.core
 
               if (socket != null && socket.dj())
               {
+                sending = false;
                 Close();
                 FireDisconnected(error);
               }

@@ -77,8 +77,9 @@ using System.Web;
 
         private bool calculatePercentDone = true;
 
-        // True while the final reply of the last command is still to be read.
-        private bool replyPending = false;
+        // The first error of the data connection during an action: the reply of the command decides
+        // first, so the error is raised after it, and only when the reply raised none.
+        internal Exception dataError = null;
 
         public ipe81hi(object ownerObject, object context) : base(ownerObject, context)
         {
@@ -578,21 +579,15 @@ using System.Web;
                 e9(0, line);
             }
 
-            replyPending = true;
             c(command, argument, ipe81cg.g);
             if (readResponse)
             {
                 ReadResponse(returnOnPreliminary);
             }
-            else
-            {
-                replyPending = false;
-            }
         }
 
         private void ReadResponse(bool returnOnPreliminary)
         {
-            replyPending = true;
             char[] multiLineCode = new char[5];
             while (true)
             {
@@ -626,7 +621,6 @@ using System.Web;
                     multiLineCode[0] = '\x0000';
                 }
 
-                replyPending = ps[0] == '1' && !returnOnPreliminary;
                 switch (ps[0])
                 {
                     case '1':
@@ -1111,6 +1105,7 @@ using System.Web;
                 }
 
                 bd();
+                dataError = null;
             }
 
             if (!bf() && action != 2 && action != 3)
@@ -1437,22 +1432,9 @@ using System.Web;
                 {
                 }
 
-                if (replyPending && bf() && ((ipe81cg)this).u != null && ((ipe81cg)this).u.a() != 301)
+                if (dataError != null)
                 {
-                    // An error of the data connection ended the wait for the reply of the command;
-                    // the reply is read now, so the next command does not take it for its own.
-                    ipe81dd error = ((ipe81cg)this).u;
-                    ((ipe81cg)this).u = null;
-                    try
-                    {
-                        cp();
-                        ReadResponse(false);
-                    }
-                    catch (ipe81dd)
-                    {
-                    }
-
-                    ((ipe81cg)this).u = error;
+                    ee(dataError);
                 }
 
                 if (((ipe81cg)this).u != null && ((ipe81cg)this).u.a() == 301)

@@ -50,10 +50,17 @@ namespace nsoftware.core
     }
 
 
-    // Record the error and notify the listener about it
+    // Record the error and notify the listener about it; during an action the listener takes it
+    // after the reply of its command, so the wait for that reply does not end before the reply.
     public override void ee(System.Exception e)
     {
       base.ee(e);
+      if (e != null && !mylistener.x())
+      {
+        mylistener.dataError = mylistener.dataError ?? e;
+        return;
+      }
+
       mylistener.ee(e);
     }
 

@@ -5,7 +5,7 @@ using System.IO;
 namespace SynoVel.Tests
 {
     // Debian's proftpd on 127.0.0.1 for the Ftps tests: user "tester" (password "secret") with a
-    // temporary root, plain FTP; with tls, mod_tls on a certificate made for the run (explicit AUTH
+    // temporary root and uploads up to 1 MB, plain FTP; with tls, mod_tls on a certificate made for the run (explicit AUTH
     // TLS on Port, implicit TLS on ImplicitPort).
     public sealed class FtpServer : IDisposable
     {
@@ -32,7 +32,7 @@ namespace SynoVel.Tests
                 "SystemLog " + dir.File("system.log") + "\nUseReverseDNS off\n";
             // Users and file rules, for the server and for its implicit TLS host.
             string users = "AuthOrder mod_auth_file.c\nAuthUserFile " + dir.File("passwd") + "\nAuthGroupFile " + dir.File("group") +
-                "\nRequireValidShell off\nDefaultRoot ~\nAllowOverwrite on\nAllowStoreRestart on\nAllowRetrieveRestart on\nUmask 022\n";
+                "\nRequireValidShell off\nDefaultRoot ~\nAllowOverwrite on\nAllowStoreRestart on\nAllowRetrieveRestart on\nUmask 022\nMaxStoreFileSize 1 Mb\n";
             conf += users;
             if (tls)
             {

@@ -318,6 +318,27 @@ namespace SynoVel.Tests
         }
 
         [Fact]
+        public void RefusedPassiveTransfersEndWithTheServersReply()
+        {
+            var ftp = Client();
+            ftp.Passive = true;
+            ftp.Config("CalculatePercentDone=false");
+            ftp.Logon();
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            for (int i = 0; i < 10; i++)
+            {
+                ftp.SetUploadStream(new MemoryStream(Data(100)));
+                ftp.RemoteFile = "nodir/x.txt";
+                Assert.StartsWith("FTP protocol error: 550", Assert.Throws<SynoVelFtpsException>(() => ftp.Upload()).Message);
+                ftp.SetDownloadStream(new MemoryStream());
+                ftp.RemoteFile = "missing.bin";
+                Assert.StartsWith("FTP protocol error: 550", Assert.Throws<SynoVelFtpsException>(() => ftp.Download()).Message);
+            }
+            Assert.True(watch.Elapsed.TotalSeconds < ftp.Timeout);
+            ftp.Logoff();
+        }
+
+        [Fact]
         public void MultiLineRepliesEndAtTheirLastLine()
         {
             var ftp = Client();

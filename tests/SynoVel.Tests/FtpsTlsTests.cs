@@ -82,6 +82,25 @@ namespace SynoVel.Tests
             ftp.Logoff();
         }
 
+        [Theory]
+        [InlineData(FtpsSSLStartModes.sslExplicit)]
+        [InlineData(FtpsSSLStartModes.sslImplicit)]
+        public void UploadTheServerAbortsEndsWithItsError(FtpsSSLStartModes mode)
+        {
+            var ftp = Client(mode, mode == FtpsSSLStartModes.sslExplicit ? server.Port : server.ImplicitPort);
+            ftp.SSLAcceptServerCert = new Certificate(server.CertificateFile);
+            ftp.Logon();
+            ftp.SetUploadStream(new MemoryStream(FtpsTests.Data(4000000)));
+            ftp.RemoteFile = "toolarge.bin";
+            var upload = System.Threading.Tasks.Task.Run(() => ftp.Upload());
+            Assert.True(((IAsyncResult)upload).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(ftp.Timeout)), "Upload did not return");
+            var error = Assert.IsType<SynoVelFtpsException>(upload.Exception.InnerException);
+            Assert.StartsWith("FTP protocol error: 552", error.Message);
+            ftp.Command = "NOOP";
+            Assert.StartsWith("200", ftp.LastReply);
+            ftp.Logoff();
+        }
+
         [Fact]
         public void ServerCertificateNotAcceptedEndsLogon()
         {
