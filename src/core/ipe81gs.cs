@@ -805,11 +805,12 @@ namespace nsoftware.core {
         /// </summary>
         private void forceDisconnect() {
             // QUIT and the socket close are tried separately, and errors from each are swallowed,
-            // so the close still happens when QUIT fails.
+            // so the close still happens when QUIT fails. After a timeout (the start time is
+            // cleared) QUIT is not sent, as its reply would be waited for with no time limit.
             if (bf()) {
                 try {
                     e9(2, "Forcing disconnection from SMTP server.");
-                    o("QUIT");
+                    if (((ipe81y)this).e != 0L) o("QUIT");
                 } catch (Exception) {
                 }
 
@@ -904,6 +905,7 @@ namespace nsoftware.core {
                         }
                     } finally {
                         this.currentAction = 0;
+                        this.bw();
                     }
                 }
                 d8();

@@ -143,6 +143,37 @@ namespace SynoVel.Tests
             }
         }
 
+        // Calls of one component may come from any thread: a Send on a second thread, and the
+        // receiver's SendResponse on another thread than the one that read the message.
+        [Fact]
+        public void MailGoesFromAnyThread()
+        {
+            using (var mail = new MailServer())
+            {
+                var sender = Sender(mail, "plain");
+                sender.Send();
+                OnAnotherThread(sender.Send);
+                Assert.Equal(2, mail.Messages("bob").Count);
+
+                var receiver = Receiver(mail);
+                receiver.Connect();
+                receiver.ReadRequest();
+                receiver.ProcessRequest();
+                receiver.SendResponse();
+                OnAnotherThread(receiver.SendResponse);
+                Assert.Equal(2, mail.Messages("alice").Count);
+            }
+        }
+
+        static void OnAnotherThread(Action call)
+        {
+            Exception error = null;
+            var thread = new System.Threading.Thread(() => error = Record.Exception(call));
+            thread.Start();
+            Assert.True(thread.Join(TimeSpan.FromSeconds(30)), "the call did not return");
+            Assert.Null(error);
+        }
+
         // Job 5: logins with user and password; a refused login and an unreachable server come
         // back with the clients' errors.
         [Fact]
