@@ -509,7 +509,7 @@ namespace nsoftware.core {
 			// Resets the message first, so nothing from an earlier request remains once the new
 			// one is loaded.
 			rnMessage.a2();
-			
+			md5Digest = sha1Digest = ipe81cg.la;
 			
 			// some additional logic to verify the request.
 			rnMessage.x(httpRequest.f());
@@ -607,6 +607,7 @@ namespace nsoftware.core {
 
 		public void a5() { 
 			rnMessage.a2();
+			md5Digest = sha1Digest = ipe81cg.la;
 		}
 
 		/// <summary>

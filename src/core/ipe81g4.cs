@@ -65,10 +65,11 @@ namespace nsoftware.core
             this.afh = A_0;
         }
 
-        // Back to the defaults.
+        // Back to the defaults, with no MICs.
         public void m()
         {
             w();
+            this.afe = this.aff = la;
         }
 
         // Encodes: compresses, signs and encrypts as asked; md5 and sha1 select the MICs.

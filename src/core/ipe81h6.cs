@@ -593,7 +593,7 @@ namespace nsoftware.core
             {
                 startId = serviceContentId;
                 description = payloadDescription;
-                payload.h().a(serviceHeaderPart);
+                businessMessage.h().a(serviceHeaderPart);
             }
             payload.h().a(serviceContentPart);
             ipe81g attachments = serviceHeader.b();
@@ -776,6 +776,7 @@ namespace nsoftware.core
                     }
                     serviceHeaderXml = ipe81bl.b(receivedPayload.f(index++).t());
                 }
+                partType = receivedPayload.f(index).j();
             }
             // Whatever path was taken, the next part must be the XML service content.
             if (!ipe81bl.c(partType, "application/XML"))
@@ -837,10 +838,10 @@ namespace nsoftware.core
             b((ipe81i)null);
             a((ipe81i)null);
             c((ipe81i)null);
-            preamble.a1();
-            deliveryHeader.a1();
-            serviceHeader.a1();
-            serviceHeader.b().Clear();
+            serviceContent = ipe81cg.d;
+            preamble.c();
+            deliveryHeader.h();
+            serviceHeader.ac();
         }
     }
 }

@@ -81,13 +81,13 @@ namespace SynoVel.Tests
             public byte[] ReplyB;
         }
 
-        static Exchange Post(byte[] body, string contentType, Action<Rnifreceiver> handler, string version = "RosettaNet/V02.00", string responseType = "sync")
+        static Exchange Post(byte[] body, string contentType, Action<Rnifreceiver> handler, string version = "RosettaNet/V02.00", string responseType = "sync", Rnifreceiver component = null)
         {
             var result = new Exchange();
             var done = new System.Threading.ManualResetEvent(false);
             using (var host = new AspNetHost(ctx =>
             {
-                result.Rnif = Licensed.Pass(new Rnifreceiver());
+                result.Rnif = component ?? Licensed.Pass(new Rnifreceiver());
                 try { handler(result.Rnif); } catch (SynoVelException ex) { result.Error = ex; } finally { done.Set(); }
             }))
             {
@@ -223,6 +223,8 @@ namespace SynoVel.Tests
             Assert.Equal(signed, built.ReplyType.Contains("multipart/signed"));
             Assert.Equal(encryption != RnifreceiverEncryptionTypes.etNoEncryption, built.Reply.Contains("application/pkcs7-mime"));
             Assert.DoesNotContain("Pay in 30 days.", encryption == RnifreceiverEncryptionTypes.etNoEncryption ? "" : built.Reply);
+            // Only the payload container's encryption takes the service header out of the clear.
+            Assert.Equal(encryption != RnifreceiverEncryptionTypes.etEncryptPayloadContainer, built.Reply.Contains("<ServiceHeader>"));
 
             var x = Post(built.ReplyB, built.ReplyType, rnif =>
             {
@@ -237,6 +239,36 @@ namespace SynoVel.Tests
             Assert.Equal("Pay in 30 days.", Assert.Single(x.Rnif.Attachments).Data);
             Assert.Equal(signed ? 20 : 0, Convert.FromBase64String(x.Rnif.Config("MessageDigestSHA1")).Length);
             Assert.Equal(signed ? 16 : 0, Convert.FromBase64String(x.Rnif.Config("MessageDigestMD5")).Length);
+        }
+
+        // A request starts from the defaults, as Reset leaves them: the second message read by the
+        // same component keeps none of the values only the first one had.
+        [Fact]
+        public void ANewRequestAndResetLeaveNothingOfTheLastMessage()
+        {
+            var first = Build(rnif =>
+            {
+                Fill(rnif);
+                rnif.Certificate = TestFiles.Pfx("alice.pfx");
+                rnif.PartnerPIPBindingId = "B-1";
+                rnif.ActionMessageStandardName = "RosettaNet";
+                rnif.ActionMessageStandardVersion = "V02.00";
+                rnif.QOSSpecifications.Add(new QOSSpecification("TimeToPerform", "P2D"));
+            });
+            var second = Build(Fill);
+            var same = Licensed.Pass(new Rnifreceiver());
+            Func<string> seen = () => same.PartnerPIPBindingId + "|" + same.ActionMessageStandardName + "|" + same.ActionMessageStandardVersion + "|" +
+                same.QOSSpecifications.Count + "|" + same.Config("MessageDigestSHA1").Length;
+            string afterFirst = null;
+            Action<Rnifreceiver> read = rnif => { rnif.ReadRequest(); rnif.SignerCert = new Certificate(TestFiles.Cert("alice.cer")); rnif.ParseRequest(); };
+            Assert.Null(Post(first.ReplyB, first.ReplyType, rnif => { read(rnif); afterFirst = seen(); }, component: same).Error);
+            Assert.Equal("B-1|RosettaNet|V02.00|1|28", afterFirst);
+            Assert.Null(Post(second.ReplyB, second.ReplyType, read, component: same).Error);
+            Assert.Equal("|||0|0", seen());
+            Assert.Equal("TRK-0002|" + Content, same.MessageTrackingId + "|" + same.ServiceContent);
+
+            same.Reset();
+            Assert.Equal("|||||||0|0|", same.PIPCode + "|" + same.MessageTrackingId + "|" + same.StandardName + "|" + same.ActionCode + "|" + seen() + "|" + same.ServiceContent);
         }
 
         [Fact]
