@@ -152,7 +152,7 @@ namespace SynoVel.Tests
             {
                 var sender = Sender(mail, "plain");
                 sender.Send();
-                OnAnotherThread(sender.Send);
+                Assert.Null(OnAnotherThread(sender.Send, 30));
                 Assert.Equal(2, mail.Messages("bob").Count);
 
                 var receiver = Receiver(mail);
@@ -160,18 +160,9 @@ namespace SynoVel.Tests
                 receiver.ReadRequest();
                 receiver.ProcessRequest();
                 receiver.SendResponse();
-                OnAnotherThread(receiver.SendResponse);
+                Assert.Null(OnAnotherThread(receiver.SendResponse, 30));
                 Assert.Equal(2, mail.Messages("alice").Count);
             }
-        }
-
-        static void OnAnotherThread(Action call)
-        {
-            Exception error = null;
-            var thread = new System.Threading.Thread(() => error = Record.Exception(call));
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromSeconds(30)), "the call did not return");
-            Assert.Null(error);
         }
 
         // Job 5: logins with user and password; a refused login and an unreachable server come

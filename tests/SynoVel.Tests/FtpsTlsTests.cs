@@ -92,9 +92,7 @@ namespace SynoVel.Tests
             ftp.Logon();
             ftp.SetUploadStream(new MemoryStream(FtpsTests.Data(4000000)));
             ftp.RemoteFile = "toolarge.bin";
-            var upload = System.Threading.Tasks.Task.Run(() => ftp.Upload());
-            Assert.True(((IAsyncResult)upload).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(ftp.Timeout)), "Upload did not return");
-            var error = Assert.IsType<SynoVelFtpsException>(upload.Exception.InnerException);
+            var error = Assert.IsType<SynoVelFtpsException>(TestErrors.OnAnotherThread(ftp.Upload, ftp.Timeout));
             Assert.StartsWith("FTP protocol error: 552", error.Message);
             ftp.Command = "NOOP";
             Assert.StartsWith("200", ftp.LastReply);

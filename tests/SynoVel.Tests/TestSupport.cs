@@ -117,5 +117,16 @@ namespace SynoVel.Tests
     {
         // The error code of the component error the call ends with.
         public static int Code(Action call) { return Assert.ThrowsAny<SynoVelException>(call).Code; }
+
+        // Makes the call on another thread; the error it ends with, or null. Fails when the call
+        // has not returned within the time.
+        public static Exception OnAnotherThread(Action call, int seconds)
+        {
+            Exception error = null;
+            var thread = new System.Threading.Thread(() => error = Record.Exception(call));
+            thread.Start();
+            Assert.True(thread.Join(TimeSpan.FromSeconds(seconds)), "the call did not return");
+            return error;
+        }
     }
 }
