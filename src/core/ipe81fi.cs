@@ -5,7 +5,7 @@ namespace nsoftware.core {
   // A MIME message: its headers and either a body or a list of parts (ipe81c0). e() reads the
   // parts out of the body (a multipart body by its boundary; any other body is one part), s()
   // writes the parts into the body and sets the Content-Type with the boundary. A message that
-  // is not multipart and holds one part is written as that part alone.
+  // is not multipart, holds one part and was given no boundary is written as that part alone.
   internal class ipe81fi : ipe81cg {
     private object listener = null;
     private nsoftware.core.j2cs.ipe81g headers = new nsoftware.core.j2cs.ipe81g();
@@ -199,7 +199,7 @@ namespace nsoftware.core {
     // Writes the parts into the body and the headers.
     public void s() {
       string type = k();
-      if (!type.ToLower().StartsWith("multipart/") && parts.a() == 1) {
+      if (!type.ToLower().StartsWith("multipart/") && parts.a() == 1 && boundary.Length == 0) {
         ipe81c0 single = f(0);
         nsoftware.core.j2cs.ipe81g merged = new nsoftware.core.j2cs.ipe81g();
         ipe81fu.d(merged, single.g());

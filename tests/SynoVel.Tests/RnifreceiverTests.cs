@@ -209,12 +209,14 @@ namespace SynoVel.Tests
         [InlineData(RnifreceiverEncryptionTypes.etNoEncryption, false)]
         [InlineData(RnifreceiverEncryptionTypes.etNoEncryption, true)]
         [InlineData(RnifreceiverEncryptionTypes.etEncryptServiceContent, false)]
+        [InlineData(RnifreceiverEncryptionTypes.etEncryptServiceContent, false, 0)]
         [InlineData(RnifreceiverEncryptionTypes.etEncryptPayloadContainer, true)]
-        public void SignedAndEncryptedMessagesAreCheckedAndOpened(RnifreceiverEncryptionTypes encryption, bool signed)
+        public void SignedAndEncryptedMessagesAreCheckedAndOpened(RnifreceiverEncryptionTypes encryption, bool signed, int attachments = 1)
         {
             var built = Build(rnif =>
             {
                 Fill(rnif);
+                if (attachments == 0) rnif.Attachments.Clear();
                 if (signed) rnif.Certificate = TestFiles.Pfx("alice.pfx");
                 rnif.RecipientCert = new Certificate(TestFiles.Cert("bob.cer"));
                 rnif.EncryptionType = encryption;
@@ -236,7 +238,8 @@ namespace SynoVel.Tests
             Assert.True(x.Status == 200 && x.Error == null, x.Reply + x.Error);
             Assert.Equal("3A4|PIP-43|TRK-0002", x.Rnif.PIPCode + "|" + x.Rnif.PIPInstanceId + "|" + x.Rnif.MessageTrackingId);
             Assert.Equal(Content, x.Rnif.ServiceContent);
-            Assert.Equal("Pay in 30 days.", Assert.Single(x.Rnif.Attachments).Data);
+            Assert.Equal(attachments, x.Rnif.Attachments.Count);
+            if (attachments > 0) Assert.Equal("Pay in 30 days.", x.Rnif.Attachments[0].Data);
             Assert.Equal(signed ? 20 : 0, Convert.FromBase64String(x.Rnif.Config("MessageDigestSHA1")).Length);
             Assert.Equal(signed ? 16 : 0, Convert.FromBase64String(x.Rnif.Config("MessageDigestMD5")).Length);
         }
