@@ -354,7 +354,7 @@ namespace nsoftware.SynoVel
 			nsoftware.core.j2cs.ipe81g copy = new nsoftware.core.j2cs.ipe81g();
 			for(int i = 0; i < Count; i++)
 			{
-				copy.Add(this[i].Clone());
+				copy.Add(UnwrapHelper(this[i].Clone()));
 			}
 			return new DataElementList(copy, readOnly);
 		}	

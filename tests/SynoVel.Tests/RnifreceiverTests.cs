@@ -198,6 +198,8 @@ namespace SynoVel.Tests
                 var qos = Assert.Single(seen.QOSSpecifications);
                 Assert.Equal("TimeToPerform=P2D", qos.Code + "=" + qos.Value);
                 var attachment = Assert.Single(seen.Attachments);
+                var copy = (RNIFAttachmentList)seen.Attachments.Clone();
+                Assert.True(copy.Remove(copy[0]));
                 Assert.Equal("text/plain|terms@buyer|Terms", attachment.MIMEType + "|" + attachment.Id + "|" + attachment.Description);
                 Assert.Equal("Pay in 30 days.", data);
                 Assert.Equal(dir.File("terms.txt"), file);
