@@ -443,6 +443,7 @@ namespace nsoftware.core {
 		/*Whether we need MDN*/
 		try
 		{
+			xmlParser.al(TransmissionPath + "/Settings/MDN");
 			test.s = IsTrue(GetAttrValue(TransmissionPath + "/Settings/MDN", "Signed"));
 			if (test.s)
 			{
@@ -604,14 +605,15 @@ namespace nsoftware.core {
 		string errors = "";
 		try
 		{
-			// Copy comes before delete so the test file is not lost when the copy fails; the
-			// delete still runs, and both error messages are joined with " | ".
+			// Copy comes before delete so the test file is not lost when the copy fails; a failed
+			// copy returns its error without deleting, and a delete error is appended after " | ".
 			System.IO.File.Copy(bdz + testFileName, bec + testFileName);
 		}
 
 		catch (System.Exception ex)
 		{
 			errors += ex.Message;
+			return errors;
 		}
 		try
 		{
