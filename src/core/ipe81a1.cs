@@ -104,6 +104,7 @@ namespace nsoftware.core {
                   i--;
               }
               cind++;
+              cindex--;
             }
           }
 

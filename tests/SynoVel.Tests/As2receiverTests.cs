@@ -109,7 +109,7 @@ namespace SynoVel.Tests
         {
             string related = "Content-Type: multipart/related; boundary=\"part\"; type=\"application/edi-x12\"\r\n\r\n" +
                 "--part\r\nContent-Type: application/edi-x12\r\nContent-Disposition: attachment; filename=\"order.x12\"\r\n\r\n" + As2Message.Payload +
-                "\r\n--part\r\nContent-Type: text/plain\r\nContent-Disposition: attachment; filename=\"notes.txt\"\r\nContent-Transfer-Encoding: base64\r\n\r\n" +
+                "\r\n--part\r\nContent-Type: text/plain\r\nContent-Disposition: attachment; filename*0*=us-ascii''no; filename*1*=tes; filename*2*=.txt\r\nContent-Transfer-Encoding: base64\r\n\r\n" +
                 Convert.ToBase64String(As2Message.Bytes("Ship on Monday.")) + "\r\n--part--\r\n";
             using (var dir = new TempDir())
             {
