@@ -85,6 +85,7 @@ namespace nsoftware.core {
 
             // Properties
             auv = new byte[0];
+            auw = "";
             aux = "X12";
             auy = "";
             auz = "";

@@ -205,6 +205,19 @@ namespace SynoVel.Tests
             }
             var refused = Assert.Throws<SynoVelGisbsenderException>(() => Sender("http://127.0.0.1:" + TestPorts.Free() + "/").Post());
             Assert.Contains("refused", refused.Message);
+
+            // Reset forgets the EDI file too, so a post without new data sends nothing old.
+            using (var dir = new TempDir())
+            {
+                File.WriteAllText(dir.File("old.x12"), Edi);
+                var s = Sender("http://127.0.0.1:" + TestPorts.Free() + "/");
+                s.EDIFile = dir.File("old.x12");
+                s.Reset();
+                s.URL = "http://127.0.0.1:" + TestPorts.Free() + "/";
+                s.DataFrom = "sender-id";
+                s.DataTo = "receiver-id";
+                Assert.Equal(651, Code(s.Post));
+            }
         }
 
         [Fact]
