@@ -140,6 +140,10 @@ namespace nsoftware.core
 		{
 			if (body == null)
 			{
+				if (request == null)
+				{
+					request = GetRequest();
+				}
 				ReadBody();
 			}
 			return body;
