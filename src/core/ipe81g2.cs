@@ -405,6 +405,7 @@ namespace nsoftware.core {
 				CheckReceiptSecurity();
 				// The presence of this field is enough to reject the post, whatever its value.
 				if (fieldName.Equals("receipt-delivery-option") == true) {
+					aua = ipe81ki.c;
 					String message = "An asynchronous receipt was requested. This software only supports the sending of synchronous receipts";
 					throw new ipe81dd(771, message);
 				}

@@ -221,6 +221,31 @@ namespace SynoVel.Tests
         }
 
         [Fact]
+        public void AsynchronousReceiptRequestGetsAnErrorReceipt()
+        {
+            string status = null;
+            using (var host = new AspNetHost(ctx =>
+            {
+                var r = Receiver("receiver");
+                r.ReadRequest();
+                try { r.ParseRequest(); } catch (SynoVelGisbreceiverException e) { status = e.Code + ":" + r.RequestStatus; }
+                r.CreateResponse();
+                r.SendResponse();
+            }))
+            {
+                var s = Sender(host.Url);
+                s.GISBVersion = "1.6";
+                s.ReceiptTo = "mailto:edi@sender.test";
+                s.PGPProvider = Provider;
+                Keys(s.SetPGPParam, "sender", "receiver");
+                s.DataElements.Add(new DataElement("receipt-delivery-option", "https://sender.test/receipts"));
+                Assert.Equal(662, Code(s.Post));
+                Assert.StartsWith("771:Error", status);
+                Assert.StartsWith("Error", s.RequestStatus);
+            }
+        }
+
+        [Fact]
         public void ChunkedAndUnsizedRepliesAreRead()
         {
             // Pieces cut inside the CRLF and the status fields; sizes in hex, one with an extension.
