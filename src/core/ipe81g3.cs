@@ -394,6 +394,10 @@ internal abstract class ipe81g3 : ipe81g6 {
       }
     } catch(Exception ex) {
       String msg = "Error encrypting packet: " + ipe81dd.c(ex);
+      lock (((ipe81cg)this).x) {
+        sending = false;
+        ipe81id.a(((ipe81cg)this).x);
+      }
       // Closes the connection on failure, since a half-built or unsent packet leaves both sides'
       // sequence numbers out of step.
       c(false, false);
@@ -404,6 +408,8 @@ internal abstract class ipe81g3 : ipe81g6 {
       try {
         ns.a(packet, 0, paddedLength + outgoingMacLength, 1);
       } catch(Exception ex) {
+        sending = false;
+        ipe81id.a(((ipe81cg)this).x);
         c(false, false);
         String msg = "Error sending packet: " + ipe81dd.c(ex);
         throw new ipe81dd(ex, 1000, msg);
