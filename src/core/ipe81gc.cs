@@ -245,6 +245,7 @@ private bool FillRead(ipe81a4 read) {
    
   public override IAsyncResult dh(byte[] buffer, int offset, int count, SocketFlags flags, AsyncCallback callback, object state) {
         ipe81a4 read = new ipe81a4(callback, state, buffer, offset, count);
+        lock (pendingReads) {
         if (FillRead(read)) {
             // Earlier queued reads are served first so replies stay in order.
             CompletePendingReads();
@@ -253,6 +254,7 @@ private bool FillRead(ipe81a4 read) {
         }
         else {
             pendingReads.Enqueue(read);
+        }
         }
         return read;
     }
@@ -267,6 +269,10 @@ private bool FillRead(ipe81a4 read) {
    
    
 private void OnTimer(object state) {
+        lock (pendingReads) {
+        if (timer == null) {
+            return;
+        }
         timerTicks++;
         // Stops once enough has been sent to cover the partial expected line, or after 30 ticks.
         if (timerTicks == 30 || pendingSent.Length >= pendingExpected.Length) {
@@ -274,6 +280,7 @@ private void OnTimer(object state) {
             timer = null;
             timerTicks = 0;
             CompletePendingReads();
+        }
         }
     }
   
@@ -307,6 +314,7 @@ private void CompletePendingReads() {
   /// can be less than count.
   /// </summary>
   public override int dk(byte[] buffer, int offset, int count, SocketFlags flags) {
+        lock (pendingReads) {
         int start = offset;
         int end = offset + count;
         System.Collections.ArrayList sentLines = SplitLines(buffer, offset, end);
@@ -386,6 +394,7 @@ private void CompletePendingReads() {
         }
         CompletePendingReads();
         return offset - start;
+        }
     }
   
    
