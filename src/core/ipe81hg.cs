@@ -234,7 +234,7 @@ namespace nsoftware.core{
 				handshaking = false;
 				string message = "Error during handshake: " + e.Message;
 				SetPendingError(new ipe81dd(276, message));
-				callback(handshakeResult);
+				if(userHandshakeCallback != null) { InvokeOnce(ref userHandshakeCallback, handshakeResult); }
 			}
 		}
 
