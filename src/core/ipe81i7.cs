@@ -130,8 +130,11 @@ namespace nsoftware.core
       //construct the file and path first
       String[] sa = mylistener.ns.um.g;
       // Inserts ".DATA" and a rising counter before the last dot of the first part, for example
-      // "a.txt" becoming "a.DATA1.txt"; a first part with no dot makes Insert fail.
-      sb.Append(sa[0].Insert(sa[0].LastIndexOf('.'), ".DATA" + (++mylistener.ns.um.abx)));
+      // "a.txt" becoming "a.DATA1.txt"; a first part with no dot gets them at its end.
+      int dot = sa[0].LastIndexOf('.');
+      if (dot < 0)
+        dot = sa[0].Length;
+      sb.Append(sa[0].Insert(dot, ".DATA" + (++mylistener.ns.um.abx)));
       for (int i = 1; i < sa.Length; i++)
         sb.Append(";").Append(sa[i]);
 

@@ -230,10 +230,15 @@ namespace SynoVel.Tests
             Assert.Equal("True", ftp.Config("UseEPSV"));
             ftp.Config("PortRange=40000-40100");
             Assert.Equal("40000-40100", ftp.Config("PortRange"));
-            ftp.Logon();
-            ftp.ListDirectory();
-            Assert.Contains("0 EPSV", trail);
-            ftp.Logoff();
+            using (var dir = new TempDir())
+            {
+                // A trace file name with no extension; each data connection's trace is named after it.
+                ftp.Config("SocketTraceParams=" + dir.File("trace"));
+                ftp.Logon();
+                ftp.ListDirectory();
+                Assert.Contains("0 EPSV", trail);
+                ftp.Logoff();
+            }
         }
 
         [Fact]
