@@ -816,14 +816,18 @@ catch (ipe81dd) {
   }
 
   public virtual void a(String field, String value) {
-    // A continuation is joined to the last header while the count is within maxHeaders (-1 means
-    // no limit). Past the limit, lines are still reported to the owner but not stored.
-    if (field.Length == 0 && (this.maxHeaders == -1 || this.headers.a() <= this.maxHeaders)) {
+    // A continuation is joined to the last header while that header was stored and the count is
+    // within maxHeaders (-1 means no limit). Past the limit, lines are still reported to the owner
+    // but not stored.
+    if (field.Length == 0 && this.lastHeaderIndex > -1 && (this.maxHeaders == -1 || this.headers.a() <= this.maxHeaders)) {
       ((ipe81jy)this.headers.c()).d(value);
     }
  else if (this.maxHeaders == -1 || this.headers.a() < this.maxHeaders) {
       this.headers.a(new ipe81jy(field, value));
       this.lastHeaderIndex = this.headers.a() - 1;
+    }
+ else if (field.Length > 0) {
+      this.lastHeaderIndex = -1;
     }
     if (this.owner != null) {
       this.owner.au(field, value);
