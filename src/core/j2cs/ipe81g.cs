@@ -99,7 +99,7 @@ namespace nsoftware.core.j2cs
                     builder.Append(", ");
                 }
 
-                builder.Append(base[i].ToString());
+                builder.Append(base[i] == null ? "null" : base[i].ToString());
             }
             
             builder.Append(']');
@@ -108,7 +108,10 @@ namespace nsoftware.core.j2cs
         }
 		
         public override Object Clone() {
-            return this.MemberwiseClone();
+            ipe81g clone = (ipe81g)this.MemberwiseClone();
+            // Setting a different capacity gives the copy its own backing array.
+            clone.Capacity = clone.Capacity + 1;
+            return clone;
         }
 
         internal int a() {
