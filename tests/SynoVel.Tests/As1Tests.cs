@@ -49,7 +49,7 @@ namespace SynoVel.Tests
         }
 
 
-        // Jobs 1-3: the document goes out by SMTP, the receiver takes it from POP3 and mails the
+        // The document goes out by SMTP, the receiver takes it from POP3 and mails the
         // signed MDN back, the sender reads and checks it from its own mailbox.
         [Theory]
         [InlineData("plain", "application/edi-x12")]
@@ -114,7 +114,7 @@ namespace SynoVel.Tests
             }
         }
 
-        // Job 4: both sides write their mail into a queue folder and send it later.
+        // Both sides write their mail into a queue folder and send it later.
         [Fact]
         public void QueuedMailIsSentLater()
         {
@@ -165,7 +165,7 @@ namespace SynoVel.Tests
             }
         }
 
-        // Job 5: logins with user and password; a refused login and an unreachable server come
+        // Logins with user and password; a refused login and an unreachable server come
         // back with the clients' errors.
         [Fact]
         public void LoginsAndUnreachableServers()
