@@ -215,7 +215,7 @@ namespace nsoftware.core
          }
       }
 
-		internal void  _disconnect()
+		internal void  _connect()
 		{
 			lock (((ipe81cg)this).x)
 			{
@@ -627,7 +627,7 @@ namespace nsoftware.core
 		internal void c(String command, String parameters, String trailer) { _done(command, parameters, trailer); }
 		internal void f(String command, String trailer) { _respond(command, trailer); }
 		internal void cp() { _readresponse(); }
-		internal void co() { _disconnect(); }
+		internal void co() { _connect(); }
 		internal void bc(String text) { _checkaddcrlf(text); }
 		internal void c(byte[] data) { _checkaddbytes(data); }
 		public String cn() { return getOption(); }
