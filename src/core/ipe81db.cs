@@ -163,7 +163,7 @@ namespace nsoftware.core
     private nsoftware.core.j2cs.ipe81p tempFile = null;
     private bool bufferData = true;
     protected ipe81gf cd = null;
-    protected ipe81hu aow = null;
+    protected InSitu aow = null;
     private String inSituErrors = "";
     
     public ipe81db(Object listener, Object owner) : base (owner) {
@@ -892,7 +892,7 @@ namespace nsoftware.core
       else if (setting.a("InSitu-Request-Dir"))
       {
         inSituRequestDir = setting.g();
-        aow = new ipe81hu();
+        aow = new InSitu();
       }
       else if (setting.a("InSitu-Status-Dir"))
       {
@@ -2843,7 +2843,7 @@ namespace nsoftware.core
     }
     
     internal static ipe81gf a(String from, String to, bool incoming,
-                              ipe81hu inSitu, ref String log)
+                              InSitu inSitu, ref String log)
     {
       
       /* InSitu: update log. */

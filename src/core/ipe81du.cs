@@ -317,7 +317,7 @@ protected internal override String ez(ipe81dn config) {
       inSituCertPassword=config.g();
     }
     else if(config.a("InSitu-File")) {
-      arl=new ipe81hu();
+      arl=new InSitu();
       arl.f(ard);
       arl.q(are);
       arl.n(arf);

@@ -63,7 +63,7 @@ namespace nsoftware.core{
 		protected string ari = "";
 		protected string arj = "";
 		protected ipe81gf ark = null;
-		protected ipe81hu arl = null;
+		protected InSitu arl = null;
 		private bool verifyingReceipt = false;
 
 		public ipe81ew(object A_0, object A_1) : base(A_0, A_1){
@@ -1043,7 +1043,7 @@ namespace nsoftware.core{
 		}
 		
 		private void prepareInSitu(){
-			arl = new ipe81hu();
+			arl = new InSitu();
 			arl.q(are);
 			arl.n(arf);
 			arl.c(arj);
@@ -1216,7 +1216,7 @@ namespace nsoftware.core{
 				ari = requested.g();
 			} else
 			if (requested.a("InSitu-File")) {
-				arl = new ipe81hu();
+				arl = new InSitu();
 				arl.f(ard);
 				arl.q(are);
 				arl.n(arf);
@@ -1753,7 +1753,7 @@ namespace nsoftware.core{
 			 ark = A_0;
 		}
 		
-		public void a(ipe81hu A_0){
+		public void a(InSitu A_0){
 			arl = A_0;
 		}
 		

@@ -1,7 +1,7 @@
 namespace nsoftware.core {
 	using System;
 	using System.Collections;
-	class ipe81hu : ipe81cn
+	class InSitu : ipe81cn
 	{
 		private static string DescriptionPath = "/InSituTestRequest/Description";
 
