@@ -334,7 +334,7 @@ namespace nsoftware.core {
 			if (receiptSecuritySelection.Equals("")) return;
 			String selection = receiptSecuritySelection.ToLower();
 			if (selection.IndexOf("pgp-signature") == -1) {
-				aua = ipe81ki.c;
+				aua = GisbRequestStatus.c;
 				String message = "Did not understand receipt-security-selection in request: " + receiptSecuritySelection;
 				throw new ipe81dd(663, message);
 			}
@@ -342,19 +342,19 @@ namespace nsoftware.core {
 		}
 		private void ValidateFields() {
 			if (atr.Equals("")) {
-				aua = ipe81ki.d;
+				aua = GisbRequestStatus.d;
 				throw new ipe81dd(651, "From field not specified in message.");
 			}
 			if (ats.Equals("")) {
-				aua = ipe81ki.e;
+				aua = GisbRequestStatus.e;
 				throw new ipe81dd(651, "To field not specified in message.");
 			}
 			if (atw.Equals("")) {
-				aua = ipe81ki.f;
+				aua = GisbRequestStatus.f;
 				throw new ipe81dd(651, "Input format field not specified in message.");
 			}
 			if (inputData == null || inputData.Length == 0) {
-				aua = ipe81ki.g;
+				aua = GisbRequestStatus.g;
 				throw new ipe81dd(651, "Input data field not specified in message.");
 			}
 		}
@@ -405,7 +405,7 @@ namespace nsoftware.core {
 				CheckReceiptSecurity();
 				// The presence of this field is enough to reject the post, whatever its value.
 				if (fieldName.Equals("receipt-delivery-option") == true) {
-					aua = ipe81ki.c;
+					aua = GisbRequestStatus.c;
 					String message = "An asynchronous receipt was requested. This software only supports the sending of synchronous receipts";
 					throw new ipe81dd(771, message);
 				}
@@ -428,7 +428,7 @@ namespace nsoftware.core {
 					secured = true;
 					signatureType = "application/pgp-signature";
 					if (security.g() == false) {
-						aua = ipe81ki.b;
+						aua = GisbRequestStatus.b;
 						error = new ipe81dd(732, "The signature could not be validated.");
 						break;
 					}
@@ -438,7 +438,7 @@ namespace nsoftware.core {
 					try {
 						security.b();
 					} catch ( ipe81dd decryptError) {
-						aua = ipe81ki.a;
+						aua = GisbRequestStatus.a;
 						error = decryptError;
 						break;
 					}

@@ -2,7 +2,7 @@ namespace nsoftware.core {
 	// Request-status values the GISB receiver reports when a post fails: decryption, signature,
 	// receipt-security-selection not understood, and each missing field. The receipt takes its
 	// title from the first letter ('E' for an error).
-	internal class ipe81ki {
+	internal class GisbRequestStatus {
 		public static readonly string a = "Error: the input-data could not be decrypted";
 		public static readonly string b = "Error: the signature of the input-data could not be validated";
 		public static readonly string c = "Error: receipt-security-selection not understood";
