@@ -13,7 +13,7 @@ namespace nsoftware.core
 
     internal bool marked;
 
-    internal ipe81je um = null;
+    internal SocketTrace um = null;
     // Set by MustUseThreadPool.
     internal bool at = false;
     protected internal ipe81eg socket = null;
@@ -502,7 +502,7 @@ namespace nsoftware.core
       {
         if (value.Length != 0)
         {
-          um = new ipe81je(value);
+          um = new SocketTrace(value);
         }
       }
       else

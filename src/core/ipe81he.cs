@@ -3,13 +3,13 @@ using System.Net;
 using System.Net.Sockets;
 
 namespace nsoftware.core {
-  // A socket traced by ipe81je: the calls go to the socket a, the data sent and received also to
+  // A socket traced by SocketTrace: the calls go to the socket a, the data sent and received also to
   // the trace.
   internal class ipe81he : ipe81eg {
     internal ipe81eg a;
-    private ipe81je trace;
+    private SocketTrace trace;
 
-    public ipe81he(ipe81eg socket, ipe81je trace) : base(socket) {
+    public ipe81he(ipe81eg socket, SocketTrace trace) : base(socket) {
       a = socket;
       this.trace = trace;
     }

@@ -5,14 +5,14 @@ namespace nsoftware.core {
   // Socket trace set by SocketTraceParams: "file[;option...]". The data a connection sends and
   // receives is written to the file (ipe81he); each data connection of an FTP transfer gets a
   // file of its own, the name with ".DATA<n>" before its extension (ipe81i7).
-  internal class ipe81je : IDisposable {
+  internal class SocketTrace : IDisposable {
     // The parameters: the file name, then the options.
     internal string[] g;
     // Number of data connections traced so far.
     internal int abx = 0;
     private StreamWriter writer = null;
 
-    public ipe81je(string parameters) {
+    public SocketTrace(string parameters) {
       g = ipe81bl.a(parameters, ";", true);
     }
 
