@@ -3,7 +3,7 @@ using System.IO;
 
 namespace nsoftware.core {
   // Socket trace set by SocketTraceParams: "file[;option...]". The data a connection sends and
-  // receives is written to the file (ipe81he); each data connection of an FTP transfer gets a
+  // receives is written to the file (TracedSocket); each data connection of an FTP transfer gets a
   // file of its own, the name with ".DATA<n>" before its extension (ipe81i7).
   internal class SocketTrace : IDisposable {
     // The parameters: the file name, then the options.
@@ -24,7 +24,7 @@ namespace nsoftware.core {
 
     // The socket the connection uses: the given one, traced.
     internal ipe81eg a(ipe81eg socket) {
-      return new ipe81he(socket, this);
+      return new TracedSocket(socket, this);
     }
 
     // Writes one entry: the direction (">" sent, "<" received) and the data.

@@ -4,7 +4,7 @@ using System.Net.Sockets;
 
 namespace nsoftware.core {
   // Socket wrapper: the connection classes call the socket through these virtuals, so a class
-  // that stands between them and the socket (the TLS session ipe81hg, the trace wrapper ipe81he,
+  // that stands between them and the socket (the TLS session ipe81hg, the trace wrapper TracedSocket,
   // the scripted socket ipe81gc) overrides only what it changes. b is the socket underneath.
   internal class ipe81eg {
     protected internal Socket b = null;

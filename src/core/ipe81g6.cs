@@ -412,9 +412,9 @@ namespace nsoftware.core {
         internal void dh() {
             ipe81eg transport = ns.x();
             ipe81hg secure;
-            bool skip = !((object)transport is ipe81he);
+            bool skip = !((object)transport is TracedSocket);
             if (!skip) {
-                transport = ((ipe81he)(object)transport).a;
+                transport = ((TracedSocket)(object)transport).a;
             }
             skip = !((object)transport is ipe81hg);
             if (!skip) {
@@ -1670,8 +1670,8 @@ namespace nsoftware.core {
                     }
                 }
                 current = ns.x();
-                skip = !(current is ipe81he);
-                if (!skip) current = ((ipe81he)current).a;
+                skip = !(current is TracedSocket);
+                if (!skip) current = ((TracedSocket)current).a;
                 return (object)secure == current;
             } finally {
                 System.Threading.Monitor.Exit(lockObject);

@@ -5,11 +5,11 @@ using System.Net.Sockets;
 namespace nsoftware.core {
   // A socket traced by SocketTrace: the calls go to the socket a, the data sent and received also to
   // the trace.
-  internal class ipe81he : ipe81eg {
+  internal class TracedSocket : ipe81eg {
     internal ipe81eg a;
     private SocketTrace trace;
 
-    public ipe81he(ipe81eg socket, SocketTrace trace) : base(socket) {
+    public TracedSocket(ipe81eg socket, SocketTrace trace) : base(socket) {
       a = socket;
       this.trace = trace;
     }
