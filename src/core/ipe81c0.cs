@@ -267,7 +267,7 @@ namespace nsoftware.core {
     internal static string Parameter(string value, string name) {
       int semicolon = value.IndexOf(';');
       if (semicolon < 0) return "";
-      return ipe81a1.a(ipe81a1.a(value.Substring(semicolon + 1)), name);
+      return HeaderParameter.a(HeaderParameter.a(value.Substring(semicolon + 1)), name);
     }
 
     private static string SetParameter(string value, string name, string parameter) {

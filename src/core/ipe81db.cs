@@ -183,8 +183,8 @@ namespace nsoftware.core
         disposition = ipe81bl.a(disposition, (offset + 1));
       }
       
-      nsoftware.core.j2cs.ipe81g params_ = ipe81a1.a(disposition);
-      return ipe81a1.a(params_, "filename");
+      nsoftware.core.j2cs.ipe81g params_ = HeaderParameter.a(disposition);
+      return HeaderParameter.a(params_, "filename");
     }
   
     public virtual void d5(String value)

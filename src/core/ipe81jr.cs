@@ -907,12 +907,12 @@ namespace nsoftware.core {
             if (start < 0) {
                 return false;
             }
-            nsoftware.core.j2cs.ipe81g challenge = ipe81a1.a(authenticate.Substring(start + 6), ',');
-            string realm = ipe81a1.a(challenge, "realm");
-            string nonce = ipe81a1.a(challenge, "nonce");
-            string opaque = ipe81a1.a(challenge, "opaque");
-            string qop = ipe81a1.a(challenge, "qop");
-            string algorithm = ipe81a1.a(challenge, "algorithm");
+            nsoftware.core.j2cs.ipe81g challenge = HeaderParameter.a(authenticate.Substring(start + 6), ',');
+            string realm = HeaderParameter.a(challenge, "realm");
+            string nonce = HeaderParameter.a(challenge, "nonce");
+            string opaque = HeaderParameter.a(challenge, "opaque");
+            string qop = HeaderParameter.a(challenge, "qop");
+            string algorithm = HeaderParameter.a(challenge, "algorithm");
             if (algorithm.Length > 0 && !ipe81bl.c(algorithm, "MD5")) {
                 throw new ipe81dd(157, "Unsupported digest algorithm: " + algorithm);
             }

@@ -1,7 +1,7 @@
 using System;
 namespace nsoftware.core {
 
-  internal class ipe81a1
+  internal class HeaderParameter
   {
     //trim leading and trailing white space
     private static String Substring(char[] charArray, int start, int end, bool trim, bool allowquoted)
@@ -65,7 +65,7 @@ namespace nsoftware.core {
               inquote = !inquote;
             } else if (c == delimiter && !inquote) {
               val = Substring(charArray, pindex, i, true, true);
-              col.a(new ipe81a1(name, val));
+              col.a(new HeaderParameter(name, val));
               pindex = i + 1;
               state = 0;
             }
@@ -78,13 +78,13 @@ namespace nsoftware.core {
       // The last pair has no trailing delimiter, so it is added here; text with no '=' is dropped.
       if (state == 1) {
         val = Substring(charArray, pindex, i, true, true);
-        col.a(new ipe81a1(name, val));
+        col.a(new HeaderParameter(name, val));
       }
 
       //decode 'charset\'lang\'value (rfc 2184)
 
       for (i = 0; i < col.a(); i++) {
-        ipe81a1 p=(ipe81a1) col.b(i);
+        HeaderParameter p=(HeaderParameter) col.b(i);
         // An RFC 2184 name ending in "*0*" opens a continued value; parts "*1*", "*2*" and onward
         // are appended in order and removed.
         if (p.b().EndsWith("*0*")) {
@@ -94,7 +94,7 @@ namespace nsoftware.core {
           int cind = 1;
 
           for (cindex = 0; cindex < col.a(); cindex++) {
-            ipe81a1 p2p=((ipe81a1)col.b(cindex));
+            HeaderParameter p2p=((HeaderParameter)col.b(cindex));
             if (p2p.c(name+"*"+cind+"*")) {
               val += p2p.a();
               col.Remove(cindex);
@@ -138,7 +138,7 @@ namespace nsoftware.core {
     //checks whether there's an occurence of the name within the collection
     public static bool b(nsoftware.core.j2cs.ipe81g col, String name) {
       for (int i=0; i<col.a(); i++) {
-        ipe81a1 p=(ipe81a1) col.b(i);
+        HeaderParameter p=(HeaderParameter) col.b(i);
         if (p.c(name))
           return true;
       }
@@ -149,7 +149,7 @@ namespace nsoftware.core {
     //gets the 'value' by specified 'name'
     public static String a(nsoftware.core.j2cs.ipe81g col, String name) {
       for (int i=0; i<col.a(); i++) {
-        ipe81a1 p=(ipe81a1) col.b(i);
+        HeaderParameter p=(HeaderParameter) col.b(i);
         if (p.c(name))
           return p.a();
       }
@@ -160,7 +160,7 @@ namespace nsoftware.core {
     private string name = "";   // 'name' of the name-value pair
     private string value = "";  // 'value' of the name-value pair
 
-    public ipe81a1(String name, String value)
+    public HeaderParameter(String name, String value)
     {
       this.name = name;
       this.value = value;
