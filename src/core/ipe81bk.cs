@@ -23,7 +23,7 @@ namespace nsoftware.core {
 		
 		private int httpStatusCode = 200; /* OK */
 
-		private ipe81eh httpRequest = null;
+		private AspNetRequest httpRequest = null;
 		/// <summary>
 		/// Both digests start as the shared empty array and stay so until i() verifies a message,
 		/// so reading them earlier reports an empty value.
@@ -41,7 +41,7 @@ namespace nsoftware.core {
 
 		public ipe81bk(Object A_0, Object A_1) : base(A_1) {
 			
-			httpRequest = new ipe81eh();
+			httpRequest = new AspNetRequest();
 
 			rnMessage = new ipe81h6(A_1);
 

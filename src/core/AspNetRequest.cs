@@ -8,7 +8,7 @@ namespace nsoftware.core
 	/// <summary>
 	/// Reads the headers and the full body of the current ASP.NET request into memory.
 	/// </summary>
-	class ipe81eh
+	class AspNetRequest
 	{
 
 
