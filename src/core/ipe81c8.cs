@@ -33,7 +33,7 @@ namespace nsoftware.core
 		
 		// streams to use
 		protected internal nsoftware.core.j2cs.ipe81c j = null;
-		private nsoftware.core.j2cs.ipe81m _localfilestream = null;
+		private nsoftware.core.j2cs.RandomAccessFile _localfilestream = null;
 		
 		protected internal String _domain = ipe81cg.d;
 		internal Int64 pu = 0;
@@ -312,7 +312,7 @@ namespace nsoftware.core
 						System.IO.File.Delete(h);
 				}
 				
-				_localfilestream = new nsoftware.core.j2cs.ipe81m(h, "w");
+				_localfilestream = new nsoftware.core.j2cs.RandomAccessFile(h, "w");
 				_localfilestream.a(offset);
 				if (offset > 0)
 					_localfilestream.b(offset);

@@ -162,7 +162,7 @@ namespace nsoftware.core {
             this.bd();
 
             nsoftware.core.j2cs.ipe81p message = null;
-            nsoftware.core.j2cs.ipe81m reader = null;
+            nsoftware.core.j2cs.RandomAccessFile reader = null;
 
             if (!queueDir.EndsWith(nsoftware.core.j2cs.ipe81p.b()))
                 queueDir += nsoftware.core.j2cs.ipe81p.b();
@@ -183,7 +183,7 @@ namespace nsoftware.core {
                             "Could not create file \"" + bare + ".sending\".");
 
                 message = new nsoftware.core.j2cs.ipe81p(bare + ".sending");
-                reader = new nsoftware.core.j2cs.ipe81m(message.i(), "r");
+                reader = new nsoftware.core.j2cs.RandomAccessFile(message.i(), "r");
                 string buf;
 
                 // clear out last message.

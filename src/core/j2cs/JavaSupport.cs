@@ -2,7 +2,7 @@ namespace nsoftware.core.j2cs {
 	using System;
 	using System.Collections;
 	/** Provides functionality of the Java RandomAccessFile Class. */
-	class ipe81m
+	class RandomAccessFile
 	{
 		/** FileStream reference. */
 	private System.IO.FileStream stream;
@@ -30,7 +30,7 @@ namespace nsoftware.core.j2cs {
 		<param name="mode">The access to use: "r" (read only), "w" (write only)
 			or "rw" (read and write, the file is created if it does not exist).</param>
 	*/
-	internal ipe81m(string fileName, string mode)
+	internal RandomAccessFile(string fileName, string mode)
 	{
 		Open(fileName, mode);
 	}
