@@ -751,7 +751,7 @@ awaitingResponse = true;
    reader = ipe81id.a(source);
    }
 else {
-   source = new ipe81ad(source);
+   source = new LookaheadStream(source);
     }
  
  ipe81gu packet = new ipe81gu(true);
@@ -792,7 +792,7 @@ else {
      recordCount++;
       }
     if (format == 0) {
-     endOfRecord = !((ipe81ad)source).a();
+     endOfRecord = !((LookaheadStream)source).a();
      }
     packet.a(SubrecordHeader(endOfRecord, false, size));
     if (signedReceipt) {

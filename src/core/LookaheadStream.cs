@@ -1,11 +1,11 @@
 namespace nsoftware.core {
 	// Reads through another stream one byte ahead, so that a() tells whether more data follows
 	// what has been read so far.
-	internal class ipe81ad : j2cs.ipe81c {
+	internal class LookaheadStream : j2cs.ipe81c {
 		private j2cs.ipe81c input;
 		private int next = -2;
 
-		public ipe81ad(j2cs.ipe81c input) {
+		public LookaheadStream(j2cs.ipe81c input) {
 			this.input = input;
 		}
 
