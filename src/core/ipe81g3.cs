@@ -119,7 +119,7 @@ internal abstract class ipe81g3 : ipe81g6 {
   private ipe81eu compressor = null;
   private byte[] compressBuffer = ipe81cg.la;
   private bool compressHeaderSent = false;
-  private ipe81af decompressor = null;
+  private SshInflater decompressor = null;
   private byte[] decompressBuffer = ipe81cg.la;
   private bool decompressHeaderRead = false;
   public ipe81g3(Object owner, Socket socket, Object state)
@@ -1056,7 +1056,7 @@ internal abstract class ipe81g3 : ipe81g6 {
       receivedMac = new byte[incomingMacLength];
 
       if (compression.Equals("zlib")) {
-        decompressor = new ipe81af();
+        decompressor = new SshInflater();
         decompressBuffer = new byte[1024 * 64];
       } else {
         decompressor = null;

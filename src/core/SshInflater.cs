@@ -3,10 +3,10 @@ using Org.BouncyCastle.Utilities.Zlib;
 
 namespace nsoftware.core {
   // Raw inflater for SSH "zlib" compression; the caller checks the zlib header once per stream.
-  internal class ipe81af {
+  internal class SshInflater {
     private ZStream stream = new ZStream();
 
-    public ipe81af() {
+    public SshInflater() {
       stream.inflateInit(true);
     }
 
