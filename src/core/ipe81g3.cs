@@ -116,7 +116,7 @@ internal abstract class ipe81g3 : ipe81g6 {
   private int receivedMacCount = 0;
   private int sendSequence = 0;
   private int receiveSequence = 0;
-  private ipe81eu compressor = null;
+  private SshDeflater compressor = null;
   private byte[] compressBuffer = ipe81cg.la;
   private bool compressHeaderSent = false;
   private SshInflater decompressor = null;
@@ -1016,7 +1016,7 @@ internal abstract class ipe81g3 : ipe81g6 {
       }
 
       if (compression.Equals("zlib")) {
-        compressor = new ipe81eu();
+        compressor = new SshDeflater();
         compressBuffer = new byte[1024 * 64];
       } else {
         compressor = null;

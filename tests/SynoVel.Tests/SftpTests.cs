@@ -300,7 +300,7 @@ namespace SynoVel.Tests
         {
             // Each packet's payload is compressed and flushed on its own, so the peer can inflate
             // it before the next one arrives; the deflate stream runs on across packets.
-            var deflater = New("ipe81eu");
+            var deflater = New("SshDeflater");
             var inflater = New("SshInflater");
             var chunk = new[] { typeof(byte[]), typeof(int), typeof(int) };
             foreach (string text in new[] { "first packet first packet first packet", "second packet, first packet" })

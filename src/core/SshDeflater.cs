@@ -4,10 +4,10 @@ using Org.BouncyCastle.Utilities.Zlib;
 namespace nsoftware.core {
   // Raw deflate compressor for SSH "zlib" compression; the zlib header is written by the
   // caller once per stream, and every packet ends with a partial flush.
-  internal class ipe81eu {
+  internal class SshDeflater {
     private ZStream stream = new ZStream();
 
-    public ipe81eu() {
+    public SshDeflater() {
       stream.deflateInit(6, true);
     }
 
