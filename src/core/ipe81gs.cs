@@ -139,7 +139,7 @@ namespace nsoftware.core {
                 throw new ipe81dd(202, "Could not find QueueDir \"" + queueDir + "\".");
 
             // Retrieve all files in queue.
-            String[] names = file.a((nsoftware.core.j2cs.ipe81q)new ipe81b8());
+            String[] names = file.a((nsoftware.core.j2cs.ipe81q)new QueuedMessageFilter());
 
             if (names.Length == 0) return;
             // Every queued file goes over one connection. The first file that throws stops the
