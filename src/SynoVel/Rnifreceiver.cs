@@ -14,7 +14,7 @@ namespace nsoftware.SynoVel {
 	[DefaultEvent("OnToService")]
 	public class Rnifreceiver : System.ComponentModel.Component, ipe81ih {
 
-internal ipe81bk obj;
+internal RnifServer obj;
 	private string rtk;
 	private License lob;
 	private System.Windows.Forms.Control invoker;
@@ -56,7 +56,7 @@ internal ipe81bk obj;
 		// An ipe81dd thrown while applying them is ignored, so construction continues with
 		// whatever was applied before it.
 		try {
-			obj = new ipe81bk(this, this);
+			obj = new RnifServer(this, this);
 			obj.al("");
 			obj.e(false);
 			obj.x("");

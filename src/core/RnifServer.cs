@@ -9,7 +9,7 @@ namespace nsoftware.core {
 	/// verifies the message, then writes the reply into the current ASP.NET response. Most members
 	/// forward straight to the wrapped message object.
 	/// </summary>
-	internal class ipe81bk:ipe81y {
+	internal class RnifServer:ipe81y {
 		/// <summary>
 		/// 0 means the request asked for "sync", 1 for "async"; only set by ac() from the
 		/// x-RN-Response-Type header.
@@ -39,7 +39,7 @@ namespace nsoftware.core {
 		/// </summary>
 		private bool normalizeCRLF = false;
 
-		public ipe81bk(Object A_0, Object A_1) : base(A_1) {
+		public RnifServer(Object A_0, Object A_1) : base(A_1) {
 			
 			httpRequest = new AspNetRequest();
 
