@@ -1,5 +1,5 @@
 namespace nsoftware.core {
-	// Events of the RNIF sender engine (ipe81ay) raised to its owner: error, connected,
+	// Events of the RNIF sender engine (RnifClient) raised to its owner: error, connected,
 	// disconnected, redirect, set-cookie, SSL status, SSL server authentication and transfer.
 	internal interface ipe81fv
 	{

@@ -6,7 +6,7 @@ namespace nsoftware.core {
 	/// Client side of an RNIF exchange: builds the outgoing request with its protocol headers and
 	/// prepares the message that will hold the receipt.
 	/// </summary>
-	internal class ipe81ay:ipe81jg {
+	internal class RnifClient:ipe81jg {
 		/* instance */
 		private int rnResponseType = 0;
 		private int rnifVersion = 1;
@@ -22,7 +22,7 @@ namespace nsoftware.core {
 		private ipe81i signerCert = null;
 		private ipe81i replyCert = null;
 
-		public ipe81ay(Object A_0, Object A_1) : base(A_0, A_1) {
+		public RnifClient(Object A_0, Object A_1) : base(A_0, A_1) {
 			requestMessage = new ipe81h6(A_1);
 
 			replyMessage = new ipe81h6(A_1);
