@@ -1474,7 +1474,7 @@ namespace nsoftware.core{
 					}
 				}
 				if (!signData && !encryptData && !compressData) {
-					ipe81c3 temp = new ipe81c3(new ipe81j7(),postData);
+					HashingInputStream temp = new HashingInputStream(new ipe81j7(),postData);
 					if (aqq) {
 						ipe81fi temp1 = new ipe81fi(null,((ipe81cg)this).x);
 						ipe81c0 temp2 = new ipe81c0();

@@ -7,12 +7,12 @@ namespace nsoftware.core
     /// Read-through stream that hashes every byte it passes on. The digest covers only the bytes
     /// actually read.
     /// </summary>
-    class ipe81c3 : nsoftware.core.j2cs.ipe81c
+    class HashingInputStream : nsoftware.core.j2cs.ipe81c
     {
 		HashAlgorithm hash = null;
 		nsoftware.core.j2cs.ipe81c input = null;
 		bool finished = false;
-		internal ipe81c3(HashAlgorithm algorithm, nsoftware.core.j2cs.ipe81c source) 
+		internal HashingInputStream(HashAlgorithm algorithm, nsoftware.core.j2cs.ipe81c source) 
 		{
 			this.hash = algorithm;
 			this.input = source;
