@@ -2337,10 +2337,10 @@ namespace nsoftware.core
     {
       String ib = this.Header("Content-Transfer-Encoding");
       
-      ipe81gz micStream = null;
+      HashingOutputStream micStream = null;
       try
       {
-        micStream = new ipe81gz("SHA1", output);
+        micStream = new HashingOutputStream("SHA1", output);
       }
       catch (System.Security.Cryptography.CryptographicException exc)
       {

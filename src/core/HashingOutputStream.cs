@@ -6,20 +6,20 @@ namespace nsoftware.core
     /// <summary>
     /// Write-through stream that sends data to output and adds the same bytes to the hash.
     /// </summary>
-    class ipe81gz : nsoftware.core.j2cs.ipe81c
+    class HashingOutputStream : nsoftware.core.j2cs.ipe81c
     {
         /// <summary>
         /// HashAlgorithm.Create returns null for a name it does not know, which then fails on the
         /// first write.
         /// </summary>
-        internal ipe81gz(string algorithmName, nsoftware.core.j2cs.ipe81c target) : this(HashAlgorithm.Create(algorithmName), target)
+        internal HashingOutputStream(string algorithmName, nsoftware.core.j2cs.ipe81c target) : this(HashAlgorithm.Create(algorithmName), target)
         {
         }
         private HashAlgorithm hash = null;
 		private nsoftware.core.j2cs.ipe81c output = null;
 		private bool finished = false;
 
-		internal ipe81gz(HashAlgorithm algorithm, nsoftware.core.j2cs.ipe81c target) 
+		internal HashingOutputStream(HashAlgorithm algorithm, nsoftware.core.j2cs.ipe81c target) 
 		{
 			this.hash = algorithm;
 			this.output = target;
