@@ -177,7 +177,7 @@ public void aa() {
     smtp.x(ak());
     String messageId="";
     if(aqg.Equals("*")) {
-      messageId=ipe81cq.a(ipe81cq.a(this),ary);
+      messageId=MessageIds.a(MessageIds.a(this),ary);
       generatedMessageId=messageId;
     }
     else {

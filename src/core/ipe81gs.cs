@@ -465,7 +465,7 @@ namespace nsoftware.core {
             String mid = ipe81cg.d;
             if (this.messageId.Equals("*")) {
                 if (generate) {
-                    this.generatedMessageId = ipe81cq.a((ipe81cg)this);
+                    this.generatedMessageId = MessageIds.a((ipe81cg)this);
                 }
                 if (this.generatedMessageId.Length > 0) {
                     mid = this.generatedMessageId;
@@ -474,9 +474,9 @@ namespace nsoftware.core {
                 mid = this.messageId;
             }
             if (mid.Length > 0) {
-                // The Message-Id is passed through ipe81cq.a together with mailFrom before it is
+                // The Message-Id is passed through MessageIds.a together with mailFrom before it is
                 // wrapped in angle brackets.
-                mid = ipe81cq.a(mid, this.mailFrom);
+                mid = MessageIds.a(mid, this.mailFrom);
 
                 o.a(((ipe81cg)this).t.a(
                                 "Message-Id: <"

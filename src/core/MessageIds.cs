@@ -2,7 +2,7 @@ using System;
 
 namespace nsoftware.core {
 	// Message-IDs of mails and EDI messages.
-	internal class ipe81cq {
+	internal class MessageIds {
 		private static int counter = 0;
 
 		// A new id: time, a counter and a random part, at the local host.
