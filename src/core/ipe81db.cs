@@ -2092,7 +2092,7 @@ namespace nsoftware.core
           }
   
           if (z(LogPayload))
-            istream = ((ipe81cv)istream).a();
+            istream = ((TeeOutputStream)istream).a();
   
           tempstream = RewindDecoded(istream);
         }
@@ -2283,7 +2283,7 @@ namespace nsoftware.core
       try
       {
         nsoftware.core.j2cs.ipe81k os = new nsoftware.core.j2cs.ipe81k(of, false);
-        return new ipe81cv(stream, os);
+        return new TeeOutputStream(stream, os);
       }
       catch (IOException osx)
       {

@@ -1467,7 +1467,7 @@ namespace nsoftware.core{
 					nsoftware.core.j2cs.ipe81p temp1 = new nsoftware.core.j2cs.ipe81p(apx.e() + ".req.temp");
 					try {
 						nsoftware.core.j2cs.ipe81k temp2 = new nsoftware.core.j2cs.ipe81k(temp1,false);
-						A_0 = new ipe81cv(A_0,temp2);
+						A_0 = new TeeOutputStream(A_0,temp2);
 					} catch(System.IO.IOException e) {
 						String message = "Unable to write log file " + temp1.k() + ": " + ipe81dd.c(e);
 						throw new ipe81dd(701,message);
@@ -1511,7 +1511,7 @@ namespace nsoftware.core{
 					aqs += i(smime.u());
 				}
 				if(ah(LogRequest)) {
-					A_0 = ((ipe81cv)A_0).a();
+					A_0 = ((TeeOutputStream)A_0).a();
 					nsoftware.core.j2cs.ipe81k tempLog = null;
 					nsoftware.core.j2cs.ipe81b logToFile = null;
 					nsoftware.core.j2cs.ipe81p temp1 = new nsoftware.core.j2cs.ipe81p(apx.e() + ".req");

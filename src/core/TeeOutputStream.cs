@@ -6,12 +6,12 @@ namespace nsoftware.core
     /// <summary>
     /// Write stream that sends every write to both output and copy, in that order.
     /// </summary>
-    class ipe81cv : nsoftware.core.j2cs.ipe81c
+    class TeeOutputStream : nsoftware.core.j2cs.ipe81c
     {
         private nsoftware.core.j2cs.ipe81c copy = null;
 		private nsoftware.core.j2cs.ipe81c output = null;
     
-		public ipe81cv(nsoftware.core.j2cs.ipe81c target, nsoftware.core.j2cs.ipe81c second) 
+		public TeeOutputStream(nsoftware.core.j2cs.ipe81c target, nsoftware.core.j2cs.ipe81c second) 
 		{
 			this.output = target;
 			this.copy = second;
