@@ -425,7 +425,7 @@ namespace nsoftware.core
 					
 					if (filemode == 1)
 					{
-						source = new ipe81de(source);
+						source = new CrLfTextReader(source);
 					}
 					
 					_uploadstreamtofile(source, mode, filemode, append, target);

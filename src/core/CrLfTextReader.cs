@@ -1,12 +1,12 @@
 namespace nsoftware.core {
   // Reads a text source with each lone LF made CR LF, as text is sent on the wire.
-  internal class ipe81de : nsoftware.core.j2cs.ipe81c {
+  internal class CrLfTextReader : nsoftware.core.j2cs.ipe81c {
     private nsoftware.core.j2cs.ipe81c source;
     private int previous = -1;
     private bool pendingLineFeed = false;
     private byte[] chunk = new byte[0];
 
-    public ipe81de(nsoftware.core.j2cs.ipe81c source) {
+    public CrLfTextReader(nsoftware.core.j2cs.ipe81c source) {
       this.source = source;
     }
 
