@@ -323,7 +323,7 @@ namespace nsoftware.core
                 }
                 CmsProcessableByteArray content = new CmsProcessableByteArray(A_0);
                 DerObjectIdentifier algorithm = new DerObjectIdentifier(v);
-                if (v.Equals(ipe81e2.j) && aek != 0)
+                if (v.Equals(AlgorithmOids.j) && aek != 0)
                     return generator.Generate(content, algorithm, aek).GetEncoded();
                 return generator.Generate(content, algorithm).GetEncoded();
             }

@@ -169,8 +169,8 @@ namespace nsoftware.core
                 this.aek = 0;
             }
 
-            this.v = ipe81e2.a(this.v);
-            if ((this.v.Equals(ipe81e2.j) || this.v.Equals(ipe81e2.q)) && aek == 0)
+            this.v = AlgorithmOids.a(this.v);
+            if ((this.v.Equals(AlgorithmOids.j) || this.v.Equals(AlgorithmOids.q)) && aek == 0)
             {
                 this.aek = 128;
             }
@@ -239,7 +239,7 @@ namespace nsoftware.core
         {
             A_0 = A_0.ToUpper();
             this.aey = ipe81bl.g(A_0);
-            this.aey = ipe81e2.a(this.aey);
+            this.aey = AlgorithmOids.a(this.aey);
         }
 
         public string ah()

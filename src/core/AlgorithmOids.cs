@@ -2,7 +2,7 @@ using System;
 
 namespace nsoftware.core {
   // Algorithm names to object identifiers; an identifier or an unknown name is returned as given.
-  internal class ipe81e2 {
+  internal class AlgorithmOids {
     public static readonly string j = "1.2.840.113549.3.2";
     public static readonly string q = "1.2.840.113549.3.4";
 
