@@ -672,7 +672,7 @@ awaitingResponse = true;
        } catch (System.IO.IOException) {
    throw new ipe81dd(220, "Unable to compress data.");
   }
-  output = new ipe81e8(output, true);
+  output = new ZlibOutputStream(output, true);
    int count = 0;
   byte[] chunk = new byte[65536];
   while ((count = input.fj(chunk, 0, chunk.Length)) > 0) {

@@ -4,13 +4,13 @@ using Org.BouncyCastle.Utilities.Zlib;
 namespace nsoftware.core {
 	// Output stream that zlib-compresses (RFC 1950) what is written and passes it on; closing
 	// finishes the compressed stream and, when asked, closes the one below.
-	internal class ipe81e8 : j2cs.ipe81c {
+	internal class ZlibOutputStream : j2cs.ipe81c {
 		private j2cs.ipe81c output;
 		private bool closeOutput;
 		private MemoryStream pending = new MemoryStream();
 		private ZOutputStream deflater;
 
-		public ipe81e8(j2cs.ipe81c output, bool closeOutput) {
+		public ZlibOutputStream(j2cs.ipe81c output, bool closeOutput) {
 			this.output = output;
 			this.closeOutput = closeOutput;
 			deflater = new ZOutputStream(pending, JZlib.Z_DEFAULT_COMPRESSION);
