@@ -1576,7 +1576,7 @@ private string DecodeFile(string target, string source) {
 if (compress) {
     nsoftware.core.j2cs.ipe81b input = new nsoftware.core.j2cs.ipe81b(source);
     nsoftware.core.j2cs.ipe81k output = new nsoftware.core.j2cs.ipe81k(target + ".decompressed");
-      nsoftware.core.j2cs.ipe81c decompressor = new ipe81dw(input, "");
+      nsoftware.core.j2cs.ipe81c decompressor = new CompressedDataReader(input, "");
      int count = 0;
      byte[] chunk = new byte[65536];
      while ((count = decompressor.fj(chunk, 0, chunk.Length)) > 0) {

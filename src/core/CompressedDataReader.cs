@@ -4,8 +4,8 @@ using Org.BouncyCastle.Cms;
 namespace nsoftware.core {
 	// Reads a CMS CompressedData (RFC 3274) and gives its decompressed content. A non-empty
 	// content type has to match the encapsulated one.
-	internal class ipe81dw : j2cs.ipe81c {
-		public ipe81dw(j2cs.ipe81c input, string contentType) : base(Open(input, contentType)) {
+	internal class CompressedDataReader : j2cs.ipe81c {
+		public CompressedDataReader(j2cs.ipe81c input, string contentType) : base(Open(input, contentType)) {
 		}
 
 		private static Stream Open(j2cs.ipe81c input, string contentType) {
