@@ -246,7 +246,7 @@ namespace nsoftware.core
 			codec.a(challenge);
 			codec.u();
 			
-			byte[] digest = new ipe81ee(ipe81bl.e(password)).a(codec.ai());
+			byte[] digest = new HmacMd5(ipe81bl.e(password)).a(codec.ai());
 			
 			String hex = ipe81cg.d;            
 			for (int index = 0; index < digest.Length; index++)

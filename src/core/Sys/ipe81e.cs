@@ -78,7 +78,7 @@ namespace nsoftware.Sys.Internal.Private
 			byte[] ntHash = new byte[16];
 			md4.BlockUpdate(passwordBytes, 0, passwordBytes.Length);
 			md4.DoFinal(ntHash, 0);
-			byte[] v2Hash = new nsoftware.core.ipe81ee(ntHash).a(Encoding.Unicode.GetBytes(user.ToUpperInvariant() + domain));
+			byte[] v2Hash = new nsoftware.core.HmacMd5(ntHash).a(Encoding.Unicode.GetBytes(user.ToUpperInvariant() + domain));
 
 			byte[] clientChallenge = nsoftware.core.ipe81h9.a(8);
 			byte[] blob = new byte[28 + targetInfo.Length + 4];
@@ -114,7 +114,7 @@ namespace nsoftware.Sys.Internal.Private
 			byte[] input = new byte[8 + data.Length];
 			Array.Copy(serverChallenge, input, 8);
 			Array.Copy(data, 0, input, 8, data.Length);
-			byte[] proof = new nsoftware.core.ipe81ee(key).a(input);
+			byte[] proof = new nsoftware.core.HmacMd5(key).a(input);
 			byte[] response = new byte[16 + data.Length];
 			Array.Copy(proof, response, 16);
 			Array.Copy(data, 0, response, 16, data.Length);

@@ -2,10 +2,10 @@ using System.Security.Cryptography;
 
 namespace nsoftware.core {
   // HMAC-MD5 with the given key (CRAM-MD5).
-  internal class ipe81ee {
+  internal class HmacMd5 {
     private byte[] key;
 
-    public ipe81ee(byte[] key) {
+    public HmacMd5(byte[] key) {
       this.key = key;
     }
 
