@@ -631,7 +631,7 @@ namespace nsoftware.core {
                 // assembled.
                 ipe81eq data = new ipe81eq().a(msg_body);
 
-                this.a(ipe81fh.a(data).e(), 2, (nsoftware.core.j2cs.ipe81c)outputFile);
+                this.a(DotStuffing.a(data).e(), 2, (nsoftware.core.j2cs.ipe81c)outputFile);
 
                 if (item_size != 0) {
                     this.b(base.g, 2, 1, false, (nsoftware.core.j2cs.ipe81c)outputFile);

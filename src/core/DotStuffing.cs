@@ -1,7 +1,7 @@
 namespace nsoftware.core {
 	// SMTP transparency (RFC 5321 4.5.2): a line that starts with a period gets a second one, so
 	// the body cannot end the DATA early.
-	internal class ipe81fh {
+	internal class DotStuffing {
 		public static ipe81eq a(ipe81eq body) {
 			byte[] data = body.e();
 			ipe81eq result = new ipe81eq();
