@@ -511,7 +511,7 @@ internal abstract class ipe81g3 : ipe81g6 {
     if (key.ai() == 1) {
       // RSA
       ipe81fd mp = (ipe81fd)key.j();
-      ipe81dp mn = (ipe81dp)key.ay();
+      RsaPublicKey mn = (RsaPublicKey)key.ay();
 
       if (mp == null && mn == null) {
         return null;

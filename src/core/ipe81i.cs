@@ -351,11 +351,11 @@ namespace nsoftware.core {
       return null;
     }
 
-    // The public key as an ipe81dp (RSA) or ipe81h (DSA).
+    // The public key as an RsaPublicKey (RSA) or ipe81h (DSA).
     public object ay() {
       AsymmetricKeyParameter key = PublicKey();
       if (key is RsaKeyParameters) {
-        return new ipe81dp(new ipe81hs(((RsaKeyParameters)key).Modulus), new ipe81hs(((RsaKeyParameters)key).Exponent));
+        return new RsaPublicKey(new ipe81hs(((RsaKeyParameters)key).Modulus), new ipe81hs(((RsaKeyParameters)key).Exponent));
       }
       if (key is DsaPublicKeyParameters) {
         DsaPublicKeyParameters dsa = (DsaPublicKeyParameters)key;

@@ -1,10 +1,10 @@
 namespace nsoftware.core {
   // RSA public key.
-  internal class ipe81dp {
+  internal class RsaPublicKey {
     private ipe81hs modulus;
     private ipe81hs exponent;
 
-    public ipe81dp(ipe81hs modulus, ipe81hs exponent) {
+    public RsaPublicKey(ipe81hs modulus, ipe81hs exponent) {
       this.modulus = modulus;
       this.exponent = exponent;
     }
