@@ -510,7 +510,7 @@ internal abstract class ipe81g3 : ipe81g6 {
   protected internal static Object a(ipe81i key) {
     if (key.ai() == 1) {
       // RSA
-      ipe81fd mp = (ipe81fd)key.j();
+      RsaPrivateKey mp = (RsaPrivateKey)key.j();
       RsaPublicKey mn = (RsaPublicKey)key.ay();
 
       if (mp == null && mn == null) {

@@ -1,6 +1,6 @@
 namespace nsoftware.core {
   // RSA private key with its CRT values.
-  internal class ipe81ho : ipe81fd {
+  internal class ipe81ho : RsaPrivateKey {
     private ipe81hs publicExponent, p, q, dp, dq, qInv;
 
     public ipe81ho(ipe81hs modulus, ipe81hs publicExponent, ipe81hs privateExponent, ipe81hs p, ipe81hs q,

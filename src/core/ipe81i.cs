@@ -333,7 +333,7 @@ namespace nsoftware.core {
       return key is DsaKeyParameters ? 2 : 1;
     }
 
-    // The private key as an ipe81fd/ipe81ho (RSA) or ipe81fx (DSA); null without one.
+    // The private key as an RsaPrivateKey/ipe81ho (RSA) or ipe81fx (DSA); null without one.
     public object j() {
       AsymmetricKeyParameter key = BcPrivateKey();
       if (key is RsaPrivateCrtKeyParameters) {
@@ -342,7 +342,7 @@ namespace nsoftware.core {
           new ipe81hs(rsa.Q), new ipe81hs(rsa.DP), new ipe81hs(rsa.DQ), new ipe81hs(rsa.QInv));
       }
       if (key is RsaKeyParameters) {
-        return new ipe81fd(new ipe81hs(((RsaKeyParameters)key).Modulus), new ipe81hs(((RsaKeyParameters)key).Exponent));
+        return new RsaPrivateKey(new ipe81hs(((RsaKeyParameters)key).Modulus), new ipe81hs(((RsaKeyParameters)key).Exponent));
       }
       if (key is DsaPrivateKeyParameters) {
         DsaPrivateKeyParameters dsa = (DsaPrivateKeyParameters)key;

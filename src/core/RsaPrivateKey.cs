@@ -1,10 +1,10 @@
 namespace nsoftware.core {
   // RSA private key: modulus and private exponent.
-  internal class ipe81fd {
+  internal class RsaPrivateKey {
     private ipe81hs modulus;
     private ipe81hs privateExponent;
 
-    public ipe81fd(ipe81hs modulus, ipe81hs privateExponent) {
+    public RsaPrivateKey(ipe81hs modulus, ipe81hs privateExponent) {
       this.modulus = modulus;
       this.privateExponent = privateExponent;
     }
