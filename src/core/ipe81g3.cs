@@ -530,8 +530,8 @@ internal abstract class ipe81g3 : ipe81g6 {
         rsaKey.Modulus = toUnsignedBytes(mp.bo());
         rsaKey.D = toUnsignedBytes(mp.bn());
 
-        if (mp is ipe81ho) {
-          ipe81ho ms = (ipe81ho)mp;
+        if (mp is RsaCrtPrivateKey) {
+          RsaCrtPrivateKey ms = (RsaCrtPrivateKey)mp;
           rsaKey.Exponent = toUnsignedBytes(ms.w());
           rsaKey.P = toUnsignedBytes(ms.x());
           rsaKey.Q = toUnsignedBytes(ms.y());

@@ -333,12 +333,12 @@ namespace nsoftware.core {
       return key is DsaKeyParameters ? 2 : 1;
     }
 
-    // The private key as an RsaPrivateKey/ipe81ho (RSA) or ipe81fx (DSA); null without one.
+    // The private key as an RsaPrivateKey/RsaCrtPrivateKey (RSA) or ipe81fx (DSA); null without one.
     public object j() {
       AsymmetricKeyParameter key = BcPrivateKey();
       if (key is RsaPrivateCrtKeyParameters) {
         RsaPrivateCrtKeyParameters rsa = (RsaPrivateCrtKeyParameters)key;
-        return new ipe81ho(new ipe81hs(rsa.Modulus), new ipe81hs(rsa.PublicExponent), new ipe81hs(rsa.Exponent), new ipe81hs(rsa.P),
+        return new RsaCrtPrivateKey(new ipe81hs(rsa.Modulus), new ipe81hs(rsa.PublicExponent), new ipe81hs(rsa.Exponent), new ipe81hs(rsa.P),
           new ipe81hs(rsa.Q), new ipe81hs(rsa.DP), new ipe81hs(rsa.DQ), new ipe81hs(rsa.QInv));
       }
       if (key is RsaKeyParameters) {

@@ -1,9 +1,9 @@
 namespace nsoftware.core {
   // RSA private key with its CRT values.
-  internal class ipe81ho : RsaPrivateKey {
+  internal class RsaCrtPrivateKey : RsaPrivateKey {
     private ipe81hs publicExponent, p, q, dp, dq, qInv;
 
-    public ipe81ho(ipe81hs modulus, ipe81hs publicExponent, ipe81hs privateExponent, ipe81hs p, ipe81hs q,
+    public RsaCrtPrivateKey(ipe81hs modulus, ipe81hs publicExponent, ipe81hs privateExponent, ipe81hs p, ipe81hs q,
         ipe81hs dp, ipe81hs dq, ipe81hs qInv) : base(modulus, privateExponent) {
       this.publicExponent = publicExponent;
       this.p = p;
