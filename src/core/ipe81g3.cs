@@ -544,7 +544,7 @@ internal abstract class ipe81g3 : ipe81g6 {
       return rsaKey;
     } else {
       // DSA
-      ipe81fx mq = (ipe81fx)key.j();
+      DsaPrivateKey mq = (DsaPrivateKey)key.j();
       ipe81h mo = (ipe81h)key.ay();
 
       if (mq == null && mo == null) {

@@ -333,7 +333,7 @@ namespace nsoftware.core {
       return key is DsaKeyParameters ? 2 : 1;
     }
 
-    // The private key as an RsaPrivateKey/RsaCrtPrivateKey (RSA) or ipe81fx (DSA); null without one.
+    // The private key as an RsaPrivateKey/RsaCrtPrivateKey (RSA) or DsaPrivateKey (DSA); null without one.
     public object j() {
       AsymmetricKeyParameter key = BcPrivateKey();
       if (key is RsaPrivateCrtKeyParameters) {
@@ -346,7 +346,7 @@ namespace nsoftware.core {
       }
       if (key is DsaPrivateKeyParameters) {
         DsaPrivateKeyParameters dsa = (DsaPrivateKeyParameters)key;
-        return new ipe81fx(new ipe81hs(dsa.X), DsaDomain(dsa.Parameters));
+        return new DsaPrivateKey(new ipe81hs(dsa.X), DsaDomain(dsa.Parameters));
       }
       return null;
     }

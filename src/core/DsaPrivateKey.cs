@@ -1,10 +1,10 @@
 namespace nsoftware.core {
   // DSA private key.
-  internal class ipe81fx {
+  internal class DsaPrivateKey {
     private ipe81hs x;
     private ipe81ah parameters;
 
-    public ipe81fx(ipe81hs x, ipe81ah parameters) {
+    public DsaPrivateKey(ipe81hs x, ipe81ah parameters) {
       this.x = x;
       this.parameters = parameters;
     }
