@@ -33,13 +33,13 @@ namespace nsoftware.core {
 			return IsMatch(input);
 		}
 
-		public ipe81ft Matches(string input) {
-			return new ipe81ft(input, System.Text.RegularExpressions.Regex.Matches(input, pattern, options));
+		public PatternMatches Matches(string input) {
+			return new PatternMatches(input, System.Text.RegularExpressions.Regex.Matches(input, pattern, options));
 		}
 
 		public static string Replace(string input, string pattern, string replacement) {
 			ipe81ju regex = new ipe81ju(pattern);
-			ipe81ft matches = regex.Matches(input);
+			PatternMatches matches = regex.Matches(input);
 			if (!matches.d())
 				return input;
 			return matches.a(replacement);

@@ -3,11 +3,11 @@ using System.Text.RegularExpressions;
 
 namespace nsoftware.core {
 	// The matches of a pattern in an input string.
-	internal class ipe81ft {
+	internal class PatternMatches {
 		private string input;
 		private MatchCollection matches;
 
-		public ipe81ft(string input, MatchCollection matches) {
+		public PatternMatches(string input, MatchCollection matches) {
 			this.input = input;
 			this.matches = matches;
 		}
