@@ -11,7 +11,7 @@ namespace nsoftware.core {
         protected internal int np = 0;
         protected internal string nq = "";
         private string boundAddress = "";
-        protected internal ipe81fg ns = null;
+        protected internal TcpConnection ns = null;
         protected internal ipe81bj nt = new ipe81bj();
         private byte[] firewallData = ipe81cg.la;
         private ipe81eq lineBuffer = new ipe81eq();

@@ -7,7 +7,7 @@ namespace nsoftware.core
 {
   // TCP connection under a TCP client (ipe81g6): connects, receives into a ring buffer and hands
   // the data on in lines, up to a delimiter or in chunks, and sends.
-  internal class ipe81fg : ipe81cg
+  internal class TcpConnection : ipe81cg
   {
     private int connectMode;
 
@@ -62,7 +62,7 @@ namespace nsoftware.core
     private ipe81dd pendingError = null;
     private bool sending = false;
 
-    internal ipe81fg(ipe81y ownerComponent, Socket acceptedSocket, object context) : base(context)
+    internal TcpConnection(ipe81y ownerComponent, Socket acceptedSocket, object context) : base(context)
     {
       owner = ownerComponent;
 
