@@ -63,7 +63,7 @@ namespace nsoftware.core {
                 sslStartMode = 0;
                 av = true;
             }
-            ns = new ipe81fc(this, socket, context);
+            ns = new TcpClientConnection(this, socket, context);
             skip = socket == null;
             if (!skip) {
                 remoteHost = ipe81id.b(socket);

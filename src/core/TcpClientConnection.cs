@@ -2,10 +2,10 @@ using System.Net.Sockets;
 
 namespace nsoftware.core {
   // The TCP connection of a TCP client: its events go to the client.
-  internal class ipe81fc : TcpConnection {
+  internal class TcpClientConnection : TcpConnection {
     private ipe81g6 client;
 
-    internal ipe81fc(ipe81g6 client, Socket acceptedSocket, object context) : base(client, acceptedSocket, context) {
+    internal TcpClientConnection(ipe81g6 client, Socket acceptedSocket, object context) : base(client, acceptedSocket, context) {
       this.client = client;
     }
 
