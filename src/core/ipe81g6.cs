@@ -18,7 +18,7 @@ namespace nsoftware.core {
         private ipe81eq proxyResponse = new ipe81eq();
         private byte[] proxyStatusLine = ipe81cg.la;
         private bool firewallListener = false;
-        private ipe81cj eventQueue = null;
+        private EventQueue eventQueue = null;
         private bool fireStatusFromMainThread = false;
         private nsoftware.core.j2cs.ipe81c dataSink = null;
         protected internal bool aa = true;
@@ -55,7 +55,7 @@ namespace nsoftware.core {
             if (!skip) {
                 eventSink = (ipe81ii)owner;
             }
-            eventQueue = new ipe81cj(this);
+            eventQueue = new EventQueue(this);
             handshakeCallback = new System.AsyncCallback(this.OnHandshakeComplete);
             skip = !(owner is ipe81cc);
             if (!skip) {

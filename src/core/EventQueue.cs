@@ -3,12 +3,12 @@ using System.Collections;
 namespace nsoftware.core {
   // Events of a TCP client raised on a thread other than the one running its operation wait here
   // until that thread fires them (from its waits) in the order they came.
-  internal class ipe81cj {
+  internal class EventQueue {
     private ipe81g6 connection;
     private Queue events = new Queue();
     private int firing = 0;
 
-    public ipe81cj(ipe81g6 connection) {
+    public EventQueue(ipe81g6 connection) {
       this.connection = connection;
     }
 
