@@ -508,8 +508,7 @@ namespace nsoftware.core {
 
 			// Resets the message first, so nothing from an earlier request remains once the new
 			// one is loaded.
-			rnMessage.a2();
-			md5Digest = sha1Digest = ipe81cg.la;
+			a5();
 			
 			// some additional logic to verify the request.
 			rnMessage.x(httpRequest.f());
