@@ -165,10 +165,9 @@ namespace nsoftware.SynoVel {
 		}
 
 		/// <summary>
-		/// Not part of the interface block above, yet it uses the same dispatch pattern: every
-		/// cookie field is copied into the args before the handler is called.
+		/// Every cookie field is copied into the args before the handler is called.
 		/// </summary>
-		void SetCookie(string name, string value, string expires, string domain, string path, bool secure) {
+		void ipe81gn.a(string name, string value, string expires, string domain, string path, bool secure) {
 		  if (this.OnSetCookie != null) {
 		    As2senderSetCookieEventArgs e = new As2senderSetCookieEventArgs();
 		    e._Name = name;

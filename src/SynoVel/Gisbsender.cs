@@ -496,7 +496,7 @@ namespace nsoftware.SynoVel {
     }
 
 
-    private void FireSetCookie(string name, string value, string expires, string domain, string path, bool secure) {
+    void ipe81d3.a(string name, string value, string expires, string domain, string path, bool secure) {
       GisbsenderSetCookieEventArgs e = null;
       if (setCookieHandler != null) {
         e = new GisbsenderSetCookieEventArgs();

@@ -401,6 +401,12 @@ namespace nsoftware.core {
             }
         }
 
+        public override void ad(string name, string value, string expires, string domain, string path, bool secure) {
+            if (eventSink != null) {
+                eventSink.a(name, value, expires, domain, path, secure);
+            }
+        }
+
         /// <summary>
         /// Each chunk goes to the outgoing copy and to the log before the base handler. The line
         /// terminator is added only when endOfLine is set, so both copies keep the original line

@@ -468,6 +468,12 @@ namespace nsoftware.core{
 			}
 			return;
 		}
+		public override void ad(string A_0, string A_1, string A_2, string A_3, string A_4, bool A_5) {
+			if (events != null) {
+				events.a(A_0,A_1,A_2,A_3,A_4,A_5);
+			}
+			return;
+		}
 		public override void e7(int A_0) {
 			if (events != null) {
 				events.a(A_0);

@@ -67,10 +67,13 @@ namespace SynoVel.Tests
                 if (receiver.Attachments.Count > 0) attachment = File.ReadAllText(receiver.Attachments[0].FileName);
                 signature = receiver.Config("SignatureType");
                 mic = receiver.MDNReceipt.MICValue;
+                context.Response.AppendHeader("Set-Cookie", "session=abc123; path=/as2");
                 receiver.SendResponse();
             }))
             {
                 var sender = Sender(site.Url);
+                string cookie = null;
+                sender.OnSetCookie += (o, e) => cookie = e.Name + "=" + e.Value + " " + e.Path;
                 if (layers.Contains("signed")) sender.SigningCert = TestFiles.Pfx("alice.pfx");
                 if (layers.Contains("encrypted")) sender.RecipientCert = new Certificate(TestFiles.Cert("bob.cer"));
                 if (layers.Contains("compressed")) sender.CompressionFormat = As2senderCompressionFormats.cfZLIB;
@@ -88,6 +91,7 @@ namespace SynoVel.Tests
                 Assert.Equal("application/pkcs7-signature", sender.MDNReceipt.SigningProtocol);
                 Assert.Equal(mic + ", sha1", sender.MDNReceipt.MICValue);
                 Assert.Equal(mic + ", sha1\r\n", sender.OriginalContentMIC);
+                Assert.Equal("session=abc123 /as2", cookie);
                 sender.VerifyReceipt();
             }
         }

@@ -66,6 +66,7 @@ namespace SynoVel.Tests
                 }
                 else
                 {
+                    ctx.Response.AppendHeader("Set-Cookie", "session=abc123; path=/");
                     r.ProcessRequest();
                     seen.Add(r.DataFrom + "|" + r.DataTo + "|" + r.EDIData);
                 }
@@ -81,8 +82,11 @@ namespace SynoVel.Tests
                 Assert.Equal(transId, s.TransactionId);
                 Assert.Contains("request-status=ok*", s.ResponseContent);
 
+                string cookie = null;
+                s.OnSetCookie += (o, e) => cookie = e.Name + "=" + e.Value;
                 s.Post();
                 Assert.Equal("sender-id|receiver-id|" + Edi, seen[1]);
+                Assert.Equal("session=abc123", cookie);
                 Assert.Equal(transId, s.TransactionId);
             }
         }
