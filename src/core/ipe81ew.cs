@@ -1028,9 +1028,7 @@ namespace nsoftware.core{
 				if (ah(LogStatus)) {
 					apx.a(".log","FAILURE: " + ipe81dd.c(error));
 				}
-				if (error is ipe81dd) {
-					throw (ipe81dd)error;
-				}
+				throw error is ipe81dd ? (ipe81dd)error : new ipe81dd(error);
 			}
 			return;
 		}

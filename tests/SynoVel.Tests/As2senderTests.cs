@@ -148,6 +148,13 @@ namespace SynoVel.Tests
                 receiver.CreateMDNReceipt("", "", "");
                 sender.MDNReceipt = new MDNReceipt(receiver.MDNReceipt.Headers, receiver.MDNReceipt.ContentB);
                 sender.VerifyReceipt();
+
+                // A receipt that can't be written to the log is not reported as verified.
+                sender.LogDirectory = dir.File("logs");
+                sender.VerifyReceipt();
+                File.Delete(sender.LogFile + ".mdn");
+                Directory.CreateDirectory(sender.LogFile + ".mdn");
+                Assert.Throws<SynoVelAs2senderException>(() => sender.VerifyReceipt());
             }
         }
 
