@@ -624,7 +624,7 @@ namespace nsoftware.core
   
     private void LogResponse()
     {
-      if (z(LogRequest))
+      if (z(LogRequest) && amk is ipe81ku)
         /* request */
         amk = ((ipe81ku)amk).a();
   
@@ -2170,7 +2170,7 @@ namespace nsoftware.core
         }
         else
         {
-          if (bufferData)
+          if (bufferData || tempFile == null)
           {
             String cte = ipe81ew.a(bodyHeaders, "Content-Transfer-Encoding").ToLower();
             ipe81fn decoder = new ipe81fn(null, ((ipe81cg)this).x);

@@ -25,6 +25,7 @@ namespace SynoVel.Tests
 
         [Theory]
         [InlineData("plain")]
+        [InlineData("plain, unbuffered")]
         [InlineData("signed")]
         [InlineData("encrypted")]
         [InlineData("compressed")]
@@ -40,6 +41,7 @@ namespace SynoVel.Tests
             receiver.SignerCert = null;
             receiver.Config("AcceptAnySignerCert=true");
             if (layers.Contains("CryptoAPI")) receiver.Config("UseCryptoAPI=true");
+            if (layers.Contains("unbuffered")) receiver.Config("BufferData=false");
             Give(receiver, message);
 
             receiver.ParseRequest();
@@ -55,7 +57,7 @@ namespace SynoVel.Tests
             if (layers.Contains("signed")) Assert.Contains("CN=alice", receiver.SignerCert.Subject);
             else Assert.Null(receiver.SignerCert);
             receiver.CreateMDNReceipt("", "", "");
-            byte[] micContent = layers == "plain" ? As2Message.Bytes(As2Message.Payload) : layers.Contains("signed") ? signedContent : As2Message.Entity();
+            byte[] micContent = layers.StartsWith("plain") ? As2Message.Bytes(As2Message.Payload) : layers.Contains("signed") ? signedContent : As2Message.Entity();
             Assert.Equal(As2Message.Sha1(micContent), receiver.MDNReceipt.MICValue);
         }
 
@@ -237,24 +239,31 @@ namespace SynoVel.Tests
         [InlineData("truncated encryption", 712, 1, "processed/Error: decryption-failed")]
         public void BadMessagesAreReportedWithTheirErrors(string fault, int code, int scanResult, string disposition)
         {
-            var receiver = As2Message.Receiver();
-            byte[] message = As2Message.Sign(As2Message.Entity());
-            string options = Signed;
-            if (fault == "tampered") message = As2Message.Bytes(As2Message.Text(message).Replace("ISA*00", "ISA*01"));
-            if (fault == "other signer") receiver.SignerCert = new Certificate(TestFiles.Cert("bob.cer"));
-            if (fault == "other recipient") message = As2Message.Encrypt(message, "alice.pem");
-            if (fault == "sha256 MIC") options = "signed-receipt-protocol=required, pkcs7-signature; signed-receipt-micalg=required, sha256";
-            if (fault.StartsWith("truncated"))
+            using (var dir = new TempDir())
             {
-                if (fault.EndsWith("encryption")) message = As2Message.Encrypt(message);
-                Array.Resize(ref message, message.Length - 200);
-            }
-            Give(receiver, message, options);
+                var receiver = As2Message.Receiver();
+                byte[] message = As2Message.Sign(As2Message.Entity());
+                string options = Signed;
+                if (fault == "tampered") message = As2Message.Bytes(As2Message.Text(message).Replace("ISA*00", "ISA*01"));
+                if (fault == "other signer") receiver.SignerCert = new Certificate(TestFiles.Cert("bob.cer"));
+                if (fault == "other recipient") message = As2Message.Encrypt(message, "alice.pem");
+                if (fault == "sha256 MIC")
+                {
+                    options = "signed-receipt-protocol=required, pkcs7-signature; signed-receipt-micalg=required, sha256";
+                    receiver.LogDirectory = dir.Path;
+                }
+                if (fault.StartsWith("truncated"))
+                {
+                    if (fault.EndsWith("encryption")) message = As2Message.Encrypt(message);
+                    Array.Resize(ref message, message.Length - 200);
+                }
+                Give(receiver, message, options);
 
-            Assert.Equal(code, Code(receiver.ParseRequest));
-            Assert.Equal(scanResult, receiver.ScanResult);
-            receiver.CreateMDNReceipt("", "", "");
-            Assert.Contains("Disposition: automatic-action/MDN-sent-automatically; " + disposition + "\r\n", receiver.MDNReceipt.MDN);
+                Assert.Equal(code, Code(receiver.ParseRequest));
+                Assert.Equal(scanResult, receiver.ScanResult);
+                receiver.CreateMDNReceipt("", "", "");
+                Assert.Contains("Disposition: automatic-action/MDN-sent-automatically; " + disposition + "\r\n", receiver.MDNReceipt.MDN);
+            }
         }
 
         // Multipart bodies as other software writes them: LF line ends, preamble and epilogue, a
