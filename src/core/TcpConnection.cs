@@ -563,6 +563,7 @@ namespace nsoftware.core
 
         Close();
         FireDisconnected(pendingError);
+        pendingError = null;
       }
     }
 
