@@ -49,6 +49,7 @@ namespace OftpStub {
 		public readonly List<OftpFile> Outbox = new List<OftpFile>(), Received = new List<OftpFile>();
 		public readonly List<string> Log = new List<string>();   // "<X" received, ">X" sent, one entry an exchange buffer
 		public string Error;                                      // reason of the last session the peer ended with ESID
+		public int RetryLater;                                    // SFIDs the peer refuses with "retry later" before it takes one
 		public int Port;
 		TcpListener listener;
 		readonly List<TcpClient> open = new List<TcpClient>();
@@ -285,10 +286,11 @@ namespace OftpStub {
 				else if ((f.Security & 1) != 0 && p.Key == null) refuse = "16Encrypted file not allowed";
 				else if ((f.Security & 2) != 0 && p.PartnerCertificate == null) refuse = "19Signed file not allowed";
 				else if (f.SignedReceipt && p.Key == null) refuse = "99Signed EERP not possible";
+				else if (p.RetryLater > 0) { p.RetryLater--; refuse = "99Retry later"; }
 				if (refuse != null) {
 					f.Answer = "SFNA " + refuse.Substring(0, 2);
 					lock (p.Received) p.Received.Add(f);
-					Send("3", refuse.Substring(0, 2), "N", Reason(refuse.Substring(2)));
+					Send("3", refuse.Substring(0, 2), refuse == "99Retry later" ? "Y" : "N", Reason(refuse.Substring(2)));
 					return;
 				}
 				Send("2", Num(0, V2 ? 17 : 9));

@@ -1318,6 +1318,7 @@ else {
     throw new ipe81dd(671, "File direction refused.");
   }
  }
+ throw new ipe81dd(671, reasonCode + ": Start file refused" + (ipe81bl.c(retryLater, "y") ? ", retry later." : "."));
  }
 
  private void ProcessChangeDirection() {

@@ -303,6 +303,14 @@ namespace SynoVel.Tests
                 Assert.Equal("SFNA 02", peer.Received[0].Answer);
                 c.Logoff();
 
+                c = Client(peer, OftpclientVersions.oftpVer14);
+                peer.RetryLater = 1;
+                c.Logon();
+                Assert.Equal("99: Start file refused, retry later.", Refused(() => c.SendFile(dir.File("out.txt"), "B")).Message);
+                Assert.Equal("SFNA 99", peer.Received[1].Answer);
+                Assert.Equal(2, peer.Received.Count);
+                c.Logoff();
+
                 File.WriteAllText(dir.File("HELD"), "older");
                 peer.Outbox.Add(new OftpFile { Name = "HELD", Data = Ascii("newer") });
                 c = Client(peer);
