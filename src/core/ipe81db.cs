@@ -2200,8 +2200,11 @@ namespace nsoftware.core
           }
           else
           {
+            partContentType = ipe81ew.a(bodyHeaders, "Content-Type");
             payloadFileName = FileNameFromDisposition(ipe81ew.a(bodyHeaders, "Content-Disposition"));
+            originalFileName = payloadFileName;
             payload = new ipe81j(tempFile.i(), partContentType, payloadFileName);
+            payload.a(originalFileName);
             tempFile = null;
           }
         }

@@ -26,6 +26,7 @@ namespace SynoVel.Tests
         [Theory]
         [InlineData("plain")]
         [InlineData("plain, unbuffered")]
+        [InlineData("signed, unbuffered to a temp file")]
         [InlineData("signed")]
         [InlineData("encrypted")]
         [InlineData("compressed")]
@@ -42,11 +43,12 @@ namespace SynoVel.Tests
             receiver.Config("AcceptAnySignerCert=true");
             if (layers.Contains("CryptoAPI")) receiver.Config("UseCryptoAPI=true");
             if (layers.Contains("unbuffered")) receiver.Config("BufferData=false");
+            if (layers.Contains("temp file")) receiver.Config("DecodeToTempDir=" + Path.GetTempPath());
             Give(receiver, message);
 
             receiver.ParseRequest();
 
-            Assert.Equal(As2Message.Payload, receiver.EDIData.Data);
+            Assert.Equal(As2Message.Payload, layers.Contains("temp file") ? File.ReadAllText(receiver.EDIData.FileName) : receiver.EDIData.Data);
             Assert.Equal("application/edi-x12", receiver.EDIData.ContentType);
             Assert.Equal("order.x12", receiver.EDIData.OriginalFileName);
             Assert.Equal("alice", receiver.AS2From);
@@ -59,6 +61,7 @@ namespace SynoVel.Tests
             receiver.CreateMDNReceipt("", "", "");
             byte[] micContent = layers.StartsWith("plain") ? As2Message.Bytes(As2Message.Payload) : layers.Contains("signed") ? signedContent : As2Message.Entity();
             Assert.Equal(As2Message.Sha1(micContent), receiver.MDNReceipt.MICValue);
+            if (layers.Contains("temp file")) File.Delete(receiver.EDIData.FileName);
         }
 
         [Theory]
