@@ -2170,6 +2170,9 @@ namespace nsoftware.core
         }
         else
         {
+          partContentType = ipe81ew.a(bodyHeaders, "Content-Type");
+          payloadFileName = FileNameFromDisposition(ipe81ew.a(bodyHeaders, "Content-Disposition"));
+          originalFileName = payloadFileName;
           if (bufferData || tempFile == null)
           {
             String cte = ipe81ew.a(bodyHeaders, "Content-Transfer-Encoding").ToLower();
@@ -2192,21 +2195,14 @@ namespace nsoftware.core
               data = ReadDecoded(tempstream);
             }
   
-            partContentType = ipe81ew.a(bodyHeaders, "Content-Type");
-            payloadFileName = FileNameFromDisposition(ipe81ew.a(bodyHeaders, "Content-Disposition"));
-            originalFileName = payloadFileName;
             payload = new ipe81j(data, partContentType, payloadFileName);
-            payload.a(originalFileName);
           }
           else
           {
-            partContentType = ipe81ew.a(bodyHeaders, "Content-Type");
-            payloadFileName = FileNameFromDisposition(ipe81ew.a(bodyHeaders, "Content-Disposition"));
-            originalFileName = payloadFileName;
             payload = new ipe81j(tempFile.i(), partContentType, payloadFileName);
-            payload.a(originalFileName);
             tempFile = null;
           }
+          payload.a(originalFileName);
         }
       }
       catch (ipe81dd exc)
